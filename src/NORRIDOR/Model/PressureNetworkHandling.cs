@@ -1,0 +1,414 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.Civil.ApplicationServices;
+using Autodesk.Civil.DatabaseServices; 
+using NORRIDOR.Model.Common;
+using NORRIDOR.Model.Export;
+
+namespace NORRIDOR.Model
+{
+    /// <summary>
+    /// Static helpers that turn Civil 3D pressure network parts into CpiObject instances and attach
+    /// their Civil 3D data as named properties.
+    /// </summary>
+    public class PressureNetworkHandling
+    {
+        /// <summary>
+        /// Builds one exported object from a solid: a fresh id from CpiId, the given external id,
+        /// the type and the face vertices of sol.
+        /// </summary>
+        public static CpiObject GetCpiObject(string externalID, CpiObjectType type, Solid3d sol, ExportModel model, string objectName)
+        {
+            CpiObject cpiobject = new CpiObject(CpiId.GetId(), externalID)
+            {
+                objectType = type,
+                VertixofEachFace = SolidHelper.GetFacesWithVertices(sol)
+            };
+
+            // The face vertices are assigned in the initializer, so they are already set when
+            // CpiObjectTransformation runs. The name is set after it.
+            cpiobject.CpiObjectTransformation(model);
+            cpiobject.CpiObjectName = objectName;
+            return cpiobject;
+        }
+        /// <summary>
+        /// Adds the common part properties first, then the ones for the given type. Types other
+        /// than Appurtenance, PressureFitting and PressurePipe get only the common set. Properties
+        /// are appended in this order, and nothing stops a second call from adding duplicate names.
+        /// </summary>
+        public static void SetCPIProperties(CpiObject cpiobject, CpiObjectType type, PressurePart part)
+        {
+            // The enum member name becomes part of every key, so renaming a CpiObjectType member
+            // changes the property names in the export. For CpiObjectType.PressurePipe, the name
+            // key is "norridor_c3d_PressurePipe_name".
+            string norridor = type.ToString();
+            // This key has no norridor_c3d_ prefix and always gets the fixed value "default",
+            // whatever the part type.
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"cpiComponentType",
+                Value = "default"
+            });
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"norridor_c3d_ComponentType",
+                Value = norridor
+            });
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"norridor_c3d_{norridor}_name",
+                Value = part.Name
+            });
+            // Only Description is null-checked. StyleName and Material are added even when null.
+            if (part.Description != null)
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_description",
+                    Value = part.Description
+                });
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"norridor_c3d_{norridor}_stylename",
+                Value = part.StyleName
+            });
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"norridor_c3d_{norridor}_networkname",
+                Value = part.Name
+            });
+            cpiobject.Properties.Add(new C3DSolidProperties()
+            {
+                Name = $"norridor_c3d_{norridor}_material",
+                Value = part.Material
+            });
+            // A failure while reading this value is swallowed, so the property is simply absent
+            // from the output rather than aborting the export of the part.
+            try
+            {
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_referencealignment",
+                    Value = part.ReferenceAlignmentName
+                });
+            }
+            catch { }
+            try
+            {
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_surface",
+                    Value = part.ReferenceSurfaceName
+                });
+            }
+            catch { }
+
+            // The casts below require that type matches the runtime class of part. A mismatch
+            // throws InvalidCastException to the caller, because the casts and the Location read
+            // sit outside any try. The common properties added above then remain on cpiobject.
+            if (type == CpiObjectType.Appurtenance)
+            {
+                PressureAppurtenance parts = (PressureAppurtenance)part;
+                Autodesk.AutoCAD.Geometry.Point3d disc = parts.Location;
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_easting",
+                    ValueDouble = disc.X
+                });
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_northing",
+                    ValueDouble = disc.Y
+                });
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_elevation",
+                    ValueDouble = disc.Z
+                });
+                // Station and offset are optional here. Any exception while reading them only
+                // drops that one property.
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_insertionstation",
+                        ValueDouble = parts.InsertionPointStation
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_insertionoffset",
+                        ValueDouble = parts.InsertionPointOffset
+                    });
+                }
+                catch { }
+
+            }
+            else if (type == CpiObjectType.PressureFitting)
+            {
+                PressureFitting parts = (PressureFitting)part;
+                Autodesk.AutoCAD.Geometry.Point3d disc = parts.Location;
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_easting",
+                    ValueDouble = disc.X
+                });
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_northing",
+                    ValueDouble = disc.Y
+                });
+                cpiobject.Properties.Add(new C3DSolidProperties()
+                {
+                    Name = $"norridor_c3d_{norridor}_elevation",
+                    ValueDouble = disc.Z
+                });
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_insertionstation",
+                        ValueDouble = parts.InsertionPointStation
+                    });
+
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_insertionoffset",
+                        ValueDouble = parts.InsertionPointOffset
+                    });
+                }
+                catch { }
+            }
+
+            else if (type == CpiObjectType.PressurePipe)
+            {
+                PressurePipe pipe = (PressurePipe)part;
+                // Start and end points are read outside the try blocks, so a failure here
+                // propagates to the caller. Only the individual reads and adds below are guarded.
+                Autodesk.AutoCAD.Geometry.Point3d tartPoint = pipe.StartPoint;
+                Autodesk.AutoCAD.Geometry.Point3d arPoint = pipe.EndPoint;
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_start_easting",
+                        ValueDouble = tartPoint.X
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_start_northing",
+                        ValueDouble = tartPoint.Y
+                    });
+                }
+                catch { }
+                // Elevation comes from StartElevation, not from tartPoint.Z, unlike the easting
+                // and northing values beside it.
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_start_elevation",
+                        ValueDouble = pipe.StartElevation
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_end_easting",
+                        ValueDouble = arPoint.X
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_end_northing",
+                        ValueDouble = arPoint.Y
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_end_elevation",
+                        ValueDouble = pipe.EndElevation
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_wallthickness",
+                        ValueDouble = pipe.WallThickness
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_slope",
+                        ValueDouble = pipe.Slope
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_nominaldiameter",
+                        ValueDouble = pipe.NominalDiameter
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_outerdiameter",
+                        ValueDouble = pipe.OuterDiameter
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_innerdiameter",
+                        ValueDouble = pipe.InnerDiameter
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_length3dcentertocenter",
+                        ValueDouble = pipe.Length3DCenterToCenter
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_length2dcentertocenter",
+                        ValueDouble = pipe.Length2DCenterToCenter
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_startstation",
+                        ValueDouble = pipe.StartStation
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_endstation",
+                        ValueDouble = pipe.EndStation
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_maxcover",
+                        ValueDouble = pipe.MaximumCover
+                    });
+                }
+                catch { }
+                try
+                {
+                    cpiobject.Properties.Add(new C3DSolidProperties()
+                    {
+                        Name = $"norridor_c3d_{norridor}_mincover",
+                        ValueDouble = pipe.MinimumCover
+                    });
+                }
+                catch { }
+
+            }
+
+
+        }
+        /// <summary>
+        /// Copies every valued catalogue property of the part's PartData into cpiobject. Doubles go
+        /// to ValueDouble and all other values become strings.
+        /// </summary>
+        public static void SetPressurePartProperties(CpiObject cpiobject, CpiObjectType type, PressurePart part)
+        {
+            // The whole catalogue loop shares one try. If reading any property throws, every later
+            // property of this part is skipped without notice, while the ones already added stay
+            // on cpiobject.
+            try
+            {
+                string norridor = type.ToString();
+                PressureNetworkPartData divData2 = part.PartData;
+                // Each stored key is "norridor_c3d_" + type + "_" + prop.Name. For a PressurePipe
+                // and a catalogue property named X, the key is "norridor_c3d_PressurePipe_X".
+                foreach (uint item in divData2.GetAllPropertyIds())
+                {
+                    PressurePartProperty prop = divData2.GetProperty(item);
+                    // Catalogue properties without a value are left out, not written as empty.
+                    if (prop.HasValue)
+                    {
+                        // The type test is exact, so only double goes to ValueDouble. Any other
+                        // numeric or boolean value ends up in the ToString branch as text.
+                        if (prop.Value.GetType() == typeof(double))
+                        {
+                            cpiobject.Properties.Add(new C3DSolidProperties()
+                            {
+                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                ValueDouble = (double)prop.Value
+                            });
+                        }
+                        else if (prop.Value.GetType() == typeof(string))
+                        {
+                            cpiobject.Properties.Add(new C3DSolidProperties()
+                            {
+                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                Value = (string)prop.Value
+                            });
+                        }
+                        else
+                        {
+                            cpiobject.Properties.Add(new C3DSolidProperties()
+                            {
+                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                Value = prop.Value.ToString()
+                            });
+                        }
+                    }
+                }
+            }
+            catch { }
+        }
+
+
+
+    }
+
+
+
+}
