@@ -1,0 +1,23 @@
+namespace NORRIDOR.Model.Common
+{
+    /// <summary>
+    /// One group of objects the dialog offers for export (a layer, point code, block, corridor,
+    /// alignment or GIS layer), with its child groups.
+    /// </summary>
+    public class CpiFamily
+    {
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Ticked state; null is the undecided state of a partly ticked group.
+        /// </summary>
+        public bool? Export { get; set; } = true;
+
+        /// <summary>
+        /// The name of the parent group.
+        /// </summary>
+        public string ToolTip { get; set; }
+
+        public List<CpiFamily> Members { get; set; } = new List<CpiFamily>();
+    }
+}

@@ -1,0 +1,65 @@
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using System.Xml.Linq;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NORRIDOR.Tests;
+
+/// <summary>
+/// A stand-in drawing, made the active document, in a folder of its own that holds an empty plan.dwg.
+/// </summary>
+public sealed class Drawing : IDisposable
+{
+    public Drawing(string name = "Site Plan.dwg")
+    {
+        Folder = Directory.CreateTempSubdirectory("norridor").FullName;
+        DwgPath = Path.Combine(Folder, name);
+        File.WriteAllText(DwgPath, "");
+        Database = new Database();
+        Application.DocumentManager.MdiActiveDocument = new Document(DwgPath, Database);
+        Transaction = Database.TransactionManager.StartTransaction();
+    }
+
+    public string Folder { get; }
+    public string DwgPath { get; }
+    public Database Database { get; }
+    public Transaction Transaction { get; }
+
+    public BlockTableRecord ModelSpace
+        => (BlockTableRecord)Transaction.GetObject(((BlockTable)Transaction.GetObject(Database.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+
+    public ObjectId Layer(string name, byte r, byte g, byte b)
+        => ((LayerTable)Transaction.GetObject(Database.LayerTableId, OpenMode.ForWrite)).Add(new LayerTableRecord { Name = name, Color = Color.FromRgb(r, g, b) });
+
+    public T Add<T>(T entity, string layer = "0") where T : Entity
+    {
+        entity.Layer = layer;
+        ModelSpace.AppendEntity(entity);
+        return entity;
+    }
+
+    public Solid3d Box(double size, Point3d center, string layer = "0")
+    {
+        var box = new Solid3d();
+        box.CreateBox(size, size, size);
+        box.TransformBy(Matrix3d.Displacement(center - Point3d.Origin));
+        return Add(box, layer);
+    }
+
+    /// <summary>Writes the file and reads it back.</summary>
+    public static XElement Write(Model.Common.CpiContainerFile file, Model.Export.ExportModel model)
+    {
+        model.CpiFilePath = Path.Combine(Path.GetDirectoryName(model.ReferencePoint.PathName), "out.xml");
+        file.ToNorriDorFile(new FileInfo(model.CpiFilePath), "1.0.0.0", model);
+        return XElement.Load(model.CpiFilePath);
+    }
+
+    public void Dispose()
+    {
+        Transaction.Dispose();
+        Directory.Delete(Folder, true);
+    }
+}
