@@ -41,12 +41,23 @@ public sealed class Drawing : IDisposable
         return entity;
     }
 
-    public Solid3d Box(double size, Point3d center, string layer = "0")
+    /// <summary>A block definition holding the given entities.</summary>
+    public ObjectId Block(string name, params Entity[] entities)
     {
-        var box = new Solid3d();
+        var block = new BlockTableRecord { Name = name };
+        var id = ((BlockTable)Transaction.GetObject(Database.BlockTableId, OpenMode.ForWrite)).Add(block);
+        foreach (var entity in entities) block.AppendEntity(entity);
+        return id;
+    }
+
+    public Solid3d Box(double size, Point3d center, string layer = "0") => Add(NewBox(size, center), layer);
+
+    public static Solid3d NewBox(double size, Point3d center, string layer = "0")
+    {
+        var box = new Solid3d { Layer = layer };
         box.CreateBox(size, size, size);
         box.TransformBy(Matrix3d.Displacement(center - Point3d.Origin));
-        return Add(box, layer);
+        return box;
     }
 
     /// <summary>Writes the file and reads it back.</summary>

@@ -126,7 +126,7 @@ namespace NORRIDOR.Model.Common
                             }
                             if (vertex.Count == 3)
                             {
-
+                                vertex.Add(vertex[0]);//we close the path manually
                                 faces.Add(vertex);
                             }
                             else if (vertex.Count == 4)
@@ -186,7 +186,7 @@ namespace NORRIDOR.Model.Common
                             }
                             if (vertex.Count == 3)
                             {
-
+                                vertex.Add(vertex[0]);//we close the path manually
                                 retVal.Add(vertex);
                             }
                             else if (vertex.Count == 4)
