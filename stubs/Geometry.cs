@@ -56,6 +56,8 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d GetNormal() => this / Length;
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
+        /// <summary>The angle of the vector in the plane, counter-clockwise about its normal from its X axis, in [0, 2π).</summary>
+        public double AngleOnPlane(Plane plane) => plane.AngleOf(this);
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3d operator *(double s, Vector3d v) => new Vector3d(s * v.X, s * v.Y, s * v.Z);
