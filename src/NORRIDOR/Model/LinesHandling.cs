@@ -25,6 +25,11 @@ namespace NORRIDOR.Model
         public LinesHandling()
         {
         }
+
+        public static void ExportLines(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            new LinesHandling().AddFamilyLinesToCpiContainerFile(model, cpicontainerfile);
+        }
         
 
         public void AddFamilyLinesToCpiContainerFile(ExportModel model, CpiContainerFile cpicontainerfile)

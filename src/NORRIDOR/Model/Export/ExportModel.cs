@@ -1,5 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
+using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model.Common;
 
 namespace NORRIDOR.Model.Export
@@ -16,6 +17,8 @@ namespace NORRIDOR.Model.Export
             Database = HostApplicationServices.WorkingDatabase;
             DrawingName = CivilHelper.GetDrawingName();
             ReferencePoint = new CPIReferencePoint(Properties.Settings.Default.ReferencePath, CivilHelper.GetFilePath());
+            Lines = GetLines();
+            Families_Line = Lines.Select(l => l.LayerName).Distinct().Select(name => new CpiFamily { Name = name }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -30,5 +33,41 @@ namespace NORRIDOR.Model.Export
         /// The file to write.
         /// </summary>
         public string CpiFilePath { get; set; }
+
+        /// <summary>
+        /// Every curve entity of the drawing.
+        /// </summary>
+        public List<ExportableLine> Lines { get; }
+
+        /// <summary>
+        /// One family per layer that holds lines.
+        /// </summary>
+        public List<CpiFamily> Families_Line { get; }
+
+        /// <summary>
+        /// The step, along the curve, between the points sampled on arcs, circles and ellipses.
+        /// </summary>
+        public double AlignmentArcInterval { get; set; } = 1.0;
+
+        private List<ExportableLine> GetLines()
+        {
+            var lines = new List<ExportableLine>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId<Curve> curveId in Database.GetAllObjectIdsOfType<Curve>())
+                {
+                    Curve curve = (Curve)ta.GetObject(curveId.OId, OpenMode.ForRead);
+                    lines.Add(new ExportableLine(curveId)
+                    {
+                        Name = curve.GetType().Name,
+                        LayerName = curve.Layer,
+                        LayerId = curve.LayerId,
+                        BlockId = curve.BlockId,
+                        Color = curve.Color
+                    });
+                }
+            }
+            return lines;
+        }
     }
 }
