@@ -8,6 +8,8 @@ namespace Autodesk.Civil.ApplicationServices
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Database, CivilDocument> documents = new();
         private CivilDocument(Database database) { Database = database; }
         internal Database Database { get; }
+        public Autodesk.Civil.DatabaseServices.CogoPointCollection CogoPoints => new(Database);
+        public Autodesk.Civil.DatabaseServices.UDPCollection PointUDPs { get; } = new();
 
         public static CivilDocument GetCivilDocument(Database database) => documents.GetValue(database, db => new CivilDocument(db));
     }
