@@ -49,6 +49,14 @@ public sealed class Drawing : IDisposable
         return Add(box, layer);
     }
 
+    /// <summary>A COGO point in model space whose full description is its code.</summary>
+    public Autodesk.Civil.DatabaseServices.CogoPoint Point(int number, string name, string code, Point3d location, string layer = "0")
+        => Add(new Autodesk.Civil.DatabaseServices.CogoPoint
+        {
+            PointNumber = number, PointName = name, RawDescription = code, FullDescription = code,
+            Easting = location.X, Northing = location.Y, Elevation = location.Z,
+        }, layer);
+
     /// <summary>Writes the file and reads it back.</summary>
     public static XElement Write(Model.Common.CpiContainerFile file, Model.Export.ExportModel model)
     {

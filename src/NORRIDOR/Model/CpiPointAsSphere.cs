@@ -5,7 +5,6 @@ using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.DatabaseServices.Styles;
 using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Interval;
 using System.Collections.Generic;
 
 namespace NORRIDOR.Model

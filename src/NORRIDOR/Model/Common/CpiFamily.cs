@@ -1,3 +1,5 @@
+using NORRIDOR.Model.Export;
+
 namespace NORRIDOR.Model.Common
 {
     /// <summary>
@@ -19,5 +21,15 @@ namespace NORRIDOR.Model.Common
         public string ToolTip { get; set; }
 
         public List<CpiFamily> Members { get; set; } = new List<CpiFamily>();
+
+        /// <summary>
+        /// The shape chosen for a point code.
+        /// </summary>
+        public ExportablePointType Selectedvalue { get; set; }
+
+        /// <summary>
+        /// The size typed for a point code's shape, in metres.
+        /// </summary>
+        public string TextBoxValue { get; set; }
     }
 }

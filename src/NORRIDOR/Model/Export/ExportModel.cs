@@ -16,6 +16,14 @@ namespace NORRIDOR.Model.Export
             Database = HostApplicationServices.WorkingDatabase;
             DrawingName = CivilHelper.GetDrawingName();
             ReferencePoint = new CPIReferencePoint(Properties.Settings.Default.ReferencePath, CivilHelper.GetFilePath());
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                var pointHandling = new PointHandling();
+                pointHandling.AddPointsToList(ta);
+                Points = pointHandling.ListOfPoints;
+                ta.Commit();
+            }
+            Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -30,5 +38,12 @@ namespace NORRIDOR.Model.Export
         /// The file to write.
         /// </summary>
         public string CpiFilePath { get; set; }
+
+        public List<ExportablePoint> Points { get; }
+
+        /// <summary>
+        /// One family per point code.
+        /// </summary>
+        public List<CpiFamily> Families_Point { get; }
     }
 }
