@@ -1,3 +1,5 @@
+using Autodesk.Aec.PropertyData;
+using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
@@ -39,7 +41,12 @@ public class PointsTests
         s1.StyleId = PointStyle.Add(dwg.Database, "Manhole");
         s1.SetUDPValue(owner, "City");
         dwg.Point(2, "S2", "SHAFT", new Point3d(104, 53, 3), "Shafts").SetUDPValue(owner, "Utility");
-        dwg.Point(3, "T1", "TREE", new Point3d(110, 60, 1)).SetUDPValue(owner, "Park");
+        var t1 = dwg.Point(3, "T1", "TREE", new Point3d(110, 60, 1));
+        t1.SetUDPValue(owner, "Park");
+        var set = new PropertySetDefinition();
+        set.Definitions.Add(new PropertyDefinition { Name = "Age", DataType = DataType.Integer, DefaultData = 12 });
+        new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Tree", set);
+        PropertyDataServices.AddPropertySet(t1, set.ObjectId);
         dwg.Point(4, "F1", "FENCE", new Point3d(120, 70, 0)).SetUDPValue(owner, "Town");
         var model = new ExportModel(CivilApplication.ActiveDocument);
         var trees = model.Families_Point.Single(f => f.Name == "TREE");
@@ -73,6 +80,7 @@ public class PointsTests
         Assert.Contains("norridor_c3d_point_representationtype:tree", Props(xml, tree));
         Assert.Contains("norridor_c3d_point_representationdimension:2", Props(xml, tree));
         Assert.Contains("Owner:Park", Props(xml, tree));
+        Assert.Single(Props(xml, tree), "Tree_Age:12");
         var parts = tree.Elements("object3D").ToList();
         Assert.Equal(new[] { "top", "base" }, parts.Select(o => (string)o.Attribute("name")));
         Assert.Equal(new[] { "norridor_c3d_ComponentType:treetop", "norridor_c3d_topdiameter:2" }, Props(xml, parts[0]).Skip(2));

@@ -69,9 +69,7 @@ namespace NORRIDOR.Model
                 cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_point_Z", ValueDouble = 0, Unit = "m" });
             }
 
-            // Extended data properties come before the user-defined ones, so the order of the list
-            // is fixed.
-            CivilHelper.SetExtendedDataProperties(PointToExport, cpiobject.Properties, trans);
+            // The extended data is left to PointHandling.AddTreeContainer, which adds it after these.
 
             // Adds one property for each point user-defined property in the active Civil document,
             // so the list depends on the active document and not on the point's own drawing.
