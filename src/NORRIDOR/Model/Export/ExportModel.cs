@@ -19,6 +19,14 @@ namespace NORRIDOR.Model.Export
             ReferencePoint = new CPIReferencePoint(Properties.Settings.Default.ReferencePath, CivilHelper.GetFilePath());
             Lines = GetLines();
             Families_Line = Lines.Select(l => l.LayerName).Distinct().Select(name => new CpiFamily { Name = name }).ToList();
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                var pointHandling = new PointHandling();
+                pointHandling.AddPointsToList(ta);
+                Points = pointHandling.ListOfPoints;
+                ta.Commit();
+            }
+            Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -69,5 +77,12 @@ namespace NORRIDOR.Model.Export
             }
             return lines;
         }
+
+        public List<ExportablePoint> Points { get; }
+
+        /// <summary>
+        /// One family per point code.
+        /// </summary>
+        public List<CpiFamily> Families_Point { get; }
     }
 }
