@@ -80,7 +80,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Handle Handseed => new Handle(next);
         public event ObjectEventHandler ObjectAppended;
 
-        /// <summary>Lower corner of the extents of what model space holds.</summary>
+        /// <summary>Lower corner of the extents of what model space holds; entities whose extents the stand-in
+        /// does not compute are left out.</summary>
         public Point3d Extmin
         {
             get
