@@ -59,7 +59,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         }
 
         public object GetAt(int id) => values.TryGetValue(id, out var v) ? v : Definition.Definitions[id].DefaultData;
-        public void SetAt(int id, object value) { var _ = Definition.Definitions[id]; values[id] = value; }
+        public void SetAt(int id, object value) => values[id] = value;
     }
 
     public static class PropertyDataServices
