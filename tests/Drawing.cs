@@ -2,6 +2,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using System.Globalization;
 using System.Xml.Linq;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -74,6 +75,26 @@ public sealed class Drawing : IDisposable
         model.CpiFilePath = Path.Combine(Path.GetDirectoryName(model.ReferencePoint.PathName), "out.xml");
         file.ToNorriDorFile(new FileInfo(model.CpiFilePath), "1.0.0.0", model);
         return XElement.Load(model.CpiFilePath);
+    }
+
+    /// <summary>The object's points in the order of its polyline.</summary>
+    public static List<Point3d> PointsOf(XElement xml, XElement obj)
+    {
+        double D(XElement p, string c) => double.Parse(p.Attribute(c).Value, CultureInfo.InvariantCulture);
+        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
+        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d(D(p, "x"), D(p, "y"), D(p, "z")));
+        return data.Element("pl").Attribute("points").Value.Split(' ').Select(n => points[n]).ToList();
+    }
+
+    /// <summary>The object's properties as "name=value".</summary>
+    public static List<string> Properties(XElement xml, XElement obj)
+        => xml.Descendants("property").Where(p => p.Attribute("refID").Value == obj.Attribute("ID").Value)
+            .Select(p => $"{p.Attribute("name").Value}={p.Value}").ToList();
+
+    public static string Colour(XElement xml, XElement obj)
+    {
+        var diff = xml.Descendants("material").Single(m => m.Attribute("ID").Value == obj.Attribute("matID").Value).Element("diff");
+        return $"{diff.Attribute("r").Value},{diff.Attribute("g").Value},{diff.Attribute("b").Value}";
     }
 
     public void Dispose()

@@ -31,26 +31,6 @@ public class LinesTests
             .SelectMany(layer => layer.Elements("object3D").Select(o => (key: $"{layer.Attribute("name").Value}/{o.Attribute("name").Value}", o)))
             .ToDictionary(x => x.key, x => x.o);
 
-    /// <summary>The object's points in the order of its polyline.</summary>
-    static List<Point3d> PointsOf(XElement xml, XElement obj)
-    {
-        double D(XElement p, string c) => double.Parse(p.Attribute(c).Value, CultureInfo.InvariantCulture);
-        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
-        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d(D(p, "x"), D(p, "y"), D(p, "z")));
-        return data.Element("pl").Attribute("points").Value.Split(' ').Select(n => points[n]).ToList();
-    }
-
-    /// <summary>The object's properties as "name=value".</summary>
-    static List<string> Properties(XElement xml, XElement obj)
-        => xml.Descendants("property").Where(p => p.Attribute("refID").Value == obj.Attribute("ID").Value)
-            .Select(p => $"{p.Attribute("name").Value}={p.Value}").ToList();
-
-    static string Colour(XElement xml, XElement obj)
-    {
-        var diff = xml.Descendants("material").Single(m => m.Attribute("ID").Value == obj.Attribute("matID").Value).Element("diff");
-        return $"{diff.Attribute("r").Value},{diff.Attribute("g").Value},{diff.Attribute("b").Value}";
-    }
-
     static void Near(Point3d expected, Point3d actual) => Assert.True(expected.DistanceTo(actual) < 1e-9, $"{expected} != {actual}");
 
     [Fact]
@@ -74,13 +54,13 @@ public class LinesTests
 
         var objects = Objects(xml);
         Assert.Equal(new[] { "Kerb/Line", "Kerb/Polyline", "Ditch/Polyline3d", "Ditch/Circle", "Ditch/FeatureLine" }, objects.Keys);
-        Assert.Equal(new[] { "200,100,0", "200,100,0", "0,0,255", "9,8,7", "0,0,255" }, objects.Values.Select(o => Colour(xml, o)));
-        Assert.Equal(new[] { new Point3d(0, 0, 1), new Point3d(3, 4, 1) }, PointsOf(xml, objects["Kerb/Line"]));
-        Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 1), new Point3d(10, 10, 2) }, PointsOf(xml, objects["Ditch/Polyline3d"]));
-        Assert.Equal(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7), new Point3d(0, 0, 5) }, PointsOf(xml, objects["Ditch/FeatureLine"]));
+        Assert.Equal(new[] { "200,100,0", "200,100,0", "0,0,255", "9,8,7", "0,0,255" }, objects.Values.Select(o => Drawing.Colour(xml, o)));
+        Assert.Equal(new[] { new Point3d(0, 0, 1), new Point3d(3, 4, 1) }, Drawing.PointsOf(xml, objects["Kerb/Line"]));
+        Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 1), new Point3d(10, 10, 2) }, Drawing.PointsOf(xml, objects["Ditch/Polyline3d"]));
+        Assert.Equal(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7), new Point3d(0, 0, 5) }, Drawing.PointsOf(xml, objects["Ditch/FeatureLine"]));
 
         // the arc from (4,0) to (4,4): its ends with a point every 1 along it in between, the end vertex again, then back to the start
-        var outlinePath = PointsOf(xml, objects["Kerb/Polyline"]);
+        var outlinePath = Drawing.PointsOf(xml, objects["Kerb/Polyline"]);
         Assert.Equal(12, outlinePath.Count);
         Near(new Point3d(0, 0, 2), outlinePath[0]);
         for (int k = 0; k <= 6; k++)
@@ -91,7 +71,7 @@ public class LinesTests
         Near(new Point3d(0, 0, 2), outlinePath[11]);
 
         // the circle from (21,0): a point every 1 until the next would be nearer than 1 to the start, then the start again
-        var circle = PointsOf(xml, objects["Ditch/Circle"]);
+        var circle = Drawing.PointsOf(xml, objects["Ditch/Circle"]);
         Assert.Equal(8, circle.Count);
         for (int k = 0; k <= 6; k++) Near(new Point3d(20 + Math.Cos(k), Math.Sin(k), 0), circle[k]);
         Assert.Equal(circle[0], circle[7]);
@@ -100,14 +80,14 @@ public class LinesTests
         {
             "cpiExtID=Site_Plan::_Line_7", "cpiComponentType=line", "norridor_c3d_ComponentType=line", "norridor_c3d_line_layer=Kerb",
             "cpiPointCount=2", "norridor_c3d_line_linetype=ByLayer", "norridor_c3d_line_length_3D=5",
-        }, Properties(xml, objects["Kerb/Line"]));
-        Assert.Contains("cpiPointCount=11", Properties(xml, objects["Kerb/Polyline"]));
-        Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_length_2D={12 + 2 * Math.PI}"), Properties(xml, objects["Kerb/Polyline"]));
-        Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_area_2D={16 + 2 * Math.PI}"), Properties(xml, objects["Kerb/Polyline"]));
-        Assert.Contains("norridor_c3d_pline3d_closed=Nein", Properties(xml, objects["Ditch/Polyline3d"]));
-        Assert.Contains("norridor_c3d_circle_pointcount=7", Properties(xml, objects["Ditch/Circle"]));
+        }, Drawing.Properties(xml, objects["Kerb/Line"]));
+        Assert.Contains("cpiPointCount=11", Drawing.Properties(xml, objects["Kerb/Polyline"]));
+        Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_length_2D={12 + 2 * Math.PI}"), Drawing.Properties(xml, objects["Kerb/Polyline"]));
+        Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_area_2D={16 + 2 * Math.PI}"), Drawing.Properties(xml, objects["Kerb/Polyline"]));
+        Assert.Contains("norridor_c3d_pline3d_closed=Nein", Drawing.Properties(xml, objects["Ditch/Polyline3d"]));
+        Assert.Contains("norridor_c3d_circle_pointcount=7", Drawing.Properties(xml, objects["Ditch/Circle"]));
         Assert.Equal(new[] { "norridor_c3d_featureline_name=Edge 1", "norridor_c3d_featureline_closed=Ja", "norridor_c3d_featureline_area_3D=12.5" },
-            Properties(xml, objects["Ditch/FeatureLine"]).Where(p => p.Contains("_name") || p.Contains("_closed") || p.Contains("_area")));
+            Drawing.Properties(xml, objects["Ditch/FeatureLine"]).Where(p => p.Contains("_name") || p.Contains("_closed") || p.Contains("_area")));
     }
 
     [Fact]
@@ -120,12 +100,12 @@ public class LinesTests
         var xml = Export(dwg);
 
         // the arc's ends with the points 1, 2 and 3 along it in between
-        var arc = PointsOf(xml, Objects(xml)["0/Arc"]);
+        var arc = Drawing.PointsOf(xml, Objects(xml)["0/Arc"]);
         Assert.Equal(5, arc.Count);
         for (int k = 0; k <= 3; k++) Near(new Point3d(2 * Math.Cos(k / 2.0), 2 * Math.Sin(k / 2.0), 3), arc[k]);
         Near(new Point3d(0, 2, 3), arc[4]);
         // the ellipse from (36,0): a point every 1 along its 29.07 long outline, then the start again
-        var ellipse = PointsOf(xml, Objects(xml)["0/Ellipse"]);
+        var ellipse = Drawing.PointsOf(xml, Objects(xml)["0/Ellipse"]);
         Assert.Equal(31, ellipse.Count);
         Assert.All(ellipse, p => Assert.Equal(1, Math.Pow((p.X - 30) / 6, 2) + Math.Pow(p.Y / 3, 2), 9));
         Assert.Equal(new Point3d(36, 0, 0), ellipse[0]);
@@ -144,7 +124,7 @@ public class LinesTests
 
         // sampling the arc throws, so only its ends are kept; the circle gives no point at all and is left
         // out, and its layer's subcontainer, left empty, is not written
-        var arc = PointsOf(xml, Objects(xml)["0/Arc"]);
+        var arc = Drawing.PointsOf(xml, Objects(xml)["0/Arc"]);
         Assert.Equal(2, arc.Count);
         Near(new Point3d(2, 0, 0), arc[0]);
         Near(new Point3d(0, 2, 0), arc[1]);
