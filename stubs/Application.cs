@@ -7,7 +7,7 @@ namespace Autodesk.AutoCAD.Colors
 {
     public enum ColorMethod { ByBlock, ByLayer, ByColor, ByAci }
 
-    public class Color
+    public partial class Color
     {
         private static readonly string[] AciNames = { "red", "yellow", "green", "cyan", "blue", "magenta", "white" };
         private static readonly System.Drawing.Color[] AciColors =
@@ -43,12 +43,12 @@ namespace Autodesk.AutoCAD.Colors
 
 namespace Autodesk.AutoCAD.Runtime
 {
-    public class Exception : System.Exception
+    public partial class Exception : System.Exception
     {
         public Exception(string message) : base(message) { }
     }
 
-    public class RXClass
+    public partial class RXClass
     {
         internal RXClass(Type type) { Type = type; }
         internal Type Type { get; }
@@ -56,7 +56,7 @@ namespace Autodesk.AutoCAD.Runtime
         public bool IsDerivedFrom(RXClass other) => other.Type.IsAssignableFrom(Type);
     }
 
-    public class RXObject
+    public partial class RXObject
     {
         private static readonly Dictionary<Type, RXClass> classes = new();
         public static RXClass GetClass(Type type)
@@ -76,21 +76,21 @@ namespace Autodesk.AutoCAD.Runtime
     }
 
     [AttributeUsage(AttributeTargets.Assembly)]
-    public class ExtensionApplicationAttribute : Attribute
+    public partial class ExtensionApplicationAttribute : Attribute
     {
         public ExtensionApplicationAttribute(Type type) { Type = type; }
         public Type Type { get; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly)]
-    public class CommandClassAttribute : Attribute
+    public partial class CommandClassAttribute : Attribute
     {
         public CommandClassAttribute(Type type) { Type = type; }
         public Type Type { get; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class CommandMethodAttribute : Attribute
+    public partial class CommandMethodAttribute : Attribute
     {
         public CommandMethodAttribute(string globalName) { GlobalName = globalName; }
         public string GlobalName { get; }
@@ -99,7 +99,7 @@ namespace Autodesk.AutoCAD.Runtime
 
 namespace Autodesk.AutoCAD.Windows
 {
-    public class Window
+    public partial class Window
     {
         public string Text { get; set; }
     }
@@ -107,7 +107,7 @@ namespace Autodesk.AutoCAD.Windows
 
 namespace Autodesk.AutoCAD.ApplicationServices
 {
-    public class Document
+    public partial class Document
     {
         /// <summary>Stand-in only: a document named by its drawing path, over the given database.</summary>
         public Document(string name, Database database) { Name = name; Database = database; }
@@ -115,7 +115,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Database Database { get; }
     }
 
-    public class DocumentCollection : IEnumerable<Document>
+    public partial class DocumentCollection : IEnumerable<Document>
     {
         private readonly List<Document> documents = new();
         private Document active;
@@ -137,7 +137,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public static class Application
+    public static partial class Application
     {
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
         public static Version Version { get; } = new Version(24, 3);
@@ -147,7 +147,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
 namespace Autodesk.AutoCAD.ApplicationServices.Core
 {
-    public static class Application
+    public static partial class Application
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
     }

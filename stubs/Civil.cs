@@ -3,7 +3,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autodesk.Civil.ApplicationServices
 {
-    public class CivilDocument
+    public partial class CivilDocument
     {
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Database, CivilDocument> documents = new();
         private CivilDocument(Database database) { Database = database; }
@@ -14,7 +14,7 @@ namespace Autodesk.Civil.ApplicationServices
         public static CivilDocument GetCivilDocument(Database database) => documents.GetValue(database, db => new CivilDocument(db));
     }
 
-    public static class CivilApplication
+    public static partial class CivilApplication
     {
         public static CivilDocument ActiveDocument
             => CivilDocument.GetCivilDocument(AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database);

@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autodesk.Civil.DatabaseServices
 {
-    public class FeatureLine : Curve
+    public partial class FeatureLine : Curve
     {
         private readonly Polyline3d baseCurve;
 

@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.Civil.DatabaseServices
 {
-    public class CogoPoint : Autodesk.AutoCAD.DatabaseServices.Entity
+    public partial class CogoPoint : Autodesk.AutoCAD.DatabaseServices.Entity
     {
         private readonly Dictionary<UDP, object> udpValues = new();
 
@@ -43,7 +43,7 @@ namespace Autodesk.Civil.DatabaseServices
     }
 
     /// <summary>The points of a drawing: the COGO points in its model space, in the order they were added.</summary>
-    public class CogoPointCollection : IEnumerable<ObjectId>
+    public partial class CogoPointCollection : IEnumerable<ObjectId>
     {
         private readonly Database database;
         internal CogoPointCollection(Database database) { this.database = database; }
@@ -58,22 +58,22 @@ namespace Autodesk.Civil.DatabaseServices
     }
 
     /// <summary>A user-defined property; the subtypes are stand-in only to create.</summary>
-    public abstract class UDP
+    public abstract partial class UDP
     {
         public string Name { get; set; }
     }
 
-    public class UDPString : UDP { }
+    public partial class UDPString : UDP { }
 
-    public class UDPDouble : UDP { }
+    public partial class UDPDouble : UDP { }
 
-    public class UDPInteger : UDP { }
+    public partial class UDPInteger : UDP { }
 
-    public class UDPBoolean : UDP { }
+    public partial class UDPBoolean : UDP { }
 
-    public class UDPEnumeration : UDP { }
+    public partial class UDPEnumeration : UDP { }
 
-    public class UDPCollection : IEnumerable<UDP>
+    public partial class UDPCollection : IEnumerable<UDP>
     {
         private readonly List<UDP> udps = new();
 
@@ -87,7 +87,7 @@ namespace Autodesk.Civil.DatabaseServices
 
 namespace Autodesk.Civil.DatabaseServices.Styles
 {
-    public class PointStyle : DBObject
+    public partial class PointStyle : DBObject
     {
         public string Name { get; private set; }
 

@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.Geometry
 {
-    public class Plane
+    public partial class Plane
     {
         public Plane(Point3d origin, Vector3d normal)
         {
@@ -31,7 +31,7 @@ namespace Autodesk.AutoCAD.Geometry
     }
 
     /// <summary>An arc running counter-clockwise about Normal from StartAngle to EndAngle, both measured from ReferenceVector.</summary>
-    public class CircularArc3d
+    public partial class CircularArc3d
     {
         internal CircularArc3d(Point3d center, Vector3d normal, Vector3d referenceVector, double radius, double startAngle, double endAngle)
         {
@@ -63,7 +63,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum SegmentType { Line, Arc, Empty }
 
-    public abstract class Curve : Entity
+    public abstract partial class Curve : Entity
     {
         /// <summary>Whether the curve ends where it starts: true for a circle and a full ellipse, set on polylines.</summary>
         public bool Closed { get; set; }
@@ -82,7 +82,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             => Enumerable.Range(0, points.Count).Sum(i => points[i].X * points[(i + 1) % points.Count].Y - points[(i + 1) % points.Count].X * points[i].Y) / 2;
     }
 
-    public class Line : Curve
+    public partial class Line : Curve
     {
         public Line(Point3d pointer1, Point3d pointer2) { StartPoint = pointer1; EndPoint = pointer2; }
         public Point3d StartPoint { get; }
@@ -91,7 +91,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Angles are counter-clockwise about the normal, from the X axis of the normal's plane.</summary>
-    public class Arc : Curve
+    public partial class Arc : Curve
     {
         private readonly Plane plane;
         private readonly double startAngle, endAngle;
@@ -116,7 +116,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Circle : Curve
+    public partial class Circle : Curve
     {
         private readonly Plane plane;
 
@@ -140,7 +140,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Distances along it are measured on a fine chain of chords.</summary>
-    public class Ellipse : Curve
+    public partial class Ellipse : Curve
     {
         private const int Steps = 4096;
         private readonly Vector3d majorAxis, minorAxis;
@@ -179,7 +179,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>A lightweight polyline in the XY plane at its elevation; a bulge is the tangent of a quarter of its segment's sweep.</summary>
-    public class Polyline : Curve
+    public partial class Polyline : Curve
     {
         private readonly List<(Point2d Point, double Bulge)> vertices = new();
 
@@ -230,14 +230,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class PolylineVertex3d : Entity
+    public partial class PolylineVertex3d : Entity
     {
         public PolylineVertex3d(Point3d position) { Position = position; }
         public Point3d Position { get; set; }
     }
 
     /// <summary>Enumerates the ids of its vertices, as boxed ObjectIds; the vertices enter the database with it.</summary>
-    public class Polyline3d : Curve, IEnumerable
+    public partial class Polyline3d : Curve, IEnumerable
     {
         /// <summary>Stand-in only: a polyline through the points.</summary>
         public Polyline3d(Point3dCollection vertices, bool closed)
@@ -260,7 +260,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Enumerates the ids of its vertices, as boxed ObjectIds, each a PolylineVertex3d (the host's are Vertex2d).</summary>
-    public class Polyline2d : Curve, IEnumerable
+    public partial class Polyline2d : Curve, IEnumerable
     {
         private readonly List<PolylineVertex3d> vertices;
 

@@ -45,11 +45,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override string ToString() => IsNull ? "(0)" : $"({handle})";
     }
 
-    public class ObjectIdCollection : Collection<ObjectId> { }
+    public partial class ObjectIdCollection : Collection<ObjectId> { }
 
-    public class DBObjectCollection : Collection<DBObject> { }
+    public partial class DBObjectCollection : Collection<DBObject> { }
 
-    public class ObjectEventArgs : EventArgs
+    public partial class ObjectEventArgs : EventArgs
     {
         public ObjectEventArgs(DBObject obj) { DBObject = obj; }
         public DBObject DBObject { get; }
@@ -57,7 +57,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
 
-    public class Database : IDisposable
+    public partial class Database : IDisposable
     {
         private readonly Dictionary<long, DBObject> objects = new();
         private long next = 1;
@@ -132,7 +132,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void Dispose() { }
     }
 
-    public class TransactionManager
+    public partial class TransactionManager
     {
         private readonly Stack<Transaction> open = new();
         public Transaction TopTransaction => open.Count > 0 ? open.Peek() : null;
@@ -152,7 +152,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     /// <summary>Objects are opened in place; Commit keeps the changes, and a transaction ended without
     /// it does not roll them back.</summary>
-    public class Transaction : IDisposable
+    public partial class Transaction : IDisposable
     {
         private readonly TransactionManager manager;
         internal Transaction(TransactionManager manager) { this.manager = manager; }
@@ -173,7 +173,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void Dispose() => manager.End(this);
     }
 
-    public class HostApplicationServices
+    public partial class HostApplicationServices
     {
         public static Database WorkingDatabase { get; set; }
         public static HostApplicationServices Current { get; } = new HostApplicationServices();
@@ -183,7 +183,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             => File.Exists(fileName) ? Path.GetFullPath(fileName) : throw new Runtime.Exception("eFileNotFound");
     }
 
-    public class DBObject : IDisposable
+    public partial class DBObject : IDisposable
     {
         public ObjectId ObjectId { get; internal set; }
         public ObjectId Id => ObjectId;
@@ -207,7 +207,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal virtual void OnAdded() { }
     }
 
-    public class Entity : DBObject
+    public partial class Entity : DBObject
     {
         public string Layer { get; set; } = "0";
         public Color Color { get; set; } = Color.FromColorIndex(ColorMethod.ByLayer, 256);
@@ -250,12 +250,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class SymbolTableRecord : DBObject
+    public partial class SymbolTableRecord : DBObject
     {
         public string Name { get; set; }
     }
 
-    public class SymbolTable : DBObject, IEnumerable<ObjectId>
+    public partial class SymbolTable : DBObject, IEnumerable<ObjectId>
     {
         private readonly Dictionary<string, ObjectId> records = new(StringComparer.OrdinalIgnoreCase);
         public bool Has(string name) => records.ContainsKey(name);
@@ -273,16 +273,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BlockTable : SymbolTable { }
+    public partial class BlockTable : SymbolTable { }
 
-    public class LayerTable : SymbolTable { }
+    public partial class LayerTable : SymbolTable { }
 
-    public class LayerTableRecord : SymbolTableRecord
+    public partial class LayerTableRecord : SymbolTableRecord
     {
         public Color Color { get; set; }
     }
 
-    public class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
+    public partial class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
     {
         public const string ModelSpace = "*Model_Space";
         private readonly List<ObjectId> entities = new();
@@ -301,7 +301,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BlockReference : Entity
+    public partial class BlockReference : Entity
     {
         public BlockReference(Point3d position, ObjectId blockTableRecord)
         {

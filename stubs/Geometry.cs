@@ -89,7 +89,7 @@ namespace Autodesk.AutoCAD.Geometry
         }
     }
 
-    public class Point3dCollection : Collection<Point3d>
+    public partial class Point3dCollection : Collection<Point3d>
     {
         public Point3dCollection() { }
         public Point3dCollection(Point3d[] points) : base(points.ToList()) { }

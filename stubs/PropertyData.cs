@@ -16,7 +16,7 @@ namespace Autodesk.Aec.PropertyData
 
 namespace Autodesk.Aec.PropertyData.DatabaseServices
 {
-    public class PropertyDefinition
+    public partial class PropertyDefinition
     {
         public string Name { get; set; }
         public PropertyData.DataType DataType { get; set; }
@@ -25,7 +25,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         public void SubSetDatabaseDefaults(Database database) { }
     }
 
-    public class PropertyDefinitionCollection : IEnumerable<PropertyDefinition>
+    public partial class PropertyDefinitionCollection : IEnumerable<PropertyDefinition>
     {
         private readonly List<PropertyDefinition> definitions = new();
         public int Add(PropertyDefinition definition) { definitions.Add(definition); return definitions.Count - 1; }
@@ -35,7 +35,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class PropertySetDefinition : DBObject
+    public partial class PropertySetDefinition : DBObject
     {
         public string Name { get; set; }
         public string Description { get; set; }
@@ -45,7 +45,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
     }
 
     /// <summary>The values of one property-set definition on one object.</summary>
-    public class PropertySet : DBObject
+    public partial class PropertySet : DBObject
     {
         private readonly Dictionary<int, object> values = new();
         internal PropertySet(ObjectId definition) { PropertySetDefinition = definition; }
@@ -62,7 +62,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         public void SetAt(int id, object value) => values[id] = value;
     }
 
-    public static class PropertyDataServices
+    public static partial class PropertyDataServices
     {
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DBObject, ObjectIdCollection> sets = new();
 
@@ -79,7 +79,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         }
     }
 
-    public class DictionaryPropertySetDefinitions
+    public partial class DictionaryPropertySetDefinitions
     {
         private readonly Database database;
         public DictionaryPropertySetDefinitions(Database database) { this.database = database; }

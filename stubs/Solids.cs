@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public class Solid3d : Entity
+    public partial class Solid3d : Entity
     {
         private const int Segments = 8;
         internal List<Point3d[]> Triangles { get; private set; } = new();
@@ -77,7 +77,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Enumerates the ids of its vertices, then of its face records.</summary>
-    public class PolyFaceMesh : Entity, IEnumerable
+    public partial class PolyFaceMesh : Entity, IEnumerable
     {
         private List<Entity> parts = new();
 
@@ -116,14 +116,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public IEnumerator GetEnumerator() => parts.OrderBy(p => p is FaceRecord).Select(p => (object)p.ObjectId).GetEnumerator();
     }
 
-    public class PolyFaceMeshVertex : Entity
+    public partial class PolyFaceMeshVertex : Entity
     {
         public PolyFaceMeshVertex(Point3d position) { Position = position; }
         public Point3d Position { get; set; }
     }
 
     /// <summary>Four 1-based vertex indices; 0 marks an unused corner, a negative index an invisible edge.</summary>
-    public class FaceRecord : Entity
+    public partial class FaceRecord : Entity
     {
         private readonly short[] indices;
         public FaceRecord(short vertexIndex0, short vertexIndex1, short vertexIndex2, short vertexIndex3)
@@ -137,28 +137,28 @@ namespace Autodesk.AutoCAD.DatabaseServices
 namespace Autodesk.AutoCAD.BoundaryRepresentation
 {
     /// <summary>Hands back the triangles a solid keeps.</summary>
-    public class Brep : IDisposable
+    public partial class Brep : IDisposable
     {
         public Brep(Solid3d solid) { Solid = solid; }
         internal Solid3d Solid { get; }
         public void Dispose() { }
     }
 
-    public class Mesh2dControl : IDisposable
+    public partial class Mesh2dControl : IDisposable
     {
         public double MaxNodeSpacing { get; set; }
         public int MaxSubdivisions { get; set; }
         public void Dispose() { }
     }
 
-    public class Mesh2dFilter : IDisposable
+    public partial class Mesh2dFilter : IDisposable
     {
         internal List<Brep> Breps { get; } = new();
         public void Insert(Brep brep, Mesh2dControl control) => Breps.Add(brep);
         public void Dispose() { }
     }
 
-    public class Mesh2d : IDisposable
+    public partial class Mesh2d : IDisposable
     {
         public Mesh2d(Mesh2dFilter filter)
         {
@@ -169,14 +169,14 @@ namespace Autodesk.AutoCAD.BoundaryRepresentation
         public void Dispose() { }
     }
 
-    public class Element2d : IDisposable
+    public partial class Element2d : IDisposable
     {
         internal Element2d(List<Node> nodes) { Nodes = nodes; }
         public IEnumerable<Node> Nodes { get; }
         public void Dispose() { }
     }
 
-    public class Node : IDisposable
+    public partial class Node : IDisposable
     {
         internal Node(Point3d point) { Point = point; }
         public Point3d Point { get; }
