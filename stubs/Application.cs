@@ -150,5 +150,10 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     public static partial class Application
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+
+        /// <summary>Shows the window modally and hands back its dialog result; the stand-in has no WPF
+        /// reference, so it calls the window's own ShowDialog.</summary>
+        public static bool? ShowModalWindow(object window)
+            => (bool?)window.GetType().GetMethod("ShowDialog", Type.EmptyTypes).Invoke(window, null);
     }
 }
