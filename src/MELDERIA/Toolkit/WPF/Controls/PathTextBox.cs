@@ -1,4 +1,3 @@
-using Autodesk.Civil.Land;
 using MELDERIA.Toolkit.WPF.Validation;
 using System;
 using System.Collections.Generic;
