@@ -68,6 +68,7 @@ namespace NORRIDOR.Model
             // Uses the layer colour rather than the surface's own and drops alpha. A red layer
             // gives "Color [A=255, R=255, G=0, B=0]".
             cpiobject.Color = System.Drawing.Color.FromArgb(r, g, b).ToString();
+            cpiobject.C3DLayerInfo = new C3DLayerInfo(layertable.Name, r.ToString(), g.ToString(), b.ToString());
         }
         public abstract List<ObjectId> CreateSurfaceSolids(Transaction ta, double Depth);
     }

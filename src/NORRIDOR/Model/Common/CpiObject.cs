@@ -34,6 +34,7 @@ namespace NORRIDOR.Model.Common
         public C3DLayerInfo C3DLayerInfo { get; set; }
         public List<CpiPoint> Cpipoints { get; set; }
         public bool IsClosed { get; set; }
+        public string Color { get; set; }
 
         /// <summary>
         /// Spaces in the external ID become underscores, so "Surface 1" is stored as "Surface_1".
