@@ -1,6 +1,7 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with lines and COGO points, builds the
-// export model from the active Civil document and runs the export steps of CPIXMLEXPORT that are in the
-// build, as the command does once its dialog is confirmed, then writes the CPI XML file.
+// Plays the host's part on the stand-in of its API: opens a drawing with TIN and volume surfaces, lines and
+// COGO points, builds the export model from the active Civil document and runs the export steps of
+// CPIXMLEXPORT that are in the build, as the command does once its dialog is confirmed, then writes the
+// CPI XML file.
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -33,6 +34,14 @@ using (var tr = db.TransactionManager.StartTransaction())
     int number = 1;
     foreach (var (code, x) in new[] { ("SHAFT", 1005.0), ("SHAFT", 1015.0), ("TREE", 1025.0) })
         space.AppendEntity(new CogoPoint { PointNumber = number, PointName = $"P{number++}", RawDescription = code, FullDescription = code, Easting = x, Northing = 2030, Elevation = 11 });
+    layers.Add(new LayerTableRecord { Name = "Terrain", Color = Color.FromRgb(120, 160, 60) });
+    Point3d[] T(Point3d a, Point3d b, Point3d c) => new[] { a, b, c };
+    Point3d a = new(1000, 2000, 9), b = new(1040, 2000, 10), c = new(1040, 2040, 12), d = new(1000, 2040, 11);
+    var ground = new TinSurface(T(a, b, c), T(a, c, d)) { Name = "Existing ground", Description = "survey", StyleName = "Contours", Layer = "Terrain" };
+    space.AppendEntity(ground);
+    var design = new TinSurface(T(a + Vector3d.ZAxis, b, c)) { Name = "Design", StyleName = "Border", Layer = "Terrain" };
+    space.AppendEntity(design);
+    space.AppendEntity(new TinVolumeSurface(ground.ObjectId, design.ObjectId, T(new(1000, 2000, 1), new(1040, 2000, 0), new(1040, 2040, 0))) { Name = "Ground to design", Layer = "Terrain" });
     tr.Commit();
 }
 
@@ -42,6 +51,7 @@ trees.Selectedvalue = ExportablePointType.Tree;
 trees.TextBoxValue = "4";
 
 var file = new CpiContainerFile();
+SurfacesHandling.ExportSurfaces(file, model);
 LinesHandling.ExportLines(file, model);
 PointHandling.ExportPoints(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
