@@ -24,6 +24,92 @@ namespace NORRIDOR.Model
     /// </summary>
     public class NetworksHandling
     {
+        /// <summary>
+        /// Exports every pipe network of the drawing: a PipeNetworks container with one subcontainer
+        /// per network, holding one object per pipe and structure made of its solid's triangles. Each
+        /// part's solid is added to the drawing on the part's layer, carrying its filled property set.
+        /// </summary>
+        public static void ExportPipe(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            using (Autodesk.AutoCAD.DatabaseServices.Transaction ta = model.Database.TransactionManager.StartTransaction())
+            {
+                NetworkSolids.AddingPropertysetDefinationPipe(ta);
+                NetworkSolids.AddingPropertysetDefinationStructure(ta);
+                BlockTable bt = (BlockTable)ta.GetObject(model.Database.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord space = (BlockTableRecord)ta.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+
+                CpiContainer networksContainer = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::{CpiObjectType.PipeNetworks}");
+                networksContainer.Name = CpiObjectType.PipeNetworks.ToString();
+                foreach (ObjectId networkId in model.CivilDocument.GetPipeNetworkIds())
+                {
+                    Network network = (Network)ta.GetObject(networkId, OpenMode.ForRead);
+                    CpiContainer networkContainer = new CpiContainer(CpiId.GetId(), $"{networksContainer.CivilId}_{network.Name}");
+                    networkContainer.Name = network.Name;
+                    networksContainer.SubContainers.Add(networkContainer);
+
+                    foreach (ObjectId pipeId in network.GetPipeIds())
+                    {
+                        try
+                        {
+                            Pipe pipe = (Pipe)ta.GetObject(pipeId, OpenMode.ForRead);
+                            Solid3d solid = AddPartSolid(pipe, pipe.Solid3dBody, space, ta);
+                            NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.PipePropertyName, ta);
+                            NetworkSolids.AddPropertiesToPipesolid(pipe, network, solid, ta);
+                            CpiObject cpiobject = GetPartObject(pipe, CpiObjectType.Pipes, solid, networkContainer, model, ta);
+                            SetPropertiespipe(cpiobject, network, pipe);
+                            CivilHelper.SetExtendedDataProperties(pipe, cpiobject.Properties, ta);
+                            networkContainer.Objects.Add(cpiobject);
+                        }
+                        catch { }
+                    }
+                    foreach (ObjectId structureId in network.GetStructureIds())
+                    {
+                        try
+                        {
+                            Structure structure = (Structure)ta.GetObject(structureId, OpenMode.ForRead);
+                            Solid3d solid = AddPartSolid(structure, structure.Solid3dBody, space, ta);
+                            NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.StructurePropertyName, ta);
+                            NetworkSolids.AddPropertiesToStructuresolid(structure, network, solid, ta);
+                            CpiObject cpiobject = GetPartObject(structure, CpiObjectType.Structures, solid, networkContainer, model, ta);
+                            SetPropertiesStructure(cpiobject, network, structure);
+                            CivilHelper.SetExtendedDataProperties(structure, cpiobject.Properties, ta);
+                            networkContainer.Objects.Add(cpiobject);
+                        }
+                        catch { }
+                    }
+                }
+                if (networksContainer.SubContainers.Count > 0) cpicontainerfile.Add(networksContainer);
+                ta.Commit();
+            }
+        }
+
+        /// <summary>
+        /// Appends a part's solid to the space on the part's layer, so that a property set can be
+        /// attached to it.
+        /// </summary>
+        internal static Solid3d AddPartSolid(Autodesk.AutoCAD.DatabaseServices.Entity part, Solid3d solid, BlockTableRecord space, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        {
+            solid.Layer = part.Layer;
+            space.AppendEntity(solid);
+            ta.AddNewlyCreatedDBObject(solid, true);
+            return solid;
+        }
+
+        /// <summary>
+        /// One object of the solid's triangles, named after the part, with the part's layer colour.
+        /// </summary>
+        private static CpiObject GetPartObject(Part part, CpiObjectType type, Solid3d solid, CpiContainer networkContainer, ExportModel model, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        {
+            CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}");
+            cpiobject.objectType = type;
+            cpiobject.CpiObjectName = part.Name;
+            cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(solid);
+            cpiobject.CpiObjectTransformation(model);
+            cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
+            cpiobject.SetDBDBIMKeyProperty(part.ObjectId, cpiobject);
+            return cpiobject;
+        }
+
 
         /// <summary>
         /// Adds one structure's properties to the export object, in a fixed order: type markers,
@@ -145,8 +231,8 @@ namespace NORRIDOR.Model
         /// These names identify the definitions in the drawing; the fill methods find sets by
         /// comparing definition names with these constants.
         /// </summary>
-        private const string PipePropertyName = "PipeProperties";
-        private const string StructurePropertyName = "StructureProperties";
+        internal const string PipePropertyName = "PipeProperties";
+        internal const string StructurePropertyName = "StructureProperties";
         /// <summary>
         /// Pairs of property name and type; any type other than "Real" becomes Text in Addproperty.
         /// </summary>
@@ -289,7 +375,7 @@ namespace NORRIDOR.Model
         /// Works like the pipe fill, but reading Description, DiameterOrWidth or InnerLength may
         /// throw; a failure on one value leaves it unset and the loop goes on.
         /// </summary>
-        private static void AddPropertiesToStructuresolid(Structure strucuture, Network network, Solid3d StructureSolidBody, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        public static void AddPropertiesToStructuresolid(Structure strucuture, Network network, Solid3d StructureSolidBody, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
         {
             
             foreach (ObjectId propobjids in PropertyDataServices.GetPropertySets(StructureSolidBody))

@@ -13,6 +13,79 @@ namespace NORRIDOR.Model
     public class PressureNetworkHandling
     {
         /// <summary>
+        /// Exports every pressure network of the drawing: a PipeNetworks container with one
+        /// subcontainer per network, holding one object per pressure pipe, fitting and appurtenance
+        /// made of its solid's triangles. Each part's solid is added to the drawing on the part's
+        /// layer, carrying its filled property set.
+        /// </summary>
+        public static void ExportPressureNetwork(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            using (Transaction ta = model.Database.TransactionManager.StartTransaction())
+            {
+                PressureNetworkSolids.AddingPropertysetDefinationPipe(ta);
+                PressureNetworkSolids.AddingPropertysetDefinationFitting(ta);
+                PressureNetworkSolids.AddingPropertysetDefinationAppurtenance(ta);
+                BlockTable bt = (BlockTable)ta.GetObject(model.Database.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord space = (BlockTableRecord)ta.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+
+                // The external id differs from the gravity networks' container, which has the same name.
+                CpiContainer networksContainer = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::Pressure{CpiObjectType.PipeNetworks}");
+                networksContainer.Name = CpiObjectType.PipeNetworks.ToString();
+                foreach (ObjectId networkId in model.CivilDocument.GetPressurePipeNetworkIds())
+                {
+                    PressurePipeNetwork network = (PressurePipeNetwork)ta.GetObject(networkId, OpenMode.ForRead);
+                    CpiContainer networkContainer = new CpiContainer(CpiId.GetId(), $"{networksContainer.CivilId}_{network.Name}");
+                    networkContainer.Name = network.Name;
+                    networksContainer.SubContainers.Add(networkContainer);
+
+                    foreach (ObjectId id in network.GetPipeIds())
+                        ExportPart(id, CpiObjectType.PressurePipe, network, networkContainer, space, model, ta);
+                    foreach (ObjectId id in network.GetFittingIds())
+                        ExportPart(id, CpiObjectType.PressureFitting, network, networkContainer, space, model, ta);
+                    foreach (ObjectId id in network.GetAppurtenanceIds())
+                        ExportPart(id, CpiObjectType.Appurtenance, network, networkContainer, space, model, ta);
+                }
+                if (networksContainer.SubContainers.Count > 0) cpicontainerfile.Add(networksContainer);
+                ta.Commit();
+            }
+        }
+
+        /// <summary>
+        /// Adds one part's object to the network's container; a part that fails is left out.
+        /// </summary>
+        private static void ExportPart(ObjectId partId, CpiObjectType type, PressurePipeNetwork network, CpiContainer networkContainer, BlockTableRecord space, ExportModel model, Transaction ta)
+        {
+            try
+            {
+                PressurePart part = (PressurePart)ta.GetObject(partId, OpenMode.ForRead);
+                Solid3d solid = NetworksHandling.AddPartSolid(part, part.Solid3dBody, space, ta);
+                switch (type)
+                {
+                    case CpiObjectType.PressurePipe:
+                        PressureNetworkSolids.ApplyPropertySetDefination(solid, PressureNetworkSolids.PressurePipePropertyName, ta);
+                        PressureNetworkSolids.AddPropertiesToPipesolid((PressurePipe)part, network, solid, ta);
+                        break;
+                    case CpiObjectType.PressureFitting:
+                        PressureNetworkSolids.ApplyPropertySetDefination(solid, PressureNetworkSolids.FittingPropertyName, ta);
+                        PressureNetworkSolids.AddPropertiesTofittingsolid((PressureFitting)part, network, solid, ta);
+                        break;
+                    case CpiObjectType.Appurtenance:
+                        PressureNetworkSolids.ApplyPropertySetDefination(solid, PressureNetworkSolids.AppurtenancePropertyName, ta);
+                        PressureNetworkSolids.AddPropertiesToAppurtenancesolid((PressureAppurtenance)part, network, solid, ta);
+                        break;
+                }
+                CpiObject cpiobject = GetCpiObject($"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}", type, solid, model, part.Name);
+                cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
+                SetCPIProperties(cpiobject, type, part);
+                SetPressurePartProperties(cpiobject, type, part);
+                CivilHelper.SetExtendedDataProperties(part, cpiobject.Properties, ta);
+                cpiobject.SetDBDBIMKeyProperty(part.ObjectId, cpiobject);
+                networkContainer.Objects.Add(cpiobject);
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Builds one exported object from a solid: a fresh id from CpiId, the given external id,
         /// the type and the face vertices of sol.
         /// </summary>
@@ -73,7 +146,7 @@ namespace NORRIDOR.Model
             cpiobject.Properties.Add(new C3DSolidProperties()
             {
                 Name = $"norridor_c3d_{norridor}_networkname",
-                Value = part.Name
+                Value = part.NetworkName
             });
             cpiobject.Properties.Add(new C3DSolidProperties()
             {

@@ -31,9 +31,9 @@ namespace NORRIDOR.Model
         /// definition is created. Changing a value here leaves definitions already stored in
         /// drawings under the old name, and the fill methods then skip them.
         /// </summary>
-        const string PressurePipePropertyName = "PressurePipeProperties";
-        const string FittingPropertyName = "PressureFittingProperties";
-        const string AppurtenancePropertyName = "PressureAppurtenanceProperties";
+        internal const string PressurePipePropertyName = "PressurePipeProperties";
+        internal const string FittingPropertyName = "PressureFittingProperties";
+        internal const string AppurtenancePropertyName = "PressureAppurtenanceProperties";
 
         #region PressurePipeSolid Section
         /// <summary>
