@@ -1,4 +1,4 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with lines and COGO points, builds the
+// Plays the host's part on the stand-in of its API: opens a drawing with lines, COGO points and pipe networks, builds the
 // export model from the active Civil document and runs the export steps of CPIXMLEXPORT that are in the
 // build, as the command does once its dialog is confirmed, then writes the CPI XML file.
 using Autodesk.AutoCAD.ApplicationServices;
@@ -33,6 +33,27 @@ using (var tr = db.TransactionManager.StartTransaction())
     int number = 1;
     foreach (var (code, x) in new[] { ("SHAFT", 1005.0), ("SHAFT", 1015.0), ("TREE", 1025.0) })
         space.AppendEntity(new CogoPoint { PointNumber = number, PointName = $"P{number++}", RawDescription = code, FullDescription = code, Easting = x, Northing = 2030, Elevation = 11 });
+    layers.Add(new LayerTableRecord { Name = "Networks", Color = Color.FromRgb(0, 90, 200) });
+    Solid3d Body(double x, double y, double z, Point3d at)
+    {
+        var body = new Solid3d();
+        body.CreateBox(x, y, z);
+        body.TransformBy(Matrix3d.Displacement(at - Point3d.Origin));
+        return body;
+    }
+    var storm = Network.Add(db, "Storm 1");
+    space.AppendEntity(new Pipe(Body(20, 0.4, 0.4, new Point3d(1010, 2040, 8))) { NetworkId = storm, Layer = "Networks", Name = "Pipe 1", StyleName = "Concrete",
+        Material = "Concrete", CrossSectionalShape = SweptShapeType.Circular, InnerDiameterOrWidth = 0.3, OuterDiameterOrWidth = 0.4, WallThickness = 0.05,
+        Length3DCenterToCenter = 20, Length3DToInsideEdge = 19 });
+    space.AppendEntity(new Structure(Body(1.2, 1.2, 2.5, new Point3d(1000, 2040, 8.75))) { NetworkId = storm, Layer = "Networks", Name = "Manhole 1",
+        StyleName = "Manhole", Material = "Concrete", BoundingShape = BoundingShapeType.Cylinder, DiameterOrWidth = 1.2, Height = 2.5, WallThickness = 0.1 });
+    var water = PressurePipeNetwork.Add(db, "Water");
+    var main = new PressurePipe(Body(20, 0.2, 0.2, new Point3d(1010, 2050, 9))) { NetworkId = water, Layer = "Networks", Name = "Main 1", StyleName = "PE",
+        Material = "PE", StartPoint = new Point3d(1000, 2050, 9), EndPoint = new Point3d(1020, 2050, 9), OuterDiameter = 0.2, WallThickness = 0.02, NominalDiameter = 0.18 };
+    main.PartData.Add("ID_MATERIAL", "PE 100");
+    space.AppendEntity(main);
+    space.AppendEntity(new PressureFitting(Body(0.4, 0.4, 0.4, new Point3d(1000, 2050, 9))) { NetworkId = water, Layer = "Networks", Name = "Elbow 1", Location = new Point3d(1000, 2050, 9) });
+    space.AppendEntity(new PressureAppurtenance(Body(0.3, 0.3, 0.6, new Point3d(1020, 2050, 9))) { NetworkId = water, Layer = "Networks", Name = "Valve 1", Location = new Point3d(1020, 2050, 9) });
     tr.Commit();
 }
 
@@ -42,6 +63,8 @@ trees.Selectedvalue = ExportablePointType.Tree;
 trees.TextBoxValue = "4";
 
 var file = new CpiContainerFile();
+NetworksHandling.ExportPipe(file, model);
+PressureNetworkHandling.ExportPressureNetwork(file, model);
 LinesHandling.ExportLines(file, model);
 PointHandling.ExportPoints(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
