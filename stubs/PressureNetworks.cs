@@ -28,15 +28,7 @@ namespace Autodesk.Civil.DatabaseServices
         public ObjectIdCollection GetFittingIds() => PartIds<PressureFitting>();
         public ObjectIdCollection GetAppurtenanceIds() => PartIds<PressureAppurtenance>();
 
-        /// <summary>The parts of this network in the model space, in the order they were added.</summary>
-        private ObjectIdCollection PartIds<T>() where T : PressurePart
-        {
-            var ids = new ObjectIdCollection();
-            var space = (BlockTableRecord)Database.Lookup(((BlockTable)Database.Lookup(Database.BlockTableId))[BlockTableRecord.ModelSpace]);
-            foreach (var id in space)
-                if (Database.Lookup(id) is T part && part.NetworkId == ObjectId) ids.Add(id);
-            return ids;
-        }
+        private ObjectIdCollection PartIds<T>() where T : PressurePart => Database.NetworkPartIds(o => o is T part && part.NetworkId == ObjectId);
     }
 
     /// <summary>A part of a pressure network; it keeps the solid it is drawn as. It has no reference

@@ -47,36 +47,10 @@ namespace NORRIDOR.Model
                     networkContainer.Name = network.Name;
                     networksContainer.SubContainers.Add(networkContainer);
 
-                    foreach (ObjectId pipeId in network.GetPipeIds())
-                    {
-                        try
-                        {
-                            Pipe pipe = (Pipe)ta.GetObject(pipeId, OpenMode.ForRead);
-                            Solid3d solid = AddPartSolid(pipe, pipe.Solid3dBody, space, ta);
-                            NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.PipePropertyName, ta);
-                            NetworkSolids.AddPropertiesToPipesolid(pipe, network, solid, ta);
-                            CpiObject cpiobject = GetPartObject(pipe, CpiObjectType.Pipes, solid, networkContainer, model, ta);
-                            SetPropertiespipe(cpiobject, network, pipe);
-                            CivilHelper.SetExtendedDataProperties(pipe, cpiobject.Properties, ta);
-                            networkContainer.Objects.Add(cpiobject);
-                        }
-                        catch { }
-                    }
-                    foreach (ObjectId structureId in network.GetStructureIds())
-                    {
-                        try
-                        {
-                            Structure structure = (Structure)ta.GetObject(structureId, OpenMode.ForRead);
-                            Solid3d solid = AddPartSolid(structure, structure.Solid3dBody, space, ta);
-                            NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.StructurePropertyName, ta);
-                            NetworkSolids.AddPropertiesToStructuresolid(structure, network, solid, ta);
-                            CpiObject cpiobject = GetPartObject(structure, CpiObjectType.Structures, solid, networkContainer, model, ta);
-                            SetPropertiesStructure(cpiobject, network, structure);
-                            CivilHelper.SetExtendedDataProperties(structure, cpiobject.Properties, ta);
-                            networkContainer.Objects.Add(cpiobject);
-                        }
-                        catch { }
-                    }
+                    foreach (ObjectId id in network.GetPipeIds())
+                        ExportPart(id, CpiObjectType.Pipes, network, networkContainer, space, model, ta);
+                    foreach (ObjectId id in network.GetStructureIds())
+                        ExportPart(id, CpiObjectType.Structures, network, networkContainer, space, model, ta);
                 }
                 if (networksContainer.SubContainers.Count > 0) cpicontainerfile.Add(networksContainer);
                 ta.Commit();
@@ -96,20 +70,40 @@ namespace NORRIDOR.Model
         }
 
         /// <summary>
-        /// One object of the solid's triangles, named after the part, with the part's layer colour.
+        /// Adds one part's object, of its solid's triangles with its layer colour and properties, to
+        /// the network's container; a part that fails is left out.
         /// </summary>
-        private static CpiObject GetPartObject(Part part, CpiObjectType type, Solid3d solid, CpiContainer networkContainer, ExportModel model, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        private static void ExportPart(ObjectId partId, CpiObjectType type, Network network, CpiContainer networkContainer, BlockTableRecord space, ExportModel model, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
         {
-            CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}");
-            cpiobject.objectType = type;
-            cpiobject.CpiObjectName = part.Name;
-            cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(solid);
-            cpiobject.CpiObjectTransformation(model);
-            cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
-            cpiobject.SetDBDBIMKeyProperty(part.ObjectId, cpiobject);
-            return cpiobject;
+            try
+            {
+                Part part = (Part)ta.GetObject(partId, OpenMode.ForRead);
+                Solid3d solid = AddPartSolid(part, part.Solid3dBody, space, ta);
+                CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}");
+                cpiobject.objectType = type;
+                cpiobject.CpiObjectName = part.Name;
+                cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(solid);
+                cpiobject.CpiObjectTransformation(model);
+                cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
+                if (part is Pipe pipe)
+                {
+                    NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.PipePropertyName, ta);
+                    NetworkSolids.AddPropertiesToPipesolid(pipe, network, solid, ta);
+                    SetPropertiespipe(cpiobject, network, pipe);
+                }
+                else
+                {
+                    Structure structure = (Structure)part;
+                    NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.StructurePropertyName, ta);
+                    NetworkSolids.AddPropertiesToStructuresolid(structure, network, solid, ta);
+                    SetPropertiesStructure(cpiobject, network, structure);
+                }
+                CivilHelper.SetExtendedDataProperties(part, cpiobject.Properties, ta);
+                cpiobject.SetDBDBIMKeyProperty(part.ObjectId, cpiobject);
+                networkContainer.Objects.Add(cpiobject);
+            }
+            catch { }
         }
-
 
         /// <summary>
         /// Adds one structure's properties to the export object, in a fixed order: type markers,
