@@ -1,7 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Interval;
 using System.Collections.Generic;
 
 namespace NORRIDOR.Model
@@ -98,7 +97,7 @@ namespace NORRIDOR.Model
         {
             var poly = (Polyline3d)base.BoundaryToExport;
             Point3dCollection points = new Point3dCollection();
-            foreach (PolylineVertex3d vert in poly)
+            foreach (PolylineVertex3d vert in poly.Cast<ObjectId>().Select(id => id.GetObject(OpenMode.ForRead)))
             {
                 // Z is dropped, the same as for Polyline boundaries.
                 Point3d point = new Point3d(vert.Position.X, vert.Position.Y, 0);
@@ -116,7 +115,7 @@ namespace NORRIDOR.Model
             // flattened length is 3+4+5 = 12, while the 3D length is 3+6.40+7.07 = 16.47.
             Polyline flattenedPoly = new Polyline();
             int n = 0;
-            foreach (PolylineVertex3d vert in poly)
+            foreach (PolylineVertex3d vert in poly.Cast<ObjectId>().Select(id => id.GetObject(OpenMode.ForRead)))
             {
                 Point2d point = new Point2d(vert.Position.X, vert.Position.Y);
                 flattenedPoly.AddVertexAt(n, point, 0d, 0d, 0d);
@@ -138,7 +137,7 @@ namespace NORRIDOR.Model
         {
             var poly = (Polyline2d)base.BoundaryToExport;
             Point3dCollection points = new Point3dCollection();
-            foreach (PolylineVertex3d vert in poly)
+            foreach (PolylineVertex3d vert in poly.Cast<ObjectId>().Select(id => id.GetObject(OpenMode.ForRead)))
             {
                 points.Add(vert.Position);
             }

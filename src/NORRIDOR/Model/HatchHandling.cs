@@ -15,6 +15,56 @@ namespace NORRIDOR.Model
     public class HatchHandling
     {
         /// <summary>
+        /// Adds the Hatches container to the file: one container per hatch, holding one closed line
+        /// object per boundary loop at the hatch's elevation. Arcs of a loop are left as chords
+        /// between their ends.
+        /// </summary>
+        public static void ExportHatches(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            using (Transaction ta = model.Database.TransactionManager.StartTransaction())
+            {
+                CpiContainer hatchContainer = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::{CpiObjectType.Hatches}");
+                hatchContainer.Name = CpiObjectType.Hatches.ToString();
+
+                foreach (ExportableHatch hatch in model.Hatches)
+                {
+                    Hatch entHatch = (Hatch)ta.GetObject(hatch.ObjectId, OpenMode.ForRead);
+                    CpiContainer container = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::_Hatch_{entHatch.ObjectId.Handle.Value}");
+                    container.Name = hatch.PatternName;
+                    SetProperties(container, hatch);
+                    SetExtendedDataProperties(entHatch, container, ta);
+
+                    for (int i = 0; i < entHatch.NumberOfLoops; i++)
+                    {
+                        HatchLoop loop = entHatch.GetLoopAt(i);
+                        Point3dCollection points = new Point3dCollection();
+                        if (loop.IsPolyline)
+                            foreach (BulgeVertex vertex in loop.Polyline) points.Add(new Point3d(vertex.Vertex.X, vertex.Vertex.Y, 0));
+                        else
+                            foreach (Curve2d edge in loop.Curves) points.Add(new Point3d(edge.StartPoint.X, edge.StartPoint.Y, 0));
+                        if (points.Count == 0) continue;
+
+                        CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{container.CivilId}_{i}");
+                        // A loop that already ends at its start is not closed a second time.
+                        cpiobject.IsClosed = points[0] != points[points.Count - 1];
+                        cpiobject.CpiObjectName = $"Loop {i + 1}";
+                        cpiobject.objectType = CpiObjectType.Hatches;
+                        cpiobject.VertixofEachFace.Add(GetVerticesWithElevation(points, hatch.Elevation));
+                        cpiobject.CpiObjectTransformation(model);
+                        cpiobject.SetLayerInfo(entHatch.LayerId, entHatch.BlockId, ta, entHatch.Color);
+                        SetProperties(cpiobject, hatch);
+                        container.Objects.Add(cpiobject);
+                    }
+                    hatchContainer.SubContainers.Add(container);
+                }
+
+                // The Hatches container is only added when the drawing has a hatch.
+                if (hatchContainer.HasSubContainers) cpicontainerfile.Add(hatchContainer);
+                ta.Commit();
+            }
+        }
+
+        /// <summary>
         /// Sets the Elevation of the points to the given value and returns the 3dPoints
         /// </summary>
         public static Point3dCollection GetVerticesWithElevation(Point3dCollection Points, double Elevation)

@@ -10,9 +10,6 @@ using Autodesk.Civil.Settings;
 using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
-using NORRIDOR.Model.Export.Enum;
-using NORRIDOR.Model.Interface;
-using NORRIDOR.Model.Interval;
 using System.Collections.Generic;
 using Transaction = Autodesk.AutoCAD.DatabaseServices.Transaction;
 

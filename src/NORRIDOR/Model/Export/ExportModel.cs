@@ -1,3 +1,4 @@
+using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
 using AutoCAD.Extensions.DatabaseServices;
@@ -27,6 +28,13 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            Parcels = ParcelHandling.GetSelectedParcelCollections(Application.DocumentManager.MdiActiveDocument.Editor);
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                Hatches = Database.GetAllObjectIdsOfType<Hatch>().Select(id => id.GetObject(OpenMode.ForRead))
+                    .Select(h => new ExportableHatch(h.ObjectId) { Layer = h.Layer, PatternName = h.PatternName, Area = h.Area, Elevation = h.Elevation }).ToList();
+                ta.Commit();
+            }
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +92,15 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+
+        /// <summary>
+        /// The parcels gathered for each parcel selected before the command started; empty when none was.
+        /// </summary>
+        public List<ParcelCollection> Parcels { get; }
+
+        /// <summary>
+        /// Every hatch of the drawing.
+        /// </summary>
+        public List<ExportableHatch> Hatches { get; }
     }
 }
