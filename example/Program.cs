@@ -1,12 +1,13 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with lines and COGO points, builds the
-// export model from the active Civil document and runs the export steps of CPIXMLEXPORT that are in the
-// build, as the command does once its dialog is confirmed, then writes the CPI XML file.
+// Plays the host's part on the stand-in of its API: opens a drawing with lines, COGO points, parcels and a
+// hatch, builds the export model from the active Civil document and runs the export steps of CPIXMLEXPORT
+// that are in the build, as the command does once its dialog is confirmed, then writes the CPI XML file.
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
+using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
@@ -33,8 +34,22 @@ using (var tr = db.TransactionManager.StartTransaction())
     int number = 1;
     foreach (var (code, x) in new[] { ("SHAFT", 1005.0), ("SHAFT", 1015.0), ("TREE", 1025.0) })
         space.AppendEntity(new CogoPoint { PointNumber = number, PointName = $"P{number++}", RawDescription = code, FullDescription = code, Easting = x, Northing = 2030, Elevation = 11 });
+    layers.Add(new LayerTableRecord { Name = "Parcels", Color = Color.FromRgb(0, 160, 0) });
+    var site = Site.Create(CivilApplication.ActiveDocument, "Example Site");
+    foreach (var (name, x) in new[] { ("Lot 1", 1000.0), ("Lot 2", 1025.0) })
+    {
+        var boundary = new Polyline { Closed = true };
+        foreach (var (i, dx, dy) in new[] { (0, 0, 0), (1, 25, 0), (2, 25, 20), (3, 0, 20) }) boundary.AddVertexAt(i, new Point2d(x + dx, 2040 + dy), 0, 0, 0);
+        space.AppendEntity(new Parcel(site, boundary) { Name = name, StyleName = "Property", Layer = "Parcels" });
+    }
+    var paving = new Hatch { PatternName = "ANSI31", Elevation = 10, Layer = "Kerbs" };
+    paving.AppendLoop(new HatchLoop(HatchLoopTypes.External, new Point2d(1000, 1980), new Point2d(1030, 1980), new Point2d(1030, 1990), new Point2d(1000, 1990)));
+    paving.AppendLoop(new HatchLoop(HatchLoopTypes.Default, new Point2d(1010, 1983), new Point2d(1015, 1983), new Point2d(1015, 1987)));
+    space.AppendEntity(paving);
     tr.Commit();
 }
+// the parcels are exported when one is selected before the command starts
+Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new[] { db.GetAllObjectIdsOfType<Parcel>().First().OId });
 
 var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = Path.Combine(folder, "Example_Site.xml") };
 var trees = model.Families_Point.Single(f => f.Name == "TREE");
@@ -43,6 +58,8 @@ trees.TextBoxValue = "4";
 
 var file = new CpiContainerFile();
 LinesHandling.ExportLines(file, model);
+ParcelHandling.ExportParcels(file, model);
 PointHandling.ExportPoints(file, model);
+HatchHandling.ExportHatches(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");
