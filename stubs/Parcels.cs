@@ -19,33 +19,31 @@ namespace Autodesk.Civil.DatabaseServices
     /// vertices of a 2D or 3D polyline boundary enter the database with the parcel.</summary>
     public partial class Parcel : Autodesk.AutoCAD.DatabaseServices.Entity
     {
-        private readonly Curve baseCurve;
-
         /// <summary>Stand-in only: a parcel of the site bounded by the curve.</summary>
         public Parcel(ObjectId siteId, Curve baseCurve)
         {
             SiteId = siteId;
-            this.baseCurve = baseCurve;
+            BaseCurve = baseCurve;
         }
 
         public ObjectId SiteId { get; }
         public string Name { get; set; }
         public string StyleName { get; set; }
         public string Description { get; set; }
-        public Curve BaseCurve => baseCurve;
+        public Curve BaseCurve { get; }
 
-        public double Area => baseCurve switch
+        public double Area => BaseCurve switch
         {
             Polyline p => p.Area,
             Polyline2d p => p.Area,
             Polyline3d p => Math.Abs(Curve.SignedArea(p.Vertices.Select(v => v.Position).ToList())),
-            _ => throw new NotSupportedException($"the stand-in has no area for a {baseCurve?.GetType().Name} boundary"),
+            _ => throw new NotSupportedException($"the stand-in has no area for a {BaseCurve?.GetType().Name} boundary"),
         };
 
         internal override void OnAdded()
         {
-            if (baseCurve is Polyline3d p3) p3.AddVertices(ObjectId);
-            if (baseCurve is Polyline2d p2) p2.AddVertices(ObjectId);
+            if (BaseCurve is Polyline3d p3) p3.AddVertices(ObjectId);
+            if (BaseCurve is Polyline2d p2) p2.AddVertices(ObjectId);
         }
     }
 }
