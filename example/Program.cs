@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
+using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
@@ -63,8 +64,22 @@ using (var tr = db.TransactionManager.StartTransaction())
     space.AppendEntity(main);
     space.AppendEntity(new PressureFitting(Body(0.4, 0.4, 0.4, new Point3d(1000, 2050, 9))) { NetworkId = water, Layer = "Networks", Name = "Elbow 1", Location = new Point3d(1000, 2050, 9) });
     space.AppendEntity(new PressureAppurtenance(Body(0.3, 0.3, 0.6, new Point3d(1020, 2050, 9))) { NetworkId = water, Layer = "Networks", Name = "Valve 1", Location = new Point3d(1020, 2050, 9) });
+    layers.Add(new LayerTableRecord { Name = "Parcels", Color = Color.FromRgb(0, 160, 0) });
+    var site = Site.Create(CivilApplication.ActiveDocument, "Example Site");
+    foreach (var (name, x) in new[] { ("Lot 1", 1000.0), ("Lot 2", 1025.0) })
+    {
+        var boundary = new Polyline { Closed = true };
+        foreach (var (i, dx, dy) in new[] { (0, 0, 0), (1, 25, 0), (2, 25, 20), (3, 0, 20) }) boundary.AddVertexAt(i, new Point2d(x + dx, 2040 + dy), 0, 0, 0);
+        space.AppendEntity(new Parcel(site, boundary) { Name = name, StyleName = "Property", Layer = "Parcels" });
+    }
+    var paving = new Hatch { PatternName = "ANSI31", Elevation = 10, Layer = "Kerbs" };
+    paving.AppendLoop(new HatchLoop(HatchLoopTypes.External, new Point2d(1000, 1980), new Point2d(1030, 1980), new Point2d(1030, 1990), new Point2d(1000, 1990)));
+    paving.AppendLoop(new HatchLoop(HatchLoopTypes.Default, new Point2d(1010, 1983), new Point2d(1015, 1983), new Point2d(1015, 1987)));
+    space.AppendEntity(paving);
     tr.Commit();
 }
+// the parcels are exported when one is selected before the command starts
+Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new[] { db.GetAllObjectIdsOfType<Parcel>().First().OId });
 
 var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = Path.Combine(folder, "Example_Site.xml") };
 var trees = model.Families_Point.Single(f => f.Name == "TREE");
@@ -76,6 +91,8 @@ SurfacesHandling.ExportSurfaces(file, model);
 NetworksHandling.ExportPipe(file, model);
 PressureNetworkHandling.ExportPressureNetwork(file, model);
 LinesHandling.ExportLines(file, model);
+ParcelHandling.ExportParcels(file, model);
 PointHandling.ExportPoints(file, model);
+HatchHandling.ExportHatches(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

@@ -110,16 +110,3 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 }
-
-namespace Autodesk.AutoCAD.EditorInput
-{
-    public partial class Editor { }
-}
-
-namespace Autodesk.AutoCAD.ApplicationServices
-{
-    public partial class Document
-    {
-        public EditorInput.Editor Editor { get; } = new();
-    }
-}
