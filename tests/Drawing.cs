@@ -1,3 +1,4 @@
+using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -68,6 +69,19 @@ public sealed class Drawing : IDisposable
             PointNumber = number, PointName = name, RawDescription = code, FullDescription = code,
             Easting = location.X, Northing = location.Y, Elevation = location.Z,
         }, layer);
+
+    /// <summary>Attaches a property set of the named definition, made on first use, with the given values.</summary>
+    public void PropertySet(DBObject obj, string name, params (string Property, object Value)[] values)
+    {
+        var definitions = new DictionaryPropertySetDefinitions(Database);
+        var definition = definitions.Records.Select(id => (PropertySetDefinition)Transaction.GetObject(id, OpenMode.ForRead)).FirstOrDefault(d => d.Name == name);
+        if (definition == null) definitions.AddNewRecord(name, definition = new PropertySetDefinition());
+        foreach (var (property, _) in values)
+            if (definition.Definitions.All(d => d.Name != property)) definition.Definitions.Add(new PropertyDefinition { Name = property });
+        PropertyDataServices.AddPropertySet(obj, definition.ObjectId);
+        var set = (PropertySet)Transaction.GetObject(PropertyDataServices.GetPropertySets(obj).Last(), OpenMode.ForWrite);
+        foreach (var (property, value) in values) set.SetAt(set.PropertyNameToId(property), value);
+    }
 
     /// <summary>Writes the file and reads it back.</summary>
     public static XElement Write(Model.Common.CpiContainerFile file, Model.Export.ExportModel model)

@@ -13,6 +13,16 @@ namespace NORRIDOR.Model
     public partial class CorridorsHandling
     {
         /// <summary>
+        /// Adds one container per corridor of the model's corridor solids to the file.
+        /// </summary>
+        public static void ExportCorridors(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            PropertiesComponents.LocalCorridorContainers.Clear();
+            CreateCorridorCpiObjects(model);
+            foreach (CpiContainer container in PropertiesComponents.LocalCorridorContainers) cpicontainerfile.Add(container);
+        }
+
+        /// <summary>
         /// Appends one ExportableCorridor per corridor solid to the shared exportable list without
         /// clearing it, so calling this twice adds duplicates.
         /// </summary>

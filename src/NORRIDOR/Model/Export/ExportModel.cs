@@ -27,6 +27,14 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            PropertiesComponents.ListOfExportableCorridors.Clear();
+            CorridorsHandling.ExportCorridorPropertySets(Database.GetAllObjectIdsOfType<Solid3d>().ToList());
+            Corridors = PropertiesComponents.ListOfExportableCorridors.ToList();
+            Families_Corridor = Corridors.GroupBy(c => c.CorridorName).Select(corridor => new CpiFamily
+            {
+                Name = corridor.Key,
+                Members = corridor.Select(c => c.RegionName).Distinct().Select(region => new CpiFamily { Name = region, ToolTip = corridor.Key }).ToList()
+            }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +92,15 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+
+        /// <summary>
+        /// The corridor solids, the solids that carry a corridor property set.
+        /// </summary>
+        public List<ExportableCorridor> Corridors { get; }
+
+        /// <summary>
+        /// One family per corridor, with one member per region whose ToolTip is the corridor's name.
+        /// </summary>
+        public List<CpiFamily> Families_Corridor { get; }
     }
 }
