@@ -69,6 +69,9 @@ public class CorridorsTests
         var xml = Export();
 
         Assert.Equal(new[] { "Road A", "Straße B" }, xml.Element("objectSection").Element("rootContainer").Elements("container").Select(c => c.Attribute("name").Value));
+        // two solids in one region make no other subcontainer: each id of the ID mapping is written in the file
+        var written = xml.Descendants().Select(e => (string)e.Attribute("ID")).ToHashSet();
+        Assert.All(xml.Element("IDMapping").Elements("ID"), id => Assert.Contains(id.Attribute("k").Value, written));
         var objects = Objects(xml);
         Assert.Equal(new[] { "Road A/R1/Pave Left", "Road A/R1/Pave Right", "Road A/R2/Base Left", "Road A/0+100-0+200/Kerb Right", "Straße B/Bereich 1/Asphalt Links" }, objects.Keys);
         var triangles = Triangles(xml, objects["Road A/R1/Pave Left"]);

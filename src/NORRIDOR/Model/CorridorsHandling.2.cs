@@ -143,7 +143,7 @@ namespace NORRIDOR.Model
                             subcontainer.Name = Solid.RegionName;
                             CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Add(subcontainer);
                         }
-                        else if (!CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Where(s => s.Name == (Solid.SegmentStartStation + "-" + Solid.SegmentEndStation)).Any())
+                        else if (!string.IsNullOrEmpty(Solid.SegmentEndStation) && !CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Where(s => s.Name == (Solid.SegmentStartStation + "-" + Solid.SegmentEndStation)).Any())
                         {
                             var subcontainer = new CpiContainer(CpiId.GetId(), basename + "_" + Solid.SegmentStartStation + "-" + Solid.SegmentEndStation);
                             subcontainer.Name = Solid.SegmentStartStation + "-" + Solid.SegmentEndStation;
