@@ -30,14 +30,6 @@ public class CorridorsTests
                 .Select(o => (key: $"{c.Attribute("name").Value}/{s.Attribute("name").Value}/{o.Attribute("name").Value}", o))))
             .ToDictionary(x => x.key, x => x.o);
 
-    /// <summary>The object's triangles, each as its three corner points.</summary>
-    static List<Point3d[]> Triangles(XElement xml, XElement obj)
-    {
-        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
-        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d((double)p.Attribute("x"), (double)p.Attribute("y"), (double)p.Attribute("z")));
-        return data.Descendants("t").Select(t => new[] { "p1", "p2", "p3" }.Select(a => points[t.Attribute(a).Value]).ToArray()).ToList();
-    }
-
     /// <summary>A box solid of size 2 in model space with English corridor property sets.</summary>
     static Solid3d CorridorSolid(Drawing dwg, Point3d center, string corridor, string region, string code, string side)
     {
@@ -74,7 +66,7 @@ public class CorridorsTests
         Assert.All(xml.Element("IDMapping").Elements("ID"), id => Assert.Contains(id.Attribute("k").Value, written));
         var objects = Objects(xml);
         Assert.Equal(new[] { "Road A/R1/Pave Left", "Road A/R1/Pave Right", "Road A/R2/Base Left", "Road A/0+100-0+200/Kerb Right", "Straße B/Bereich 1/Asphalt Links" }, objects.Keys);
-        var triangles = Triangles(xml, objects["Road A/R1/Pave Left"]);
+        var triangles = Drawing.Triangles(xml, objects["Road A/R1/Pave Left"]);
         Assert.Equal(12, triangles.Count);
         Assert.All(triangles.SelectMany(t => t), p => Assert.True(Math.Abs(p.X) == 1 && Math.Abs(p.Y) == 1 && (p.Z == 0 || p.Z == 2), p.ToString()));
         Assert.Equal("90,80,70", Drawing.Colour(xml, objects["Road A/R1/Pave Left"]));

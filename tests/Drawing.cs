@@ -100,6 +100,14 @@ public sealed class Drawing : IDisposable
         return data.Element("pl").Attribute("points").Value.Split(' ').Select(n => points[n]).ToList();
     }
 
+    /// <summary>The object's triangles, each as its three corner points.</summary>
+    public static List<Point3d[]> Triangles(XElement xml, XElement obj)
+    {
+        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
+        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d((double)p.Attribute("x"), (double)p.Attribute("y"), (double)p.Attribute("z")));
+        return data.Descendants("t").Select(t => new[] { "p1", "p2", "p3" }.Select(a => points[t.Attribute(a).Value]).ToArray()).ToList();
+    }
+
     /// <summary>The object's properties as "name=value".</summary>
     public static List<string> Properties(XElement xml, XElement obj)
         => xml.Descendants("property").Where(p => p.Attribute("refID").Value == obj.Attribute("ID").Value)

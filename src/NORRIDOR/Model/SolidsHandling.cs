@@ -16,6 +16,34 @@ namespace NORRIDOR.Model
     public class SolidsHandling
     {
         /// <summary>
+        /// Adds the Solids container, one object per solid of the model, to the file.
+        /// </summary>
+        public static void ExportSolids(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            using (Transaction ta = model.Database.TransactionManager.StartTransaction())
+            {
+                CpiContainer solidContainer = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::{CpiObjectType.Solids}");
+                solidContainer.Name = CpiObjectType.Solids.ToString();
+                foreach (ExportableSolid Solid in model.Solids)
+                {
+                    Solid3d sol = (Solid3d)ta.GetObject(Solid.ObjectId.OId, OpenMode.ForRead);
+                    var cpiobject = new CpiObject(CpiId.GetId(), $"{model.DrawingName}::_Solid_{Solid.ObjectId.OId.Handle.Value}");
+                    cpiobject.CpiObjectName = sol.GetType().Name;
+                    cpiobject.objectType = CpiObjectType.Solids;
+                    cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(sol);
+                    cpiobject.CpiObjectTransformation(model);
+                    cpiobject.SetLayerInfo(sol.LayerId, sol.BlockId, ta, sol.Color);
+                    SetProperties(Solid, cpiobject);
+                    CivilHelper.SetExtendedDataProperties(sol, cpiobject.Properties, ta);
+                    cpiobject.SetDBDBIMKeyProperty(Solid.ObjectId, cpiobject);
+                    solidContainer.Objects.Add(cpiobject);
+                }
+                if (solidContainer.HasObjects) cpicontainerfile.Add(solidContainer);
+                ta.Commit();
+            }
+        }
+
+        /// <summary>
         /// Adds five properties in a fixed order. Area and volume are always labelled m2 and m3 and
         /// passed on as read, whatever units the drawing uses.
         /// </summary>

@@ -35,6 +35,7 @@ namespace NORRIDOR.Model.Export
                 Name = corridor.Key,
                 Members = corridor.Select(c => c.RegionName).Distinct().Select(region => new CpiFamily { Name = region, ToolTip = corridor.Key }).ToList()
             }).ToList();
+            Solids = GetSolids();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -102,5 +103,25 @@ namespace NORRIDOR.Model.Export
         /// One family per corridor, with one member per region whose ToolTip is the corridor's name.
         /// </summary>
         public List<CpiFamily> Families_Corridor { get; }
+
+        /// <summary>
+        /// Every 3D solid of the drawing that is not a corridor solid.
+        /// </summary>
+        public List<ExportableSolid> Solids { get; }
+
+        private List<ExportableSolid> GetSolids()
+        {
+            var solids = new List<ExportableSolid>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId<Solid3d> solidId in Database.GetAllObjectIdsOfType<Solid3d>())
+                {
+                    Solid3d solid = (Solid3d)ta.GetObject(solidId.OId, OpenMode.ForRead);
+                    if (CorridorsHandling.IsCorridorSolid(solid, ta)) continue;
+                    solids.Add(new ExportableSolid(solidId) { LayerName = solid.Layer, Area = solid.Area, Volume = solid.MassProperties.Volume });
+                }
+            }
+            return solids;
+        }
     }
 }
