@@ -2,6 +2,7 @@
 // the export steps take, builds the export model from the active Civil document and runs the export steps
 // of CPIXMLEXPORT that are in the build, as the command does once its dialog is confirmed, then writes the
 // CPI XML file.
+using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -76,6 +77,32 @@ using (var tr = db.TransactionManager.StartTransaction())
     paving.AppendLoop(new HatchLoop(HatchLoopTypes.External, new Point2d(1000, 1980), new Point2d(1030, 1980), new Point2d(1030, 1990), new Point2d(1000, 1990)));
     paving.AppendLoop(new HatchLoop(HatchLoopTypes.Default, new Point2d(1010, 1983), new Point2d(1015, 1983), new Point2d(1015, 1987)));
     space.AppendEntity(paving);
+
+    // a corridor whose two regions each left a pavement solid tagged by its corridor property set, and a
+    // plain solid (a wall) beside it
+    layers.Add(new LayerTableRecord { Name = "Corridor", Color = Color.FromRgb(120, 120, 120) });
+    layers.Add(new LayerTableRecord { Name = "Walls", Color = Color.FromRgb(180, 60, 40) });
+    space.AppendEntity(new Corridor { Name = "Main Road" });
+    var identity = new PropertySetDefinition();
+    foreach (var name in new[] { "CorridorName", "RegionName", "CodeName", "Side" }) identity.Definitions.Add(new PropertyDefinition { Name = name });
+    new DictionaryPropertySetDefinitions(db).AddNewRecord(CorridorsHandling.CorridorIdentityEN, identity);
+    Solid3d Box(string layer, double x, double y, double z, Point3d center)
+    {
+        var solid = new Solid3d { Layer = layer };
+        solid.CreateBox(x, y, z);
+        solid.TransformBy(Matrix3d.Displacement(center - Point3d.Origin));
+        space.AppendEntity(solid);
+        return solid;
+    }
+    foreach (var (region, x) in new[] { ("Region 1", 1005.0), ("Region 2", 1015.0) })
+    {
+        var pavement = Box("Corridor", 10, 7, 0.3, new Point3d(x, 2050, 9.85));
+        PropertyDataServices.AddPropertySet(pavement, identity.ObjectId);
+        var set = (PropertySet)tr.GetObject(PropertyDataServices.GetPropertySets(pavement)[0], OpenMode.ForWrite);
+        foreach (var (name, value) in new[] { ("CorridorName", "Main Road"), ("RegionName", region), ("CodeName", "Pave"), ("Side", "Left") })
+            set.SetAt(set.PropertyNameToId(name), value);
+    }
+    Box("Walls", 20, 0.3, 2, new Point3d(1010, 2055, 11));
     tr.Commit();
 }
 // the parcels are exported when one is selected before the command starts
@@ -90,9 +117,11 @@ var file = new CpiContainerFile();
 SurfacesHandling.ExportSurfaces(file, model);
 NetworksHandling.ExportPipe(file, model);
 PressureNetworkHandling.ExportPressureNetwork(file, model);
+CorridorsHandling.ExportCorridors(file, model);
 LinesHandling.ExportLines(file, model);
 ParcelHandling.ExportParcels(file, model);
 PointHandling.ExportPoints(file, model);
 HatchHandling.ExportHatches(file, model);
+SolidsHandling.ExportSolids(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

@@ -13,6 +13,16 @@ namespace NORRIDOR.Model
     public partial class CorridorsHandling
     {
         /// <summary>
+        /// Adds one container per corridor of the model's corridor solids to the file.
+        /// </summary>
+        public static void ExportCorridors(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            PropertiesComponents.LocalCorridorContainers.Clear();
+            CreateCorridorCpiObjects(model);
+            foreach (CpiContainer container in PropertiesComponents.LocalCorridorContainers) cpicontainerfile.Add(container);
+        }
+
+        /// <summary>
         /// Appends one ExportableCorridor per corridor solid to the shared exportable list without
         /// clearing it, so calling this twice adds duplicates.
         /// </summary>
@@ -133,7 +143,7 @@ namespace NORRIDOR.Model
                             subcontainer.Name = Solid.RegionName;
                             CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Add(subcontainer);
                         }
-                        else if (!CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Where(s => s.Name == (Solid.SegmentStartStation + "-" + Solid.SegmentEndStation)).Any())
+                        else if (!string.IsNullOrEmpty(Solid.SegmentEndStation) && !CorridorContainer.Where(n => n.Name == Solid.CorridorName).FirstOrDefault().SubContainers.Where(s => s.Name == (Solid.SegmentStartStation + "-" + Solid.SegmentEndStation)).Any())
                         {
                             var subcontainer = new CpiContainer(CpiId.GetId(), basename + "_" + Solid.SegmentStartStation + "-" + Solid.SegmentEndStation);
                             subcontainer.Name = Solid.SegmentStartStation + "-" + Solid.SegmentEndStation;

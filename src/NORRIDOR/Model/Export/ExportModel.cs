@@ -35,6 +35,15 @@ namespace NORRIDOR.Model.Export
                     .Select(h => new ExportableHatch(h.ObjectId) { Layer = h.Layer, PatternName = h.PatternName, Area = h.Area, Elevation = h.Elevation }).ToList();
                 ta.Commit();
             }
+            PropertiesComponents.ListOfExportableCorridors.Clear();
+            CorridorsHandling.ExportCorridorPropertySets(Database.GetAllObjectIdsOfType<Solid3d>().ToList());
+            Corridors = PropertiesComponents.ListOfExportableCorridors.ToList();
+            Families_Corridor = Corridors.GroupBy(c => c.CorridorName).Select(corridor => new CpiFamily
+            {
+                Name = corridor.Key,
+                Members = corridor.Select(c => c.RegionName).Distinct().Select(region => new CpiFamily { Name = region, ToolTip = corridor.Key }).ToList()
+            }).ToList();
+            Solids = GetSolids();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -102,5 +111,33 @@ namespace NORRIDOR.Model.Export
         /// Every hatch of the drawing.
         /// </summary>
         public List<ExportableHatch> Hatches { get; }
+        /// The corridor solids, the solids that carry a corridor property set.
+        /// </summary>
+        public List<ExportableCorridor> Corridors { get; }
+
+        /// <summary>
+        /// One family per corridor, with one member per region whose ToolTip is the corridor's name.
+        /// </summary>
+        public List<CpiFamily> Families_Corridor { get; }
+
+        /// <summary>
+        /// Every 3D solid of the drawing that is not a corridor solid.
+        /// </summary>
+        public List<ExportableSolid> Solids { get; }
+
+        private List<ExportableSolid> GetSolids()
+        {
+            var solids = new List<ExportableSolid>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId<Solid3d> solidId in Database.GetAllObjectIdsOfType<Solid3d>())
+                {
+                    Solid3d solid = (Solid3d)ta.GetObject(solidId.OId, OpenMode.ForRead);
+                    if (CorridorsHandling.IsCorridorSolid(solid, ta)) continue;
+                    solids.Add(new ExportableSolid(solidId) { LayerName = solid.Layer, Area = solid.Area, Volume = solid.MassProperties.Volume });
+                }
+            }
+            return solids;
+        }
     }
 }
