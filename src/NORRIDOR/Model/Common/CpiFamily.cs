@@ -31,5 +31,15 @@ namespace NORRIDOR.Model.Common
         /// The size typed for a point code's shape, in metres.
         /// </summary>
         public string TextBoxValue { get; set; }
+
+        /// <summary>
+        /// The representation chosen for a block name.
+        /// </summary>
+        public ExportableBlockType SelectedvalueBlock { get; set; }
+
+        /// <summary>
+        /// The size typed for a block name's shape, in metres.
+        /// </summary>
+        public double TextBoxValueBlock { get; set; }
     }
 }

@@ -27,6 +27,15 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                var blockhandling = new Blockhandling();
+                blockhandling.ListoutBlocks(ta);
+                Blocks = blockhandling.ListofBlock;
+                ta.Commit();
+            }
+            // A block name's family starts with the type guessed for its first reference.
+            Families_Block = Blocks.GroupBy(b => b.BlockName).Select(g => new CpiFamily { Name = g.Key, SelectedvalueBlock = g.First().Type }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +93,15 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+
+        /// <summary>
+        /// Every block reference of the drawing.
+        /// </summary>
+        public List<ExportableBlock> Blocks { get; }
+
+        /// <summary>
+        /// One family per block name.
+        /// </summary>
+        public List<CpiFamily> Families_Block { get; }
     }
 }
