@@ -1,6 +1,7 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with lines and COGO points, builds the
-// export model from the active Civil document and runs the export steps of CPIXMLEXPORT that are in the
-// build, as the command does once its dialog is confirmed, then writes the CPI XML file.
+// Plays the host's part on the stand-in of its API: opens a drawing with lines, COGO points and block
+// references, builds the export model from the active Civil document and runs the export steps of
+// CPIXMLEXPORT that are in the build, as the command does once its dialog is confirmed, then writes the
+// CPI XML file.
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -33,6 +34,27 @@ using (var tr = db.TransactionManager.StartTransaction())
     int number = 1;
     foreach (var (code, x) in new[] { ("SHAFT", 1005.0), ("SHAFT", 1015.0), ("TREE", 1025.0) })
         space.AppendEntity(new CogoPoint { PointNumber = number, PointName = $"P{number++}", RawDescription = code, FullDescription = code, Easting = x, Northing = 2030, Elevation = 11 });
+    layers.Add(new LayerTableRecord { Name = "Signs", Color = Color.FromRgb(220, 30, 30) });
+    var blocks = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+    ObjectId Block(string name, params Entity[] entities)
+    {
+        var block = new BlockTableRecord { Name = name };
+        var id = blocks.Add(block);
+        foreach (var entity in entities) block.AppendEntity(entity);
+        return id;
+    }
+    var post = new Solid3d { Layer = "Kerbs" };
+    post.CreateBox(0.1, 0.1, 2);
+    post.TransformBy(Matrix3d.Displacement(new Vector3d(0, 0, 1)));
+    var plate = new Solid3d { Layer = "Signs" };
+    plate.CreateBox(0.6, 0.05, 0.6);
+    plate.TransformBy(Matrix3d.Displacement(new Vector3d(0, 0, 2.3)));
+    var sign = space.AppendEntity(new BlockReference(new Point3d(1010, 2005, 10), Block("SIGN", post, plate)));
+    ((BlockReference)tr.GetObject(sign, OpenMode.ForWrite)).AttributeCollection.AppendAttribute(new AttributeReference { Tag = "VKZ_CIVIL3D", TextString = "205" });
+    var lamp = Block("LAMP");
+    foreach (var x in new[] { 1000.0, 1030.0 })
+        space.AppendEntity(new BlockReference(new Point3d(x, 2025, 10), lamp));
+    space.AppendEntity(new BlockReference(new Point3d(1035, 2030, 10), Block("BENCH")));
     tr.Commit();
 }
 
@@ -40,9 +62,13 @@ var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = Pat
 var trees = model.Families_Point.Single(f => f.Name == "TREE");
 trees.Selectedvalue = ExportablePointType.Tree;
 trees.TextBoxValue = "4";
+var lamps = model.Families_Block.Single(f => f.Name == "LAMP");
+lamps.SelectedvalueBlock = ExportableBlockType.CUBE;
+lamps.TextBoxValueBlock = 0.5;
 
 var file = new CpiContainerFile();
 LinesHandling.ExportLines(file, model);
 PointHandling.ExportPoints(file, model);
+Blockhandling.ExportBlocks(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

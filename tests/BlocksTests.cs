@@ -1,3 +1,5 @@
+using Autodesk.Aec.PropertyData;
+using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.ApplicationServices;
@@ -30,7 +32,7 @@ public class BlocksTests
     static string Box(XElement xml, XElement obj)
     {
         var p = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value).Elements("p").ToList();
-        string C(Func<XElement, double> f) => $"{p.Min(f)}..{p.Max(f)}";
+        string C(Func<XElement, double> f) => $"{Math.Round(p.Min(f), 6)}..{Math.Round(p.Max(f), 6)}";
         return $"{C(q => (double)q.Attribute("x"))} {C(q => (double)q.Attribute("y"))} {C(q => (double)q.Attribute("z"))}";
     }
 
@@ -79,5 +81,47 @@ public class BlocksTests
         Assert.Equal(new[] { "cpiComponentType=point", "norridor_c3d_ComponentType=block", "norridor_c3d_block_representation=point", "norridor_c3d_block_name=BENCH",
             "norridor_c3d_block_layer=Signs", "norridor_c3d_block_X=120", "norridor_c3d_block_Y=70", "norridor_c3d_block_Z=2", "Owner=Town" },
             Drawing.Properties(xml, point).Skip(1));
+    }
+
+    [Fact]
+    public void TreeBlockIsACompositeOfCrownAndTrunkCarryingTheBlocksPropertySetOnce()
+    {
+        using var dwg = new Drawing();
+        var oak = Reference(dwg, dwg.Block("OAK", Drawing.NewBox(1, new Point3d(0, 0, 0.5))), new Point3d(10, 20, 3));
+        var set = new PropertySetDefinition();
+        set.Definitions.Add(new PropertyDefinition { Name = "Age", DataType = DataType.Integer, DefaultData = 40 });
+        new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Tree", set);
+        PropertyDataServices.AddPropertySet(oak, set.ObjectId);
+        var model = new ExportModel(CivilApplication.ActiveDocument);
+        model.Families_Block[0].SelectedvalueBlock = ExportableBlockType.Tree;
+        model.Families_Block[0].TextBoxValueBlock = 2;
+
+        var xml = Export(model);
+
+        var tree = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "OAK");
+        Assert.Equal("true", (string)tree.Attribute("composite"));
+        Assert.Contains("norridor_c3d_block_representation=tree", Drawing.Properties(xml, tree));
+        Assert.Single(Drawing.Properties(xml, tree), "Tree_Age=40");
+        var parts = tree.Elements("object3D").ToList();
+        Assert.Equal(new[] { "top", "base" }, parts.Select(o => (string)o.Attribute("name")));
+        Assert.Contains("norridor_c3d_topdiameter=2", Drawing.Properties(xml, parts[0]));
+        // the trunk stands on the insertion point; the reference point is the block's lower corner, (9.5, 19.5)
+        Assert.Equal("0.3..0.7 0.3..0.7 3..7", Box(xml, parts[1]));
+    }
+
+    [Fact]
+    public void OnlyAnExactRoadTagMakesABlockExplodeAndAnUntickedDrawingWritesNoBlocksContainer()
+    {
+        using var dwg = new Drawing();
+        Reference(dwg, dwg.Block("MARK"), new Point3d(0, 0, 0), "0", ("Owner", "Town"), ("MARKIERUNG_CIVIL3D", "Z1"));
+        Reference(dwg, dwg.Block("LOWER"), new Point3d(1, 0, 0), "0", ("vkz_civil3d", "205"));
+        var model = new ExportModel(CivilApplication.ActiveDocument);
+        Assert.Equal(new[] { "MARK:Explode", "LOWER:CPIPOINT" }, model.Families_Block.Select(f => $"{f.Name}:{f.SelectedvalueBlock}"));
+        model.Families_Block.ForEach(f => f.Export = false);
+
+        var file = new CpiContainerFile();
+        Blockhandling.ExportBlocks(file, model);
+
+        Assert.Empty(file.Containers);
     }
 }
