@@ -103,6 +103,27 @@ using (var tr = db.TransactionManager.StartTransaction())
             set.SetAt(set.PropertyNameToId(name), value);
     }
     Box("Walls", 20, 0.3, 2, new Point3d(1010, 2055, 11));
+    layers.Add(new LayerTableRecord { Name = "Signs", Color = Color.FromRgb(220, 30, 30) });
+    var blocks = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+    ObjectId Block(string name, params Entity[] entities)
+    {
+        var block = new BlockTableRecord { Name = name };
+        var id = blocks.Add(block);
+        foreach (var entity in entities) block.AppendEntity(entity);
+        return id;
+    }
+    var post = new Solid3d { Layer = "Kerbs" };
+    post.CreateBox(0.1, 0.1, 2);
+    post.TransformBy(Matrix3d.Displacement(new Vector3d(0, 0, 1)));
+    var plate = new Solid3d { Layer = "Signs" };
+    plate.CreateBox(0.6, 0.05, 0.6);
+    plate.TransformBy(Matrix3d.Displacement(new Vector3d(0, 0, 2.3)));
+    var sign = space.AppendEntity(new BlockReference(new Point3d(1010, 2005, 10), Block("SIGN", post, plate)));
+    ((BlockReference)tr.GetObject(sign, OpenMode.ForWrite)).AttributeCollection.AppendAttribute(new AttributeReference { Tag = "VKZ_CIVIL3D", TextString = "205" });
+    var lamp = Block("LAMP");
+    foreach (var x in new[] { 1000.0, 1030.0 })
+        space.AppendEntity(new BlockReference(new Point3d(x, 2025, 10), lamp));
+    space.AppendEntity(new BlockReference(new Point3d(1035, 2030, 10), Block("BENCH")));
     tr.Commit();
 }
 // the parcels are exported when one is selected before the command starts
@@ -112,6 +133,9 @@ var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = Pat
 var trees = model.Families_Point.Single(f => f.Name == "TREE");
 trees.Selectedvalue = ExportablePointType.Tree;
 trees.TextBoxValue = "4";
+var lamps = model.Families_Block.Single(f => f.Name == "LAMP");
+lamps.SelectedvalueBlock = ExportableBlockType.CUBE;
+lamps.TextBoxValueBlock = 0.5;
 
 var file = new CpiContainerFile();
 SurfacesHandling.ExportSurfaces(file, model);
@@ -123,5 +147,6 @@ ParcelHandling.ExportParcels(file, model);
 PointHandling.ExportPoints(file, model);
 HatchHandling.ExportHatches(file, model);
 SolidsHandling.ExportSolids(file, model);
+Blockhandling.ExportBlocks(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

@@ -44,6 +44,15 @@ namespace NORRIDOR.Model.Export
                 Members = corridor.Select(c => c.RegionName).Distinct().Select(region => new CpiFamily { Name = region, ToolTip = corridor.Key }).ToList()
             }).ToList();
             Solids = GetSolids();
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                var blockhandling = new Blockhandling();
+                blockhandling.ListoutBlocks(ta);
+                Blocks = blockhandling.ListofBlock;
+                ta.Commit();
+            }
+            // A block name's family starts with the type guessed for its first reference.
+            Families_Block = Blocks.GroupBy(b => b.BlockName).Select(g => new CpiFamily { Name = g.Key, SelectedvalueBlock = g.First().Type }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -111,6 +120,8 @@ namespace NORRIDOR.Model.Export
         /// Every hatch of the drawing.
         /// </summary>
         public List<ExportableHatch> Hatches { get; }
+
+        /// <summary>
         /// The corridor solids, the solids that carry a corridor property set.
         /// </summary>
         public List<ExportableCorridor> Corridors { get; }
@@ -139,5 +150,15 @@ namespace NORRIDOR.Model.Export
             }
             return solids;
         }
+
+        /// <summary>
+        /// Every block reference of the drawing.
+        /// </summary>
+        public List<ExportableBlock> Blocks { get; }
+
+        /// <summary>
+        /// One family per block name.
+        /// </summary>
+        public List<CpiFamily> Families_Block { get; }
     }
 }
