@@ -1,3 +1,4 @@
+using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -69,6 +70,19 @@ public sealed class Drawing : IDisposable
             Easting = location.X, Northing = location.Y, Elevation = location.Z,
         }, layer);
 
+    /// <summary>Attaches a property set of the named definition, made on first use, with the given values.</summary>
+    public void PropertySet(DBObject obj, string name, params (string Property, object Value)[] values)
+    {
+        var definitions = new DictionaryPropertySetDefinitions(Database);
+        var definition = definitions.Records.Select(id => (PropertySetDefinition)Transaction.GetObject(id, OpenMode.ForRead)).FirstOrDefault(d => d.Name == name);
+        if (definition == null) definitions.AddNewRecord(name, definition = new PropertySetDefinition());
+        foreach (var (property, _) in values)
+            if (definition.Definitions.All(d => d.Name != property)) definition.Definitions.Add(new PropertyDefinition { Name = property });
+        PropertyDataServices.AddPropertySet(obj, definition.ObjectId);
+        var set = (PropertySet)Transaction.GetObject(PropertyDataServices.GetPropertySets(obj).Last(), OpenMode.ForWrite);
+        foreach (var (property, value) in values) set.SetAt(set.PropertyNameToId(property), value);
+    }
+
     /// <summary>Writes the file and reads it back.</summary>
     public static XElement Write(Model.Common.CpiContainerFile file, Model.Export.ExportModel model)
     {
@@ -84,6 +98,14 @@ public sealed class Drawing : IDisposable
         var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
         var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d(D(p, "x"), D(p, "y"), D(p, "z")));
         return data.Element("pl").Attribute("points").Value.Split(' ').Select(n => points[n]).ToList();
+    }
+
+    /// <summary>The object's triangles, each as its three corner points.</summary>
+    public static List<Point3d[]> Triangles(XElement xml, XElement obj)
+    {
+        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
+        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d((double)p.Attribute("x"), (double)p.Attribute("y"), (double)p.Attribute("z")));
+        return data.Descendants("t").Select(t => new[] { "p1", "p2", "p3" }.Select(a => points[t.Attribute(a).Value]).ToArray()).ToList();
     }
 
     /// <summary>The object's properties as "name=value".</summary>

@@ -24,6 +24,86 @@ namespace NORRIDOR.Model
     /// </summary>
     public class NetworksHandling
     {
+        /// <summary>
+        /// Exports every pipe network of the drawing: a PipeNetworks container with one subcontainer
+        /// per network, holding one object per pipe and structure made of its solid's triangles. Each
+        /// part's solid is added to the drawing on the part's layer, carrying its filled property set.
+        /// </summary>
+        public static void ExportPipe(CpiContainerFile cpicontainerfile, ExportModel model)
+        {
+            using (Autodesk.AutoCAD.DatabaseServices.Transaction ta = model.Database.TransactionManager.StartTransaction())
+            {
+                NetworkSolids.AddingPropertysetDefinationPipe(ta);
+                NetworkSolids.AddingPropertysetDefinationStructure(ta);
+                BlockTable bt = (BlockTable)ta.GetObject(model.Database.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord space = (BlockTableRecord)ta.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+
+                CpiContainer networksContainer = new CpiContainer(CpiId.GetId(), $"{model.DrawingName}::{CpiObjectType.PipeNetworks}");
+                networksContainer.Name = CpiObjectType.PipeNetworks.ToString();
+                foreach (ObjectId networkId in model.CivilDocument.GetPipeNetworkIds())
+                {
+                    Network network = (Network)ta.GetObject(networkId, OpenMode.ForRead);
+                    CpiContainer networkContainer = new CpiContainer(CpiId.GetId(), $"{networksContainer.CivilId}_{network.Name}");
+                    networkContainer.Name = network.Name;
+                    networksContainer.SubContainers.Add(networkContainer);
+
+                    foreach (ObjectId id in network.GetPipeIds())
+                        ExportPart(id, CpiObjectType.Pipes, network, networkContainer, space, model, ta);
+                    foreach (ObjectId id in network.GetStructureIds())
+                        ExportPart(id, CpiObjectType.Structures, network, networkContainer, space, model, ta);
+                }
+                if (networksContainer.SubContainers.Count > 0) cpicontainerfile.Add(networksContainer);
+                ta.Commit();
+            }
+        }
+
+        /// <summary>
+        /// Appends a part's solid to the space on the part's layer, so that a property set can be
+        /// attached to it.
+        /// </summary>
+        internal static Solid3d AddPartSolid(Autodesk.AutoCAD.DatabaseServices.Entity part, Solid3d solid, BlockTableRecord space, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        {
+            solid.Layer = part.Layer;
+            space.AppendEntity(solid);
+            ta.AddNewlyCreatedDBObject(solid, true);
+            return solid;
+        }
+
+        /// <summary>
+        /// Adds one part's object, of its solid's triangles with its layer colour and properties, to
+        /// the network's container; a part that fails is left out.
+        /// </summary>
+        private static void ExportPart(ObjectId partId, CpiObjectType type, Network network, CpiContainer networkContainer, BlockTableRecord space, ExportModel model, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        {
+            try
+            {
+                Part part = (Part)ta.GetObject(partId, OpenMode.ForRead);
+                Solid3d solid = AddPartSolid(part, part.Solid3dBody, space, ta);
+                CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}");
+                cpiobject.objectType = type;
+                cpiobject.CpiObjectName = part.Name;
+                cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(solid);
+                cpiobject.CpiObjectTransformation(model);
+                cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
+                if (part is Pipe pipe)
+                {
+                    NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.PipePropertyName, ta);
+                    NetworkSolids.AddPropertiesToPipesolid(pipe, network, solid, ta);
+                    SetPropertiespipe(cpiobject, network, pipe);
+                }
+                else
+                {
+                    Structure structure = (Structure)part;
+                    NetworkSolids.ApplyPropertySetDefination(solid, NetworkSolids.StructurePropertyName, ta);
+                    NetworkSolids.AddPropertiesToStructuresolid(structure, network, solid, ta);
+                    SetPropertiesStructure(cpiobject, network, structure);
+                }
+                CivilHelper.SetExtendedDataProperties(part, cpiobject.Properties, ta);
+                cpiobject.SetDBDBIMKeyProperty(part.ObjectId, cpiobject);
+                networkContainer.Objects.Add(cpiobject);
+            }
+            catch { }
+        }
 
         /// <summary>
         /// Adds one structure's properties to the export object, in a fixed order: type markers,
@@ -145,8 +225,8 @@ namespace NORRIDOR.Model
         /// These names identify the definitions in the drawing; the fill methods find sets by
         /// comparing definition names with these constants.
         /// </summary>
-        private const string PipePropertyName = "PipeProperties";
-        private const string StructurePropertyName = "StructureProperties";
+        internal const string PipePropertyName = "PipeProperties";
+        internal const string StructurePropertyName = "StructureProperties";
         /// <summary>
         /// Pairs of property name and type; any type other than "Real" becomes Text in Addproperty.
         /// </summary>
@@ -289,7 +369,7 @@ namespace NORRIDOR.Model
         /// Works like the pipe fill, but reading Description, DiameterOrWidth or InnerLength may
         /// throw; a failure on one value leaves it unset and the loop goes on.
         /// </summary>
-        private static void AddPropertiesToStructuresolid(Structure strucuture, Network network, Solid3d StructureSolidBody, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
+        public static void AddPropertiesToStructuresolid(Structure strucuture, Network network, Solid3d StructureSolidBody, Autodesk.AutoCAD.DatabaseServices.Transaction ta)
         {
             
             foreach (ObjectId propobjids in PropertyDataServices.GetPropertySets(StructureSolidBody))

@@ -1,3 +1,4 @@
+using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
 using AutoCAD.Extensions.DatabaseServices;
@@ -27,6 +28,31 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            Parcels = ParcelHandling.GetSelectedParcelCollections(Application.DocumentManager.MdiActiveDocument.Editor);
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                Hatches = Database.GetAllObjectIdsOfType<Hatch>().Select(id => id.GetObject(OpenMode.ForRead))
+                    .Select(h => new ExportableHatch(h.ObjectId) { Layer = h.Layer, PatternName = h.PatternName, Area = h.Area, Elevation = h.Elevation }).ToList();
+                ta.Commit();
+            }
+            PropertiesComponents.ListOfExportableCorridors.Clear();
+            CorridorsHandling.ExportCorridorPropertySets(Database.GetAllObjectIdsOfType<Solid3d>().ToList());
+            Corridors = PropertiesComponents.ListOfExportableCorridors.ToList();
+            Families_Corridor = Corridors.GroupBy(c => c.CorridorName).Select(corridor => new CpiFamily
+            {
+                Name = corridor.Key,
+                Members = corridor.Select(c => c.RegionName).Distinct().Select(region => new CpiFamily { Name = region, ToolTip = corridor.Key }).ToList()
+            }).ToList();
+            Solids = GetSolids();
+            using (var ta = Database.TransactionManager.StartTransaction())
+            {
+                var blockhandling = new Blockhandling();
+                blockhandling.ListoutBlocks(ta);
+                Blocks = blockhandling.ListofBlock;
+                ta.Commit();
+            }
+            // A block name's family starts with the type guessed for its first reference.
+            Families_Block = Blocks.GroupBy(b => b.BlockName).Select(g => new CpiFamily { Name = g.Key, SelectedvalueBlock = g.First().Type }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +110,55 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+
+        /// <summary>
+        /// The parcels gathered for each parcel selected before the command started; empty when none was.
+        /// </summary>
+        public List<ParcelCollection> Parcels { get; }
+
+        /// <summary>
+        /// Every hatch of the drawing.
+        /// </summary>
+        public List<ExportableHatch> Hatches { get; }
+
+        /// <summary>
+        /// The corridor solids, the solids that carry a corridor property set.
+        /// </summary>
+        public List<ExportableCorridor> Corridors { get; }
+
+        /// <summary>
+        /// One family per corridor, with one member per region whose ToolTip is the corridor's name.
+        /// </summary>
+        public List<CpiFamily> Families_Corridor { get; }
+
+        /// <summary>
+        /// Every 3D solid of the drawing that is not a corridor solid.
+        /// </summary>
+        public List<ExportableSolid> Solids { get; }
+
+        private List<ExportableSolid> GetSolids()
+        {
+            var solids = new List<ExportableSolid>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId<Solid3d> solidId in Database.GetAllObjectIdsOfType<Solid3d>())
+                {
+                    Solid3d solid = (Solid3d)ta.GetObject(solidId.OId, OpenMode.ForRead);
+                    if (CorridorsHandling.IsCorridorSolid(solid, ta)) continue;
+                    solids.Add(new ExportableSolid(solidId) { LayerName = solid.Layer, Area = solid.Area, Volume = solid.MassProperties.Volume });
+                }
+            }
+            return solids;
+        }
+
+        /// <summary>
+        /// Every block reference of the drawing.
+        /// </summary>
+        public List<ExportableBlock> Blocks { get; }
+
+        /// <summary>
+        /// One family per block name.
+        /// </summary>
+        public List<CpiFamily> Families_Block { get; }
     }
 }
