@@ -25,6 +25,12 @@ namespace NORRIDOR.Model
         }
         public abstract void SetCpiProperties(CpiObject cpiObject, List<string> properties, MgFeatureReader featureReader, ExportModel model);
 
+        /// <summary>
+        /// The vertex sets of the geometry: the outer list holds the solids (one, or a tree's top and
+        /// base), each a list of faces or rings. It also sets the object's type.
+        /// </summary>
+        public abstract List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family);
+
         public static GISInformation GetGeometryInformation(MgGeometry geometryToExport)
         {
             GeometryToExport = geometryToExport;
@@ -70,7 +76,7 @@ namespace NORRIDOR.Model
         /// Returns one ring made of every coordinate in the polygon's order, including the closing
         /// vertex, wrapped as a single polygon in a single result.
         /// </summary>
-        public List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
+        public override List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
         {
             List<List<Point3dCollection>> result = new List<List<Point3dCollection>>();
             List<Point3dCollection> polygon = new List<Point3dCollection>();
@@ -179,7 +185,7 @@ namespace NORRIDOR.Model
         {
         }
 
-        public List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
+        public override List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
         {
             List<List<Point3dCollection>> result = new List<List<Point3dCollection>>();
             List<Point3dCollection> polygon = new List<Point3dCollection>();
@@ -291,7 +297,7 @@ namespace NORRIDOR.Model
         /// Builds the point's geometry from the family's chosen display type. TextBoxValueGIS is
         /// passed as the size to the solid helpers. If no type matches, the result is empty.
         /// </summary>
-        public List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
+        public override List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
         {
             var result = new List<List<Point3dCollection>>();
             MgPoint point = (MgPoint)GeometryToExport;
@@ -421,6 +427,58 @@ namespace NORRIDOR.Model
         public override GisType GetTypeOfObject()
         {
             return GisType.Polygon;
+        }
+
+        /// <summary>
+        /// Returns the exterior ring as one polygon in a single result, segment by segment: a linear
+        /// segment gives its coordinates, an arc its start, the points sampled along it every
+        /// AlignmentArcInterval and its end. Where a segment starts at the point the one before ended,
+        /// the point is not repeated.
+        /// </summary>
+        public override List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
+        {
+            List<List<Point3dCollection>> result = new List<List<Point3dCollection>>();
+            List<Point3dCollection> polygon = new List<Point3dCollection>();
+            Point3dCollection SingleCollection = new Point3dCollection();
+
+            MgCurveRing ring = ((MgCurvePolygon)GeometryToExport).GetExteriorRing();
+            for (int i = 0; i < ring.GetCount(); i++)
+            {
+                MgCurveSegment segment = ring.GetSegment(i);
+                List<Point3d> points = new List<Point3d>();
+                if (segment is MgArcSegment arcSegment)
+                {
+                    Point3d start = ConvertToPoint3D(arcSegment.GetStartCoordinate());
+                    Point3d end = ConvertToPoint3D(arcSegment.GetEndCoordinate());
+                    Arc arc = ConvertCircularArcToArc(new CircularArc3d(start, ConvertToPoint3D(arcSegment.GetControlCoordinate()), end));
+                    points.Add(start);
+                    // An arc shorter than the interval gives back its own end points, which the
+                    // segment's coordinates already stand for.
+                    foreach (Point3d point in GetVertices(arc, model.AlignmentArcInterval))
+                    {
+                        if (point != arc.StartPoint && point != arc.EndPoint) points.Add(point);
+                    }
+                    points.Add(end);
+                }
+                else if (segment is MgLinearSegment linearSegment)
+                {
+                    var coordinatesIterator = linearSegment.GetCoordinates();
+                    while (coordinatesIterator.MoveNext())
+                    {
+                        points.Add(ConvertToPoint3D(coordinatesIterator.GetCurrent()));
+                    }
+                }
+                foreach (Point3d point in points)
+                {
+                    if (SingleCollection.Count == 0 || SingleCollection[SingleCollection.Count - 1] != point) SingleCollection.Add(point);
+                }
+            }
+
+            polygon.Add(SingleCollection);
+            cpiobject.objectType = CpiObjectType.GISLine;
+            result.Add(polygon);
+
+            return result;
         }
 
         /// <summary>

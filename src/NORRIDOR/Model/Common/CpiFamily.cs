@@ -31,5 +31,15 @@ namespace NORRIDOR.Model.Common
         /// The size typed for a point code's shape, in metres.
         /// </summary>
         public string TextBoxValue { get; set; }
+
+        /// <summary>
+        /// The shape chosen for the points of a GIS layer.
+        /// </summary>
+        public ExportablePointType SelectedvalueGIS { get; set; } = ExportablePointType.POINT;
+
+        /// <summary>
+        /// The size of the shape chosen for the points of a GIS layer, in metres.
+        /// </summary>
+        public double TextBoxValueGIS { get; set; }
     }
 }

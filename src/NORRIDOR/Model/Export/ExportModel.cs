@@ -27,6 +27,8 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            GisData = GISHandling.GetGisLayer();
+            Families_GIS = GisData.Select(d => d.LayerName).Distinct().Select(name => new CpiFamily { Name = name }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +86,20 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+
+        /// <summary>
+        /// The visible layers of the current map that hold features, with their kind of geometry.
+        /// </summary>
+        public List<ExportableGISData> GisData { get; }
+
+        /// <summary>
+        /// One family per GIS layer.
+        /// </summary>
+        public List<CpiFamily> Families_GIS { get; }
+
+        /// <summary>
+        /// The level of detail the points of GIS layers are written with.
+        /// </summary>
+        public GIS_POINT GisPointType { get; set; }
     }
 }
