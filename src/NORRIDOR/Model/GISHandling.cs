@@ -281,9 +281,9 @@ namespace NORRIDOR.Model
 											// the part index appended, e.g. "Parcels.4.0" and
 											// "Parcels.4.1". ExtID still advances once per part.
 											CpiObject Object = new CpiObject(CpiId.GetId(), (Math.Abs(($"{data.LayerName}.{ExtID}.{i}").GetHashCode())).ToString());
-											// The attributes come from the whole multi geometry,
-											// so every part carries the same attribute values.
-											GISInformation.GetGeometryInformation(geometry).SetCpiProperties(Object, PropertyNames, reader, model);
+											// The attributes are the feature's, so every part
+											// carries the same attribute values.
+											GISInformation.GetGeometryInformation(curvePolygon).SetCpiProperties(Object, PropertyNames, reader, model);
 											List<Point3dCollection> Vertices = GISInformation.GetGeometryInformation(curvePolygon).GetVertices(Object, model, family).First();
 											Object.IsClosed = GISInformation.GetGeometryInformation(curvePolygon).GetIsclosed();
 
@@ -308,13 +308,14 @@ namespace NORRIDOR.Model
 										{
 											MgGeometry polygon = multiPolygon.GetPolygon(i);
 											CpiObject Object = new CpiObject(CpiId.GetId(), (Math.Abs(($"{data.LayerName}.{ExtID}.{i}").GetHashCode())).ToString());
-											GISInformation.GetGeometryInformation(geometry).SetCpiProperties(Object, PropertyNames, reader, model);
+											GISInformation.GetGeometryInformation(polygon).SetCpiProperties(Object, PropertyNames, reader, model);
 											List<Point3dCollection> Vertices = GISInformation.GetGeometryInformation(polygon).GetVertices(Object, model, family).First();
 											Object.IsClosed = GISInformation.GetGeometryInformation(polygon).GetIsclosed();
 
 											Object.CpiObjectName = data.LayerName + Object.CpiObjectID;
 
 											Object.VertixofEachFace = Vertices;
+											Object.CpiObjectTransformation(model);
 
 											Object.C3DLayerInfo = new C3DLayerInfo() { Name = layer.Name + "_Fill", Red = LayerColor.Fill.R.ToString(), Green = LayerColor.Fill.G.ToString(), Blue = LayerColor.Fill.B.ToString() };
 
