@@ -188,10 +188,10 @@ namespace OSGeo.MapGuide
     public class MgResourceService : MgService
     {
         public MgByteReader GetResourceContent(MgResourceIdentifier resource)
-            => new MgByteReader(AcMapCurrentLayers().FirstOrDefault(l => l.GetLayerDefinition().Resource == resource.Resource)?.LayerDefinitionContent
+            => new MgByteReader(CurrentLayers().FirstOrDefault(l => l.GetLayerDefinition().Resource == resource.Resource)?.LayerDefinitionContent
                 ?? throw new ArgumentException($"No resource {resource.Resource}."));
 
-        internal static IEnumerable<MgLayerBase> AcMapCurrentLayers() => Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap().GetLayers();
+        internal static IEnumerable<MgLayerBase> CurrentLayers() => Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap().GetLayers();
     }
 
     /// <summary>Reads the features put into the current map's layer that holds the feature source and class.</summary>
@@ -199,7 +199,7 @@ namespace OSGeo.MapGuide
     {
         public MgFeatureReader SelectFeatures(MgResourceIdentifier resource, string className, MgFeatureQueryOptions options)
         {
-            var layer = MgResourceService.AcMapCurrentLayers().FirstOrDefault(l => l.FeatureSourceId == resource.Resource && l.FeatureClassName == className)
+            var layer = MgResourceService.CurrentLayers().FirstOrDefault(l => l.FeatureSourceId == resource.Resource && l.FeatureClassName == className)
                 ?? throw new ArgumentException($"No feature class {className} in {resource.Resource}.");
             if (!string.IsNullOrEmpty(options?.Filter)) throw new NotSupportedException("The stand-in evaluates no filter expressions.");
             return new MgFeatureReader(layer);
