@@ -53,6 +53,8 @@ namespace NORRIDOR.Model.Export
             }
             // A block name's family starts with the type guessed for its first reference.
             Families_Block = Blocks.GroupBy(b => b.BlockName).Select(g => new CpiFamily { Name = g.Key, SelectedvalueBlock = g.First().Type }).ToList();
+            GisData = GISHandling.GetGisLayer();
+            Families_GIS = GisData.Select(d => d.LayerName).Distinct().Select(name => new CpiFamily { Name = name }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -160,5 +162,20 @@ namespace NORRIDOR.Model.Export
         /// One family per block name.
         /// </summary>
         public List<CpiFamily> Families_Block { get; }
+
+        /// <summary>
+        /// The visible layers of the current map that hold features, with their kind of geometry.
+        /// </summary>
+        public List<ExportableGISData> GisData { get; }
+
+        /// <summary>
+        /// One family per GIS layer.
+        /// </summary>
+        public List<CpiFamily> Families_GIS { get; }
+
+        /// <summary>
+        /// The level of detail the points of GIS layers are written with.
+        /// </summary>
+        public GIS_POINT GisPointType { get; set; }
     }
 }
