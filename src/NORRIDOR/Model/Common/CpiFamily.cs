@@ -41,5 +41,15 @@ namespace NORRIDOR.Model.Common
         /// The size typed for a block name's shape, in metres.
         /// </summary>
         public double TextBoxValueBlock { get; set; }
+
+        /// <summary>
+        /// The shape chosen for the points of a GIS layer.
+        /// </summary>
+        public ExportablePointType SelectedvalueGIS { get; set; } = ExportablePointType.POINT;
+
+        /// <summary>
+        /// The size of the shape chosen for the points of a GIS layer, in metres.
+        /// </summary>
+        public double TextBoxValueGIS { get; set; }
     }
 }
