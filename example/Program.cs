@@ -1,6 +1,7 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with lines and COGO points, builds the
-// export model from the active Civil document and runs the export steps of CPIXMLEXPORT that are in the
-// build, as the command does once its dialog is confirmed, then writes the CPI XML file.
+// Plays the host's part on the stand-in of its API: opens a drawing with lines, COGO points and an
+// alignment, builds the export model from the active Civil document and runs the export steps of
+// CPIXMLEXPORT that are in the build, as the command does once its dialog is confirmed, then writes the
+// CPI XML file.
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -33,6 +34,11 @@ using (var tr = db.TransactionManager.StartTransaction())
     int number = 1;
     foreach (var (code, x) in new[] { ("SHAFT", 1005.0), ("SHAFT", 1015.0), ("TREE", 1025.0) })
         space.AppendEntity(new CogoPoint { PointNumber = number, PointName = $"P{number++}", RawDescription = code, FullDescription = code, Easting = x, Northing = 2030, Elevation = 11 });
+    var axis = new Alignment { Name = "Axis 1", Description = "Access road", StyleName = "Design", Layer = "Kerbs" };
+    space.AppendEntity(axis);
+    axis.Entities.AddFixedLine(new Point3d(1000, 2040, 0), new Point3d(1020, 2040, 0));
+    axis.Entities.AddFixedCurve(new Point3d(1020, 2040, 0), new Point3d(1020 + 20 * Math.Sin(Math.PI / 4), 2060 - 20 * Math.Cos(Math.PI / 4), 0), new Point3d(1040, 2060, 0));
+    axis.Entities.AddFixedLine(new Point3d(1040, 2060, 0), new Point3d(1040, 2080, 0));
     tr.Commit();
 }
 
@@ -44,5 +50,6 @@ trees.TextBoxValue = "4";
 var file = new CpiContainerFile();
 LinesHandling.ExportLines(file, model);
 PointHandling.ExportPoints(file, model);
+AlignmentHandling.ExportAlignments(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

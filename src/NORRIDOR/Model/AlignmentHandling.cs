@@ -83,8 +83,7 @@ namespace NORRIDOR.Model {
 					AlignmentHandling.SetPropertiesAlignment(alignmentContainer, alignmentEntity);
 
 					// Explodes in two levels. Only first-level pieces on the alignment's own layer
-					// are exploded again, and the second-level pieces set how many objects are
-					// emitted.
+					// are exploded again.
 					DBObjectCollection newObjectCollection = new DBObjectCollection();
 					alignmentEntity.Explode(newObjectCollection);
 					DBObjectCollection newObjectCollectionSecond = new DBObjectCollection();
@@ -107,8 +106,8 @@ namespace NORRIDOR.Model {
 						Point3dCollection pt3ds = new Point3dCollection();
 						try
 						{
-							// The points come from AlignmentHelper over the whole alignment. The
-							// exploded item only drives the loop count and the id numbering.
+							// The points come from AlignmentHelper over the whole alignment, so the
+							// first item that yields them gives the alignment's one object.
 							AlignmentHelper alignmentHelper = new AlignmentHelper(alignment.ObjectId, model.AlignmentArcInterval);
 							pt3ds = alignmentHelper.Vertices;
 						}
@@ -132,6 +131,7 @@ namespace NORRIDOR.Model {
 						alignmentContainer.Objects.Add(cpiObject);
 
 						objectID++;
+						break;
 					}
 
 					tmpListContainer.Add(alignmentContainer);

@@ -1,5 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
+using Autodesk.Civil.DatabaseServices;
 using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model.Common;
 
@@ -27,6 +28,8 @@ namespace NORRIDOR.Model.Export
                 ta.Commit();
             }
             Families_Point = Points.Select(p => p.CodeName).Distinct().Select(c => new CpiFamily { Name = c }).ToList();
+            Alignments = GetAlignments();
+            Families_Alignments = Alignments.Select(a => new CpiFamily { Name = a.Name }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -84,5 +87,39 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
+    
+        /// <summary>
+        /// Every alignment of the drawing that has at least one entity.
+        /// </summary>
+        public List<ExportableAlignment> Alignments { get; }
+
+        /// <summary>
+        /// One family per alignment, by its name.
+        /// </summary>
+        public List<CpiFamily> Families_Alignments { get; }
+
+        private List<ExportableAlignment> GetAlignments()
+        {
+            var alignments = new List<ExportableAlignment>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId alignmentId in CivilDocument.GetAlignmentIds())
+                {
+                    var alignment = (Alignment)ta.GetObject(alignmentId, OpenMode.ForRead);
+                    if (alignment.Entities.Count == 0) continue;
+                    alignments.Add(new ExportableAlignment(alignmentId)
+                    {
+                        Name = alignment.Name,
+                        Layer = alignment.Layer,
+                        LayerId = alignment.LayerId,
+                        Type = alignment.AlignmentType.ToString(),
+                        Description = alignment.Description,
+                        Color = alignment.Color,
+                        BlockId = alignment.BlockId
+                    });
+                }
+            }
+            return alignments;
+        }
     }
 }
