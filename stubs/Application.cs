@@ -126,7 +126,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
             get => active;
             set
             {
-                if (!documents.Contains(value)) documents.Add(value);
+                if (value != null && !documents.Contains(value))
+                {
+                    documents.Add(value);
+                    DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(value));
+                }
                 active = value;
                 HostApplicationServices.WorkingDatabase = value?.Database;
             }

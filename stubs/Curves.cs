@@ -11,6 +11,7 @@ namespace Autodesk.AutoCAD.Geometry
         public Plane(Point3d origin, Vector3d normal)
         {
             var n = normal.GetNormal();
+            Origin = origin;
             // The host's arbitrary-axis rule, which also gives an arc's angles their zero direction.
             XAxis = (Math.Abs(n.X) < 1.0 / 64 && Math.Abs(n.Y) < 1.0 / 64 ? Vector3d.YAxis : Vector3d.ZAxis).CrossProduct(n).GetNormal();
             YAxis = n.CrossProduct(XAxis);

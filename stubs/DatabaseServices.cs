@@ -190,7 +190,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId OwnerId { get; internal set; }
         public Database Database => ObjectId.Database;
         public bool IsErased { get; private set; }
-        public void Erase() => IsErased = true;
+        public void Erase()
+        {
+            IsErased = true;
+            Database?.RaiseErased(this);
+        }
         public void UpgradeOpen() { }
         public void DowngradeOpen() { }
         public void Dispose() { }

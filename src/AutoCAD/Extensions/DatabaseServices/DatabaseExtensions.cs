@@ -8,6 +8,23 @@ namespace AutoCAD.Extensions.DatabaseServices
     public static class DatabaseExtensions
     {
         /// <summary>
+        /// Runs the function in the database's open transaction, or in a new one that is committed.
+        /// </summary>
+        public static TResult Wrap<TResult>(this Database db, Func<Transaction, TResult> func)
+        {
+            if (db.TransactionManager.TopTransaction is Transaction open)
+                return func(open);
+            using (Transaction ta = db.TransactionManager.StartTransaction())
+            {
+                TResult result = func(ta);
+                ta.Commit();
+                return result;
+            }
+        }
+
+        public static void Wrap(this Database db, Action<Transaction> action) => db.Wrap(ta => { action(ta); return true; });
+
+        /// <summary>
         /// Ids of every object in the database whose class is, or derives from, the given class; erased
         /// objects are left out.
         /// </summary>

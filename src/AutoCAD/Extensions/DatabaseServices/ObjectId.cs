@@ -20,6 +20,15 @@ namespace AutoCAD.Extensions.DatabaseServices
 
         public bool IsNull => OId.IsNull;
 
+        public static ObjectId<T> Null => default;
+
+        /// <summary>
+        /// Opens the object for read through the given transaction.
+        /// </summary>
+        public T GetObject(Transaction ta) => GetObject(ta, OpenMode.ForRead);
+
+        public T GetObject(Transaction ta, OpenMode mode) => (T)ta.GetObject(OId, mode);
+
         /// <summary>
         /// Opens the object through the top transaction.
         /// </summary>

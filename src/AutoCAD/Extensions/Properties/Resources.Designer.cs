@@ -48,11 +48,29 @@ namespace AutoCAD.Extensions.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to No alignment is set to pick an offset from..
+        /// </summary>
+        internal static string ErrorNoAlignmentToPickOffset {
+            get {
+                return ResourceManager.GetString("ErrorNoAlignmentToPickOffset", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to There is no help available for this topic..
         /// </summary>
         internal static string NoHelpFound {
             get {
                 return ResourceManager.GetString("NoHelpFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Pick a point for the offset:.
+        /// </summary>
+        internal static string PickOffset {
+            get {
+                return ResourceManager.GetString("PickOffset", resourceCulture);
             }
         }
     }

@@ -9,7 +9,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Aec.DatabaseServices;
 
 using Autodesk.Civil.DatabaseServices;
-using ObjectId = AutoCAD.Extensions.DatabaseServices.ObjectId;
 using Autodesk.Civil.ApplicationServices;
 using AutoCAD.Extensions.UI.EditorInput;
 using Autodesk.AutoCAD.ApplicationServices.Core;

@@ -8,7 +8,6 @@ using AutoCAD.Extensions.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 
 using Autodesk.Civil.DatabaseServices;
-using ObjectId = AutoCAD.Extensions.DatabaseServices.ObjectId;
 using Autodesk.Civil.ApplicationServices;
 using AutoCAD.Extensions.UI.EditorInput;
 using Autodesk.AutoCAD.ApplicationServices.Core;

@@ -1,0 +1,17 @@
+using Autodesk.AutoCAD.DatabaseServices;
+
+namespace AutoCAD.Extensions.Runtime
+{
+    public abstract partial class LinkManager
+    {
+        /// <summary>
+        /// Each source's dependents.
+        /// </summary>
+        private readonly Dictionary<ObjectId, HashSet<ObjectId>> _links;
+
+        /// <summary>
+        /// Brings the dependents of a modified source up to date; called once per command.
+        /// </summary>
+        protected abstract void UpdateLinkedEntities(ObjectId[] dependents);
+    }
+}
