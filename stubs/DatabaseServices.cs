@@ -234,6 +234,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public struct Extents3d
     {
+        /// <summary>Empty, as the host's: adding any extents gives those extents.</summary>
+        public Extents3d() { MinPoint = new Point3d(1e20, 1e20, 1e20); MaxPoint = new Point3d(-1e20, -1e20, -1e20); }
         public Extents3d(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; }
         public Point3d MinPoint { get; private set; }
         public Point3d MaxPoint { get; private set; }

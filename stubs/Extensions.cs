@@ -143,17 +143,18 @@ namespace Autodesk.Civil.DatabaseServices
 
     public partial class PointDescriptionKey : DBObject
     {
-        public PointDescriptionKey(string name) { DisplayName = name; }
+        internal PointDescriptionKey(string code) { DisplayName = code; }
         public string DisplayName { get; }
     }
 
-    /// <summary>Stand-in only to create: a set holding the keys, which enter the database with it.</summary>
     public partial class PointDescriptionKeySet : DBObject
     {
-        private readonly PointDescriptionKey[] keys;
-        public PointDescriptionKeySet(params PointDescriptionKey[] keys) { this.keys = keys; }
-        public ObjectIdCollection GetPointDescriptionKeyIds() { var ids = new ObjectIdCollection(); foreach (var k in keys) ids.Add(k.ObjectId); return ids; }
-        internal override void OnAdded() { foreach (var k in keys) Database.AddObject(k, ObjectId); }
+        private readonly ObjectIdCollection keys = new();
+        public string Name { get; private set; }
+        public static ObjectId Create(Database database, string name) => database.Add(new PointDescriptionKeySet { Name = name });
+        /// <summary>A new key of the code, shown by its code.</summary>
+        public ObjectId Add(string code) { var id = Database.AddObject(new PointDescriptionKey(code), ObjectId); keys.Add(id); return id; }
+        public ObjectIdCollection GetPointDescriptionKeyIds() { var ids = new ObjectIdCollection(); foreach (var k in keys) ids.Add(k); return ids; }
     }
 
     public static partial class PointDescriptionKeySetCollection
