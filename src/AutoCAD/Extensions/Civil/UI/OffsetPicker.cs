@@ -74,6 +74,7 @@ namespace AutoCAD.Extensions.Civil.UI
         /// </summary>
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
             (GetTemplateChild("PickOffset") as Button).Click += PickOffset_Click;
         }
 

@@ -15,7 +15,7 @@ namespace AutoCAD.Extensions.UI.EditorInput
             where T : Autodesk.AutoCAD.DatabaseServices.DBObject
         {
             var options = new PromptEntityOptions(message);
-            options.SetRejectMessage($"\n{typeof(T).Name}?");
+            options.SetRejectMessage($"\nThe object is not a {typeof(T).Name}.");
             foreach (Type type in allowedTypes.Length > 0 ? allowedTypes : new[] { typeof(T) })
                 options.AddAllowedClass(type, allowedTypes.Length > 0);
             while (true)
