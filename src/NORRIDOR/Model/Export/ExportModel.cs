@@ -87,7 +87,7 @@ namespace NORRIDOR.Model.Export
         /// One family per point code.
         /// </summary>
         public List<CpiFamily> Families_Point { get; }
-    
+
         /// <summary>
         /// Every alignment of the drawing that has at least one entity.
         /// </summary>
