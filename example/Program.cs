@@ -126,6 +126,11 @@ using (var tr = db.TransactionManager.StartTransaction())
     foreach (var x in new[] { 1000.0, 1030.0 })
         space.AppendEntity(new BlockReference(new Point3d(x, 2025, 10), lamp));
     space.AppendEntity(new BlockReference(new Point3d(1035, 2030, 10), Block("BENCH")));
+    var axis = new Alignment { Name = "Axis 1", Description = "Access road", StyleName = "Design", Layer = "Kerbs" };
+    space.AppendEntity(axis);
+    axis.Entities.AddFixedLine(new Point3d(1000, 2040, 0), new Point3d(1020, 2040, 0));
+    axis.Entities.AddFixedCurve(new Point3d(1020, 2040, 0), new Point3d(1020 + 20 * Math.Sin(Math.PI / 4), 2060 - 20 * Math.Cos(Math.PI / 4), 0), new Point3d(1040, 2060, 0));
+    axis.Entities.AddFixedLine(new Point3d(1040, 2060, 0), new Point3d(1040, 2080, 0));
     tr.Commit();
 }
 // the parcels are exported when one is selected before the command starts
@@ -172,5 +177,6 @@ HatchHandling.ExportHatches(file, model);
 SolidsHandling.ExportSolids(file, model);
 Blockhandling.ExportBlocks(file, model);
 GISHandling.ExportGISData(file, model);
+AlignmentHandling.ExportAlignments(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
 Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");

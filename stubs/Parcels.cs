@@ -72,7 +72,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 namespace Autodesk.AutoCAD.EditorInput
 {
-    public enum PromptStatus { OK, Error }
 
     public partial class SelectionSet
     {
@@ -98,13 +97,5 @@ namespace Autodesk.AutoCAD.EditorInput
         /// <summary>The objects selected before the command started; not OK when there are none.</summary>
         public PromptSelectionResult SelectImplied()
             => implied.Length > 0 ? new PromptSelectionResult(PromptStatus.OK, new SelectionSet(implied)) : new PromptSelectionResult(PromptStatus.Error, null);
-    }
-}
-
-namespace Autodesk.AutoCAD.ApplicationServices
-{
-    public partial class Document
-    {
-        public Editor Editor { get; } = new Editor();
     }
 }

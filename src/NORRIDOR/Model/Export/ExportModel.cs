@@ -1,6 +1,7 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
+using Autodesk.Civil.DatabaseServices;
 using AutoCAD.Extensions.DatabaseServices;
 using NORRIDOR.Model.Common;
 
@@ -55,6 +56,8 @@ namespace NORRIDOR.Model.Export
             Families_Block = Blocks.GroupBy(b => b.BlockName).Select(g => new CpiFamily { Name = g.Key, SelectedvalueBlock = g.First().Type }).ToList();
             GisData = GISHandling.GetGisLayer();
             Families_GIS = GisData.Select(d => d.LayerName).Distinct().Select(name => new CpiFamily { Name = name }).ToList();
+            Alignments = GetAlignments();
+            Families_Alignments = Alignments.Select(a => new CpiFamily { Name = a.Name }).ToList();
         }
 
         public CivilDocument CivilDocument { get; }
@@ -177,5 +180,39 @@ namespace NORRIDOR.Model.Export
         /// The level of detail the points of GIS layers are written with.
         /// </summary>
         public GIS_POINT GisPointType { get; set; }
+
+        /// <summary>
+        /// Every alignment of the drawing that has at least one entity.
+        /// </summary>
+        public List<ExportableAlignment> Alignments { get; }
+
+        /// <summary>
+        /// One family per alignment, by its name.
+        /// </summary>
+        public List<CpiFamily> Families_Alignments { get; }
+
+        private List<ExportableAlignment> GetAlignments()
+        {
+            var alignments = new List<ExportableAlignment>();
+            using (Transaction ta = Database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId alignmentId in CivilDocument.GetAlignmentIds())
+                {
+                    var alignment = (Alignment)ta.GetObject(alignmentId, OpenMode.ForRead);
+                    if (alignment.Entities.Count == 0) continue;
+                    alignments.Add(new ExportableAlignment(alignmentId)
+                    {
+                        Name = alignment.Name,
+                        Layer = alignment.Layer,
+                        LayerId = alignment.LayerId,
+                        Type = alignment.AlignmentType.ToString(),
+                        Description = alignment.Description,
+                        Color = alignment.Color,
+                        BlockId = alignment.BlockId
+                    });
+                }
+            }
+            return alignments;
+        }
     }
 }
