@@ -1,22 +1,27 @@
-// Plays the host's part on the stand-in of its API: opens a drawing with one or two objects of each category
-// the export steps take, builds the export model from the active Civil document and runs the export steps
-// of CPIXMLEXPORT that are in the build, as the command does once its dialog is confirmed, then writes the
-// CPI XML file.
+// Plays the host's part on the stand-in of its API: opens a drawing with one or two objects of each category,
+// loads the add-in as the host does, builds the export model from the active Civil document and runs what
+// CPIXMLEXPORT runs once its dialog returns true: every export step in the command's order, then the file with
+// the add-in's version, written to the path given on the command line. It prints that path and the number of
+// objects under each top-level container.
 using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Gis.Map.Platform;
 using AutoCAD.Extensions.DatabaseServices;
+using NORRIDOR;
 using NORRIDOR.Model;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
 using OSGeo.MapGuide;
+using System.Reflection;
 
-var folder = Path.GetFullPath(args.Length > 0 ? args[0] : "example-output");
+var cpiPath = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine("example-output", "Example_Site.xml"));
+var folder = Path.GetDirectoryName(cpiPath);
 Directory.CreateDirectory(folder);
 var dwgPath = Path.Combine(folder, "Example Site.dwg");
 File.WriteAllText(dwgPath, "");
@@ -154,7 +159,14 @@ var gisTrees = MapLayer("Street trees", "<PointTypeStyle><PointRule><PointSymbol
 gisTrees.AddFeature(new MgPoint(new MgCoordinate(1010, 2075, 10)), ("SPECIES", "Lime"));
 gisTrees.AddFeature(new MgPoint(new MgCoordinate(1030, 2075, 10)), ("SPECIES", "Oak"));
 
-var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = Path.Combine(folder, "Example_Site.xml") };
+// The host loads the add-in's assembly, creates the extension application it names and initialises it.
+var addinType = typeof(NORRIDORAddin).Assembly.GetCustomAttribute<ExtensionApplicationAttribute>().Type;
+var addin = (IExtensionApplication)Activator.CreateInstance(addinType);
+addin.Initialize();
+
+// CPIXMLEXPORT: the model of the active Civil document, and the choices its dialog would write into it.
+var model = new ExportModel(CivilApplication.ActiveDocument) { CpiFilePath = cpiPath };
+if (model.IsEmptyDrawing()) throw new InvalidOperationException("The drawing holds nothing to export.");
 var trees = model.Families_Point.Single(f => f.Name == "TREE");
 trees.Selectedvalue = ExportablePointType.Tree;
 trees.TextBoxValue = "4";
@@ -166,17 +178,23 @@ streetTrees.SelectedvalueGIS = ExportablePointType.Tree;
 streetTrees.TextBoxValueGIS = 5;
 
 var file = new CpiContainerFile();
-SurfacesHandling.ExportSurfaces(file, model);
+CorridorsHandling.ExportCorridors(file, model);
 NetworksHandling.ExportPipe(file, model);
 PressureNetworkHandling.ExportPressureNetwork(file, model);
-CorridorsHandling.ExportCorridors(file, model);
+SurfacesHandling.ExportSurfaces(file, model);
 LinesHandling.ExportLines(file, model);
 ParcelHandling.ExportParcels(file, model);
 PointHandling.ExportPoints(file, model);
 HatchHandling.ExportHatches(file, model);
+AlignmentHandling.ExportAlignments(file, model);
+GISHandling.ExportGISData(file, model);
 SolidsHandling.ExportSolids(file, model);
 Blockhandling.ExportBlocks(file, model);
-GISHandling.ExportGISData(file, model);
-AlignmentHandling.ExportAlignments(file, model);
-file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(ExportModel).Assembly.GetName().Version.ToString(), model);
-Console.WriteLine($"{model.CpiFilePath}: {file.Containers.Count} containers, reference point {model.ReferencePoint.PathName}");
+file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(NORRIDORAddin).Assembly.GetName().Version.ToString(), model);
+addin.Terminate();
+
+Console.WriteLine(model.CpiFilePath);
+foreach (var container in file.Containers)
+    Console.WriteLine($"{container.Name}: {CountObjects(container)} objects");
+
+static int CountObjects(CpiContainer container) => container.Objects.Count + container.SubContainers.Sum(CountObjects);

@@ -214,5 +214,15 @@ namespace NORRIDOR.Model.Export
             }
             return alignments;
         }
+
+        /// <summary>
+        /// True when the drawing holds nothing that any export step takes.
+        /// </summary>
+        public bool IsEmptyDrawing()
+        {
+            return !Lines.Any() && !Points.Any() && !Corridors.Any() && !Solids.Any() && !Blocks.Any() && !Hatches.Any()
+                && !Parcels.Any() && !Alignments.Any() && !GisData.Any() && CivilDocument.GetSurfaceIds().Count == 0
+                && CivilDocument.GetPipeNetworkIds().Count == 0 && CivilDocument.GetPressurePipeNetworkIds().Count == 0;
+        }
     }
 }
