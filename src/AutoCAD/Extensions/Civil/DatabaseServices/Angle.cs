@@ -9,9 +9,9 @@ namespace AutoCAD.Extensions.Civil.DatabaseServices;
 
 public struct Angle : IComparable<Angle>, IFormattable
 {
-    public bool DropDecimalForWholeNumbers => Settings.DropDecimalForWholeNumbers.Value == DropDecimalWholeType.Yes;
+    public bool DropDecimalForWholeNumbers => Settings.DropDecimalForWholeNumbers.Value == Keywords.Yes;
 
-    public bool DropLeadingZerosForDegrees => Settings.DropLeadingZerosForDegrees.Value == DropLeadingZeroType.Yes;
+    public bool DropLeadingZerosForDegrees => Settings.DropLeadingZerosForDegrees.Value == Keywords.Yes;
 
     public static string FormatString => "##0." + new string('0', Settings.Precision.Value);
 
