@@ -1,28 +1,13 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
-using System.Xml.Linq;
 using Xunit;
 
 namespace NORRIDOR.Tests;
 
 public class AlignmentsTests
 {
-    /// <summary>Exports the active drawing's alignments with the reference point at the origin and reads the file back.</summary>
-    static XElement Export(Drawing dwg, Action<ExportModel> choose = null)
-    {
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument) { AlignmentArcInterval = 5 };
-        choose?.Invoke(model);
-        var file = new CpiContainerFile();
-        AlignmentHandling.ExportAlignments(file, model);
-        return Drawing.Write(file, model);
-    }
-
     static Alignment Alignment(Drawing dwg, string name, string layer = "0")
         => dwg.Add(new Alignment { Name = name, Description = $"{name} axis", StyleName = "Design" }, layer);
 
@@ -39,7 +24,11 @@ public class AlignmentsTests
         Alignment(dwg, "Empty");
         Alignment(dwg, "Side").Entities.AddFixedLine(new Point3d(0, 50, 0), new Point3d(10, 50, 0));
 
-        var xml = Export(dwg, model => model.Families_Alignments.Single(f => f.Name == "Side").Export = false);
+        var xml = dwg.Export(AlignmentHandling.ExportAlignments, model =>
+        {
+            model.AlignmentArcInterval = 5;
+            model.Families_Alignments.Single(f => f.Name == "Side").Export = false;
+        });
 
         var top = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Alignments");
         var container = Assert.Single(top.Elements("container"));
@@ -63,7 +52,7 @@ public class AlignmentsTests
         using var dwg = new Drawing();
         Alignment(dwg, "Empty");
 
-        var xml = Export(dwg);
+        var xml = dwg.Export(AlignmentHandling.ExportAlignments, model => model.AlignmentArcInterval = 5);
 
         Assert.DoesNotContain(xml.Descendants("container"), c => (string)c.Attribute("name") == "Alignments");
     }

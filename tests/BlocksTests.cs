@@ -6,7 +6,6 @@ using Autodesk.Civil.ApplicationServices;
 using NORRIDOR.Model;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
-using System.Xml.Linq;
 using Xunit;
 
 namespace NORRIDOR.Tests;
@@ -21,24 +20,6 @@ public class BlocksTests
         return reference;
     }
 
-    static XElement Export(ExportModel model)
-    {
-        var file = new CpiContainerFile();
-        Blockhandling.ExportBlocks(file, model);
-        return Drawing.Write(file, model);
-    }
-
-    /// <summary>"min max" corners of the object's points.</summary>
-    static string Box(XElement xml, XElement obj)
-    {
-        var p = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value).Elements("p").ToList();
-        string C(Func<XElement, double> f) => $"{Math.Round(p.Min(f), 6)}..{Math.Round(p.Max(f), 6)}";
-        return $"{C(q => (double)q.Attribute("x"))} {C(q => (double)q.Attribute("y"))} {C(q => (double)q.Attribute("z"))}";
-    }
-
-    static int Triangles(XElement xml, XElement obj)
-        => xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value).Descendants("t").Count();
-
     [Fact]
     public void ExportsRoadSignsExplodedAndOtherBlocksAsTheirFamilyChose()
     {
@@ -51,14 +32,14 @@ public class BlocksTests
         Reference(dwg, dwg.Block("LAMP"), new Point3d(110, 60, 5));
         Reference(dwg, dwg.Block("BENCH"), new Point3d(120, 70, 2), "Signs", ("Owner", "Town"), ("Note", null));
         Reference(dwg, dwg.Block("WELL"), new Point3d(130, 80, 0));
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        Assert.Equal(new[] { "SIGN:Explode", "LAMP:CPIPOINT", "BENCH:CPIPOINT", "WELL:CPIPOINT" }, model.Families_Block.Select(f => $"{f.Name}:{f.SelectedvalueBlock}"));
-        var lamps = model.Families_Block.Single(f => f.Name == "LAMP");
-        lamps.SelectedvalueBlock = ExportableBlockType.CUBE;
-        lamps.TextBoxValueBlock = 2;
-        model.Families_Block.Single(f => f.Name == "WELL").Export = false;
-
-        var xml = Export(model);
+        var xml = dwg.Export(Blockhandling.ExportBlocks, model =>
+        {
+            Assert.Equal(new[] { "SIGN:Explode", "LAMP:CPIPOINT", "BENCH:CPIPOINT", "WELL:CPIPOINT" }, model.Families_Block.Select(f => $"{f.Name}:{f.SelectedvalueBlock}"));
+            var lamps = model.Families_Block.Single(f => f.Name == "LAMP");
+            lamps.SelectedvalueBlock = ExportableBlockType.CUBE;
+            lamps.TextBoxValueBlock = 2;
+            model.Families_Block.Single(f => f.Name == "WELL").Export = false;
+        }, atOrigin: false);
 
         var blocks = xml.Element("objectSection").Element("rootContainer").Element("container");
         Assert.Equal("Blocks", (string)blocks.Attribute("name"));
@@ -69,15 +50,15 @@ public class BlocksTests
         Assert.Contains("VKZ_CIVIL3D=205", Drawing.Properties(xml, exploded));
         var parts = exploded.Elements("object3D").ToList();
         Assert.Equal(new[] { "Part_0 200,0,0 12 0..2 0..2 0..2", "Part_1 0,0,200 12 0.5..1.5 0.5..1.5 2..3" },
-            parts.Select(o => $"{o.Attribute("name").Value} {Drawing.Colour(xml, o)} {Triangles(xml, o)} {Box(xml, o)}"));
+            parts.Select(o => $"{o.Attribute("name").Value} {Drawing.Colour(xml, o)} {Drawing.Triangles(xml, o).Count} {Drawing.Extents(xml, o)}"));
         Assert.Equal(4, dwg.ModelSpace.Count());
 
         var cube = blocks.Elements("container").ElementAt(1).Element("object3D");
-        Assert.Equal("10..12 10..12 5..7", Box(xml, cube));
+        Assert.Equal("10..12 10..12 5..7", Drawing.Extents(xml, cube));
         Assert.Contains("norridor_c3d_block_representationdimension=2", Drawing.Properties(xml, cube));
 
         var point = blocks.Elements("container").Last().Element("object3D");
-        Assert.Equal("21..21 21..21 2..2", Box(xml, point));
+        Assert.Equal("21..21 21..21 2..2", Drawing.Extents(xml, point));
         Assert.Equal(new[] { "cpiComponentType=point", "norridor_c3d_ComponentType=block", "norridor_c3d_block_representation=point", "norridor_c3d_block_name=BENCH",
             "norridor_c3d_block_layer=Signs", "norridor_c3d_block_X=120", "norridor_c3d_block_Y=70", "norridor_c3d_block_Z=2", "Owner=Town" },
             Drawing.Properties(xml, point).Skip(1));
@@ -92,11 +73,12 @@ public class BlocksTests
         set.Definitions.Add(new PropertyDefinition { Name = "Age", DataType = DataType.Integer, DefaultData = 40 });
         new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Tree", set);
         PropertyDataServices.AddPropertySet(oak, set.ObjectId);
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        model.Families_Block[0].SelectedvalueBlock = ExportableBlockType.Tree;
-        model.Families_Block[0].TextBoxValueBlock = 2;
 
-        var xml = Export(model);
+        var xml = dwg.Export(Blockhandling.ExportBlocks, model =>
+        {
+            model.Families_Block[0].SelectedvalueBlock = ExportableBlockType.Tree;
+            model.Families_Block[0].TextBoxValueBlock = 2;
+        }, atOrigin: false);
 
         var tree = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "OAK");
         Assert.Equal("true", (string)tree.Attribute("composite"));
@@ -106,7 +88,7 @@ public class BlocksTests
         Assert.Equal(new[] { "top", "base" }, parts.Select(o => (string)o.Attribute("name")));
         Assert.Contains("norridor_c3d_topdiameter=2", Drawing.Properties(xml, parts[0]));
         // the trunk stands on the insertion point; the reference point is the block's lower corner, (9.5, 19.5)
-        Assert.Equal("0.3..0.7 0.3..0.7 3..7", Box(xml, parts[1]));
+        Assert.Equal("0.3..0.7 0.3..0.7 3..7", Drawing.Extents(xml, parts[1]));
     }
 
     [Fact]

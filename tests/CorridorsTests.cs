@@ -1,10 +1,7 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using System.Xml.Linq;
 using Xunit;
 
@@ -12,17 +9,6 @@ namespace NORRIDOR.Tests;
 
 public class CorridorsTests
 {
-    /// <summary>Exports the active drawing's corridors with the reference point at the origin and reads the file back.</summary>
-    static XElement Export(Action<ExportModel> choose = null)
-    {
-        File.WriteAllText(Path.Combine(Path.GetDirectoryName(Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Name), "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        choose?.Invoke(model);
-        var file = new CpiContainerFile();
-        CorridorsHandling.ExportCorridors(file, model);
-        return Drawing.Write(file, model);
-    }
-
     /// <summary>"corridor/subcontainer/object name" → the object3D element.</summary>
     static Dictionary<string, XElement> Objects(XElement xml)
         => xml.Element("objectSection").Element("rootContainer").Elements("container")
@@ -58,7 +44,7 @@ public class CorridorsTests
         dwg.PropertySet(german, CorridorsHandling.CorridorShapeInfoDE, ("Codename", "Asphalt"), ("Seite", "Links"));
         dwg.Box(2, new Point3d(0, 20, 1));
 
-        var xml = Export();
+        var xml = dwg.Export(CorridorsHandling.ExportCorridors);
 
         Assert.Equal(new[] { "Road A", "Straße B" }, xml.Element("objectSection").Element("rootContainer").Elements("container").Select(c => c.Attribute("name").Value));
         // two solids in one region make no other subcontainer: each id of the ID mapping is written in the file
@@ -93,7 +79,7 @@ public class CorridorsTests
         CorridorSolid(dwg, new Point3d(0, 0, 1), "Road A", "R1", "Pave", "Left");
         CorridorSolid(dwg, new Point3d(4, 0, 1), "Road A", "R2", "Pave", "Left");
 
-        var xml = Export(model =>
+        var xml = dwg.Export(CorridorsHandling.ExportCorridors, model =>
         {
             var family = Assert.Single(model.Families_Corridor);
             Assert.Equal(new[] { "R1", "R2" }, family.Members.Select(m => m.Name));

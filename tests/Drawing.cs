@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using System.Globalization;
 using System.Xml.Linq;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -83,6 +82,20 @@ public sealed class Drawing : IDisposable
         foreach (var (property, value) in values) set.SetAt(set.PropertyNameToId(property), value);
     }
 
+    /// <summary>
+    /// Runs one export step on this drawing, made the way the command makes it, after the test's choices, and
+    /// reads the file back; the reference point is the origin or, where not asked for, the drawing's lower extents.
+    /// </summary>
+    public XElement Export(Action<Model.Common.CpiContainerFile, Model.Export.ExportModel> step, Action<Model.Export.ExportModel> choose = null, bool atOrigin = true)
+    {
+        if (atOrigin) File.WriteAllText(Path.Combine(Folder, Path.GetFileNameWithoutExtension(DwgPath) + "_ReferencePoint.json"), "{}");
+        var model = new Model.Export.ExportModel(Autodesk.Civil.ApplicationServices.CivilApplication.ActiveDocument);
+        choose?.Invoke(model);
+        var file = new Model.Common.CpiContainerFile();
+        step(file, model);
+        return Write(file, model);
+    }
+
     /// <summary>Writes the file and reads it back.</summary>
     public static XElement Write(Model.Common.CpiContainerFile file, Model.Export.ExportModel model)
     {
@@ -91,27 +104,44 @@ public sealed class Drawing : IDisposable
         return XElement.Load(model.CpiFilePath);
     }
 
+    static XElement Data(XElement xml, XElement obj)
+        => xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
+
+    static Dictionary<string, Point3d> Numbered(XElement data)
+        => data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d((double)p.Attribute("x"), (double)p.Attribute("y"), (double)p.Attribute("z")));
+
+    /// <summary>The object's numbered points.</summary>
+    public static List<Point3d> Vertices(XElement xml, XElement obj) => Numbered(Data(xml, obj)).Values.ToList();
+
+    /// <summary>The span of the object's points on each axis, as "x0..x1 y0..y1 z0..z1" to 9 decimals.</summary>
+    public static string Extents(XElement xml, XElement obj)
+    {
+        var points = Vertices(xml, obj);
+        string Span(Func<Point3d, double> c) => FormattableString.Invariant($"{Math.Round(points.Min(c), 9)}..{Math.Round(points.Max(c), 9)}");
+        return $"{Span(p => p.X)} {Span(p => p.Y)} {Span(p => p.Z)}";
+    }
+
     /// <summary>The object's points in the order of its polyline.</summary>
     public static List<Point3d> PointsOf(XElement xml, XElement obj)
     {
-        double D(XElement p, string c) => double.Parse(p.Attribute(c).Value, CultureInfo.InvariantCulture);
-        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
-        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d(D(p, "x"), D(p, "y"), D(p, "z")));
+        var data = Data(xml, obj);
+        var points = Numbered(data);
         return data.Element("pl").Attribute("points").Value.Split(' ').Select(n => points[n]).ToList();
     }
 
-    /// <summary>The object's triangles, each as its three corner points.</summary>
-    public static List<Point3d[]> Triangles(XElement xml, XElement obj)
+    /// <summary>The triangles of the object's solid (of its bare face for a surface), each as its three corner points.</summary>
+    public static List<Point3d[]> Triangles(XElement xml, XElement obj, bool surface = false)
     {
-        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
-        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => new Point3d((double)p.Attribute("x"), (double)p.Attribute("y"), (double)p.Attribute("z")));
-        return data.Descendants("t").Select(t => new[] { "p1", "p2", "p3" }.Select(a => points[t.Attribute(a).Value]).ToArray()).ToList();
+        var data = Data(xml, obj);
+        var points = Numbered(data);
+        return (surface ? data : data.Element("solid")).Element("face").Elements("t")
+            .Select(t => new[] { "p1", "p2", "p3" }.Select(a => points[t.Attribute(a).Value]).ToArray()).ToList();
     }
 
-    /// <summary>The object's properties as "name=value".</summary>
-    public static List<string> Properties(XElement xml, XElement obj)
+    /// <summary>The object's properties as "name=value", each followed by the values of those of the given attributes it has.</summary>
+    public static List<string> Properties(XElement xml, XElement obj, params string[] attributes)
         => xml.Descendants("property").Where(p => p.Attribute("refID").Value == obj.Attribute("ID").Value)
-            .Select(p => $"{p.Attribute("name").Value}={p.Value}").ToList();
+            .Select(p => $"{p.Attribute("name").Value}={p.Value}" + string.Concat(attributes.Select(a => p.Attribute(a) is { } v ? " " + v.Value : ""))).ToList();
 
     public static string Colour(XElement xml, XElement obj)
     {

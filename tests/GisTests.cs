@@ -1,8 +1,6 @@
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Gis.Map.Platform;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
 using OSGeo.MapGuide;
 using System.Xml.Linq;
@@ -38,13 +36,6 @@ public class GisTests
         + "<ForegroundColor>FFFF8000</ForegroundColor><BackgroundColor>FF000000</BackgroundColor></Fill><Edge><LineStyle>Solid</LineStyle><Color>FF000000</Color></Edge>"
         + "</Mark></PointSymbolization2D></PointRule></PointTypeStyle>";
 
-    static XElement Export(ExportModel model)
-    {
-        var file = new CpiContainerFile();
-        GISHandling.ExportGISData(file, model);
-        return Drawing.Write(file, model);
-    }
-
     /// <summary>The object's properties after its cpiExtID, whose hashed value changes from run to run.</summary>
     static List<string> Attributes(XElement xml, XElement obj) => Drawing.Properties(xml, obj).Where(p => !p.StartsWith("cpiExtID=")).ToList();
 
@@ -68,14 +59,14 @@ public class GisTests
         hidden.AddFeature(new MgPolygon(C(0, 0), C(1, 0), C(1, 1), C(0, 0)));
         Layer("Wells", Mark).AddFeature(new MgPoint(C(101, 51)));
 
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        Assert.Equal(new[] { "Parcels:Polygon", "Roads:Line", "Trees:Point", "Wells:Point" }, model.GisData.Select(d => $"{d.LayerName}:{d.type}"));
-        Assert.Equal(new[] { "Parcels", "Roads", "Trees", "Wells" }, model.Families_GIS.Select(f => f.Name));
-        model.Families_GIS[2].SelectedvalueGIS = ExportablePointType.Tree;
-        model.Families_GIS[2].TextBoxValueGIS = 2;
-        model.Families_GIS[3].Export = false;
-
-        var xml = Export(model);
+        var xml = dwg.Export(GISHandling.ExportGISData, model =>
+        {
+            Assert.Equal(new[] { "Parcels:Polygon", "Roads:Line", "Trees:Point", "Wells:Point" }, model.GisData.Select(d => $"{d.LayerName}:{d.type}"));
+            Assert.Equal(new[] { "Parcels", "Roads", "Trees", "Wells" }, model.Families_GIS.Select(f => f.Name));
+            model.Families_GIS[2].SelectedvalueGIS = ExportablePointType.Tree;
+            model.Families_GIS[2].TextBoxValueGIS = 2;
+            model.Families_GIS[3].Export = false;
+        }, atOrigin: false);
 
         var gis = xml.Element("objectSection").Element("rootContainer").Element("container");
         Assert.Equal("GIS", (string)gis.Attribute("name"));
@@ -115,10 +106,9 @@ public class GisTests
     public void PlainPointsAreWrittenAsPointsInTheirMarkColour()
     {
         using var dwg = new Drawing();
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
         Layer("Wells", Mark, new MgDataPropertyDefinition("DEPTH", MgPropertyType.Int16)).AddFeature(new MgPoint(C(3, 4)), ("DEPTH", (short)12));
 
-        var xml = Export(new ExportModel(CivilApplication.ActiveDocument));
+        var xml = dwg.Export(GISHandling.ExportGISData);
 
         var well = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Wells").Elements("object3D").Single();
         Assert.Equal(new[] { "cpiComponentType=point", "norridor_c3d_ComponentType=gis", "norridor_c3d_gis_type=point", "norridor_c3d_gis_point_X=3",
@@ -131,13 +121,11 @@ public class GisTests
     public void CurvePolygonArcsAreSampledAtTheArcInterval()
     {
         using var dwg = new Drawing();
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
         // a 4 x 4 square whose east side bulges out as a half circle of radius 2
         var ponds = Layer("Ponds", Area);
         ponds.AddFeature(new MgCurvePolygon(new MgLinearSegment(C(0, 4), C(0, 0), C(4, 0)), new MgArcSegment(C(4, 0), C(6, 2), C(4, 4)), new MgLinearSegment(C(4, 4), C(0, 4))));
-        var model = new ExportModel(CivilApplication.ActiveDocument);
 
-        var xml = Export(model);
+        var xml = dwg.Export(GISHandling.ExportGISData);
 
         var pond = xml.Descendants("object3D").Single();
         Assert.Contains("norridor_c3d_gis_type=curvepolygon", Drawing.Properties(xml, pond));

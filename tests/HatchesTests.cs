@@ -2,10 +2,7 @@ using Autodesk.Aec.PropertyData;
 using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using Xunit;
 
 namespace NORRIDOR.Tests;
@@ -26,12 +23,8 @@ public class HatchesTests
         set.Definitions.Add(new PropertyDefinition { Name = "Material", DataType = DataType.Text, DefaultData = "Asphalt" });
         new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Surface", set);
         PropertyDataServices.AddPropertySet(hatch, set.ObjectId);
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var file = new CpiContainerFile();
 
-        HatchHandling.ExportHatches(file, model);
-        var xml = Drawing.Write(file, model);
+        var xml = dwg.Export(HatchHandling.ExportHatches);
 
         var container = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Hatches").Elements("container").Single();
         Assert.Equal("ANSI31", (string)container.Attribute("name"));

@@ -1,11 +1,8 @@
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using System.Globalization;
 using System.Xml.Linq;
 using Xunit;
@@ -14,17 +11,6 @@ namespace NORRIDOR.Tests;
 
 public class LinesTests
 {
-    /// <summary>Exports the active drawing's lines with the reference point at the origin and reads the file back.</summary>
-    static XElement Export(Drawing dwg, Action<ExportModel> choose = null)
-    {
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        choose?.Invoke(model);
-        var file = new CpiContainerFile();
-        LinesHandling.ExportLines(file, model);
-        return Drawing.Write(file, model);
-    }
-
     /// <summary>The exported lines, layer by layer, as "layer/name" → the object3D element.</summary>
     static Dictionary<string, XElement> Objects(XElement xml)
         => xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Lines").Elements("container")
@@ -50,7 +36,7 @@ public class LinesTests
         var edge = new Polyline3d(new Point3dCollection(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7) }), true);
         dwg.Add(new FeatureLine(edge) { Name = "Edge 1", StyleName = "Standard", Description = "top" }, "Ditch");
 
-        var xml = Export(dwg);
+        var xml = dwg.Export(LinesHandling.ExportLines);
 
         var objects = Objects(xml);
         Assert.Equal(new[] { "Kerb/Line", "Kerb/Polyline", "Ditch/Polyline3d", "Ditch/Circle", "Ditch/FeatureLine" }, objects.Keys);
@@ -97,7 +83,7 @@ public class LinesTests
         dwg.Add(new Arc(new Point3d(0, 0, 3), Vector3d.ZAxis, 2, 0, Math.PI / 2));
         dwg.Add(new Ellipse(new Point3d(30, 0, 0), Vector3d.ZAxis, new Vector3d(6, 0, 0), 0.5, 0, 2 * Math.PI));
 
-        var xml = Export(dwg);
+        var xml = dwg.Export(LinesHandling.ExportLines);
 
         // the arc's ends with the points 1, 2 and 3 along it in between
         var arc = Drawing.PointsOf(xml, Objects(xml)["0/Arc"]);
@@ -120,7 +106,7 @@ public class LinesTests
         dwg.Add(new Arc(new Point3d(0, 0, 0), Vector3d.ZAxis, 2, 0, Math.PI / 2));
         dwg.Add(new Circle(new Point3d(10, 0, 0), Vector3d.ZAxis, 1), "Small");
 
-        var xml = Export(dwg, model => model.AlignmentArcInterval = 10);
+        var xml = dwg.Export(LinesHandling.ExportLines, model => model.AlignmentArcInterval = 10);
 
         // sampling the arc throws, so only its ends are kept; the circle gives no point at all and is left
         // out, and its layer's subcontainer, left empty, is not written
@@ -141,7 +127,7 @@ public class LinesTests
         dwg.Add(new Line(new Point3d(0, 0, 0), new Point3d(0, 1, 0)), "Kerb");
 
         // a family left undecided (null) is still exported
-        var xml = Export(dwg, model =>
+        var xml = dwg.Export(LinesHandling.ExportLines, model =>
         {
             model.Families_Line.Single(f => f.Name == "0").Export = null;
             model.Families_Line.Single(f => f.Name == "Kerb").Export = false;
@@ -149,7 +135,7 @@ public class LinesTests
         Assert.Equal(new[] { "0/Line" }, Objects(xml).Keys);
 
         // with no layer left, there is no Lines container at all
-        xml = Export(dwg, model => model.Families_Line.ForEach(f => f.Export = false));
+        xml = dwg.Export(LinesHandling.ExportLines, model => model.Families_Line.ForEach(f => f.Export = false));
         Assert.Empty(xml.Descendants("container"));
     }
 }

@@ -1,11 +1,8 @@
 using Autodesk.Aec.PropertyData.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using System.Xml.Linq;
 using Xunit;
 
@@ -13,29 +10,13 @@ namespace NORRIDOR.Tests;
 
 public class NetworksTests
 {
-    /// <summary>Runs one export step on the active drawing with the reference point at the origin and reads the file back.</summary>
-    static XElement Export(Drawing dwg, Action<CpiContainerFile, ExportModel> step)
-    {
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var file = new CpiContainerFile();
-        step(file, model);
-        return Drawing.Write(file, model);
-    }
-
     /// <summary>The objects of the network's subcontainer of the PipeNetworks container, by name.</summary>
     static Dictionary<string, XElement> Parts(XElement xml, string network)
         => xml.Descendants("container").Single(c => (string)c.Attribute("name") == "PipeNetworks").Elements("container")
             .Single(c => (string)c.Attribute("name") == network).Elements("object3D").ToDictionary(o => (string)o.Attribute("name"));
 
-    static int Triangles(XElement xml, XElement obj)
-        => xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value)
-            .Element("solid").Element("face").Elements("t").Count();
-
     /// <summary>The object's properties but its external id as "name=value", with " m" after values in metres.</summary>
-    static List<string> Props(XElement xml, XElement obj)
-        => xml.Descendants("property").Where(p => p.Attribute("refID").Value == obj.Attribute("ID").Value && p.Attribute("name").Value != "cpiExtID")
-            .Select(p => $"{p.Attribute("name").Value}={p.Value}{(p.Attribute("unit") is { } u ? " " + u.Value : "")}").ToList();
+    static List<string> Props(XElement xml, XElement obj) => Drawing.Properties(xml, obj, "unit").Where(p => !p.StartsWith("cpiExtID=")).ToList();
 
     /// <summary>The values of the property set of that definition whose Name is the part's, on a solid of model space.</summary>
     static Dictionary<string, object> SetOnSolid(Drawing dwg, string definition, string part)
@@ -46,14 +27,6 @@ public class NetworksTests
             .Single(s => ((PropertySetDefinition)dwg.Transaction.GetObject(s.PropertySetDefinition, OpenMode.ForRead)).Name == definition && (string)Get(s, "Name") == part);
         var def = (PropertySetDefinition)dwg.Transaction.GetObject(set.PropertySetDefinition, OpenMode.ForRead);
         return def.Definitions.ToDictionary(d => d.Name, d => Get(set, d.Name));
-    }
-
-    /// <summary>The lowest and highest corners of the object's points.</summary>
-    static string Extents(XElement xml, XElement obj)
-    {
-        var ps = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value).Elements("p")
-            .Select(p => new[] { "x", "y", "z" }.Select(c => (double)p.Attribute(c)).ToArray()).ToList();
-        return string.Join(" ", Enumerable.Range(0, 3).Select(i => ps.Min(p => p[i]))) + " / " + string.Join(" ", Enumerable.Range(0, 3).Select(i => ps.Max(p => p[i])));
     }
 
     static T InNetwork<T>(Drawing dwg, T part, ObjectId network, string layer) where T : Autodesk.AutoCAD.DatabaseServices.Entity
@@ -85,13 +58,13 @@ public class NetworksTests
         InNetwork(dwg, new Structure(Drawing.NewBox(2, new Point3d(0, 10, 0))) { Name = "CH1", StyleName = "Box", Material = "Concrete",
             Height = 3, BoundingShape = BoundingShapeType.Box, DiameterOrWidth = 1.5, InnerLength = 2, WallThickness = 0.2 }, net, "Chambers");
 
-        var xml = Export(dwg, NetworksHandling.ExportPipe);
+        var xml = dwg.Export(NetworksHandling.ExportPipe);
 
         var parts = Parts(xml, "Storm 1");
         Assert.Equal(new[] { "P1", "P2", "MH1", "CH1" }, parts.Keys);
-        Assert.All(parts.Values, o => Assert.Equal(12, Triangles(xml, o)));
+        Assert.All(parts.Values, o => Assert.Equal(12, Drawing.Triangles(xml, o).Count));
         Assert.Equal(new[] { "0,0,200", "0,0,200", "90,90,90", "10,20,30" }, parts.Values.Select(o => Drawing.Colour(xml, o)));
-        Assert.Equal("9.5 -0.5 -0.5 / 10.5 0.5 0.5", Extents(xml, parts["P1"]));
+        Assert.Equal("9.5..10.5 -0.5..0.5 -0.5..0.5", Drawing.Extents(xml, parts["P1"]));
         Assert.Equal(new[] { "cpiComponentType=default", "norridor_c3d_ComponentType=pipe", "norridor_c3d_pipe_name=P1", "norridor_c3d_pipe_description=main",
             "norridor_c3d_pipe_stylename=Round", "norridor_c3d_pipe_networkname=Storm 1", "norridor_c3d_pipe_material=Concrete",
             "norridor_c3d_pipe_length_middle_middle=20 m", "norridor_c3d_pipe_length_structure_structure=18.5 m", "norridor_c3d_pipe_crosssectionalshape=Circular",
@@ -131,11 +104,11 @@ public class NetworksTests
         fitting.PartData.Add("ANGLE", 90.0);
         InNetwork(dwg, new PressureAppurtenance(Drawing.NewBox(1, new Point3d(30, 40, 0))) { Name = "Valve", StyleName = "Valve", Location = new Point3d(30, 40, 5) }, net, "Water");
 
-        var xml = Export(dwg, PressureNetworkHandling.ExportPressureNetwork);
+        var xml = dwg.Export(PressureNetworkHandling.ExportPressureNetwork);
 
         var parts = Parts(xml, "Water main");
         Assert.Equal(new[] { "PP1", "Tee", "Valve" }, parts.Keys);
-        Assert.All(parts.Values, o => Assert.Equal(12, Triangles(xml, o)));
+        Assert.All(parts.Values, o => Assert.Equal(12, Drawing.Triangles(xml, o).Count));
         Assert.All(parts.Values, o => Assert.Equal("0,150,255", Drawing.Colour(xml, o)));
         Assert.Equal(new[] { "cpiComponentType=default", "norridor_c3d_ComponentType=PressurePipe", "norridor_c3d_PressurePipe_name=PP1",
             "norridor_c3d_PressurePipe_stylename=Pipe", "norridor_c3d_PressurePipe_networkname=Water main", "norridor_c3d_PressurePipe_material=PE",

@@ -4,25 +4,14 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
-using System.Xml.Linq;
 using Xunit;
 
 namespace NORRIDOR.Tests;
 
 public class ParcelsTests
 {
-    /// <summary>Selects the objects, as before the command, then exports the parcels with the reference point at the origin.</summary>
-    static XElement Export(Drawing dwg, params ObjectId[] selected)
-    {
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(selected);
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var file = new CpiContainerFile();
-        ParcelHandling.ExportParcels(file, model);
-        return Drawing.Write(file, model);
-    }
+    /// <summary>Selects the objects, as before the command.</summary>
+    static void Select(params ObjectId[] selected) => Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(selected);
 
     static Parcel Lot(Drawing dwg, ObjectId site, string name, Curve boundary)
         => dwg.Add(new Parcel(site, boundary) { Name = name, StyleName = "Property", Description = $"{name} desc" }, "Lots");
@@ -39,7 +28,8 @@ public class ParcelsTests
         var triangle = new Polyline2d(new Point3dCollection(new[] { new Point3d(10, 0, 0), new Point3d(20, 0, 0), new Point3d(20, 5, 0) }), 3, true);
         var lot2 = Lot(dwg, site, "Lot 2", triangle);
 
-        var xml = Export(dwg, lot2.ObjectId);
+        Select(lot2.ObjectId);
+        var xml = dwg.Export(ParcelHandling.ExportParcels);
 
         var parcels = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Parcels").Elements("object3D").ToList();
         Assert.Equal(new[] { "Lot 1", "Lot 2" }, parcels.Select(o => (string)o.Attribute("name")));
@@ -67,7 +57,8 @@ public class ParcelsTests
         var outline = new Polyline3d(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 4, 5) }), true);
         var lot = Lot(dwg, site, "Lot 3", outline);
 
-        var xml = Export(dwg, lot.ObjectId);
+        Select(lot.ObjectId);
+        var xml = dwg.Export(ParcelHandling.ExportParcels);
 
         var parcel = xml.Descendants("object3D").Single();
         Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 4, 0), new Point3d(0, 0, 0) }, Drawing.PointsOf(xml, parcel));
@@ -84,8 +75,9 @@ public class ParcelsTests
         Lot(dwg, site, "Lot 1", square);
         var line = dwg.Add(new Line(new Point3d(0, 0, 0), new Point3d(1, 1, 0)));
 
-        Assert.Empty(Export(dwg).Descendants("container"));
+        Assert.Empty(dwg.Export(ParcelHandling.ExportParcels).Descendants("container"));
         // a selection without a parcel counts as none
-        Assert.Empty(Export(dwg, line.ObjectId).Descendants("container"));
+        Select(line.ObjectId);
+        Assert.Empty(dwg.Export(ParcelHandling.ExportParcels).Descendants("container"));
     }
 }

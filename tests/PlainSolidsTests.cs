@@ -1,8 +1,5 @@
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using Xunit;
 
 namespace NORRIDOR.Tests;
@@ -20,12 +17,8 @@ public class PlainSolidsTests
         dwg.Box(4, new Point3d(10, 0, 2), "Slabs");
         var corridor = dwg.Box(2, new Point3d(20, 0, 1), "Walls");
         dwg.PropertySet(corridor, CorridorsHandling.CorridorIdentityEN, ("CorridorName", "Road A"), ("RegionName", "R1"));
-        File.WriteAllText(Path.Combine(dwg.Folder, "Site Plan_ReferencePoint.json"), "{}");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var file = new CpiContainerFile();
 
-        SolidsHandling.ExportSolids(file, model);
-        var xml = Drawing.Write(file, model);
+        var xml = dwg.Export(SolidsHandling.ExportSolids);
 
         var solids = xml.Element("objectSection").Element("rootContainer").Elements("container").Single();
         Assert.Equal("Solids", (string)solids.Attribute("name"));

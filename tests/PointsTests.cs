@@ -7,29 +7,12 @@ using Autodesk.Civil.DatabaseServices.Styles;
 using NORRIDOR.Model;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
-using System.Xml.Linq;
 using Xunit;
 
 namespace NORRIDOR.Tests;
 
 public class PointsTests
 {
-    /// <summary>"name:value" of each property written for the object or container.</summary>
-    static string[] Props(XElement xml, XElement element, bool withType = false)
-        => xml.Element("objectSection").Element("propertySection").Elements("property")
-            .Where(p => (string)p.Attribute("refID") == (string)element.Attribute("ID"))
-            .Select(p => withType ? $"{p.Attribute("name").Value}:{p.Attribute("datatype").Value}:{p.Value}" : $"{p.Attribute("name").Value}:{p.Value}").ToArray();
-
-    static IEnumerable<XElement> Vertices(XElement xml, XElement element)
-        => xml.Element("objectDataSection").Elements("data3D").Single(d => (string)d.Attribute("refID") == (string)element.Attribute("ID")).Elements("p");
-
-    static XElement Export(ExportModel model)
-    {
-        var file = new CpiContainerFile();
-        PointHandling.ExportPoints(file, model);
-        return Drawing.Write(file, model);
-    }
-
     [Fact]
     public void ExportsPointsByCodeAsCpiPointsAndTrees()
     {
@@ -48,13 +31,13 @@ public class PointsTests
         new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Tree", set);
         PropertyDataServices.AddPropertySet(t1, set.ObjectId);
         dwg.Point(4, "F1", "FENCE", new Point3d(120, 70, 0)).SetUDPValue(owner, "Town");
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var trees = model.Families_Point.Single(f => f.Name == "TREE");
-        trees.Selectedvalue = ExportablePointType.Tree;
-        trees.TextBoxValue = "2";
-        model.Families_Point.Single(f => f.Name == "FENCE").Export = false;
-
-        var xml = Export(model);
+        var xml = dwg.Export(PointHandling.ExportPoints, model =>
+        {
+            var trees = model.Families_Point.Single(f => f.Name == "TREE");
+            trees.Selectedvalue = ExportablePointType.Tree;
+            trees.TextBoxValue = "2";
+            model.Families_Point.Single(f => f.Name == "FENCE").Export = false;
+        }, atOrigin: false);
 
         var points = xml.Element("objectSection").Element("rootContainer").Element("container");
         Assert.Equal("Points", (string)points.Attribute("name"));
@@ -66,29 +49,29 @@ public class PointsTests
         Assert.Equal("Shafts 10 20 30", $"{material.Attribute("name").Value} {material.Element("diff").Attribute("r").Value} {material.Element("diff").Attribute("g").Value} {material.Element("diff").Attribute("b").Value}");
         Assert.Equal(new[]
         {
-            $"cpiExtID:Site_Plan::Points_SHAFT_S1_{s1.ObjectId.Handle.Value}", "cpiComponentType:point", "norridor_c3d_ComponentType:point",
-            "norridor_c3d_point_name:S1", "norridor_c3d_point_number:1", "norridor_c3d_point_code:SHAFT", "norridor_c3d_point_codedescription:SHAFT",
-            "norridor_c3d_point_style:Manhole", "norridor_c3d_point_layer:Shafts", "norridor_c3d_point_representationtype:Point",
-            "norridor_c3d_point_X:100", "norridor_c3d_point_Y:50", "norridor_c3d_point_Z:2", "Owner:City",
-        }, Props(xml, shafts[0]));
+            $"cpiExtID=Site_Plan::Points_SHAFT_S1_{s1.ObjectId.Handle.Value}", "cpiComponentType=point", "norridor_c3d_ComponentType=point",
+            "norridor_c3d_point_name=S1", "norridor_c3d_point_number=1", "norridor_c3d_point_code=SHAFT", "norridor_c3d_point_codedescription=SHAFT",
+            "norridor_c3d_point_style=Manhole", "norridor_c3d_point_layer=Shafts", "norridor_c3d_point_representationtype=Point",
+            "norridor_c3d_point_X=100", "norridor_c3d_point_Y=50", "norridor_c3d_point_Z=2", "Owner=City",
+        }, Drawing.Properties(xml, shafts[0]));
         // the reference point is the drawing's lower extents, (100, 50)
-        Assert.Equal("0 0 2", string.Join(" ", Vertices(xml, shafts[0]).Select(p => $"{p.Attribute("x").Value} {p.Attribute("y").Value} {p.Attribute("z").Value}")));
-        Assert.DoesNotContain(Props(xml, shafts[1]), p => p.StartsWith("norridor_c3d_point_style"));
+        Assert.Equal(new[] { new Point3d(0, 0, 2) }, Drawing.Vertices(xml, shafts[0]));
+        Assert.DoesNotContain(Drawing.Properties(xml, shafts[1]), p => p.StartsWith("norridor_c3d_point_style"));
 
         var tree = points.Elements("container").Last().Element("container");
         Assert.Equal("T1 true", $"{tree.Attribute("name").Value} {tree.Attribute("composite").Value}");
-        Assert.Contains("norridor_c3d_point_representationtype:tree", Props(xml, tree));
-        Assert.Contains("norridor_c3d_point_representationdimension:2", Props(xml, tree));
-        Assert.Contains("Owner:Park", Props(xml, tree));
-        Assert.Single(Props(xml, tree), "Tree_Age:12");
+        Assert.Contains("norridor_c3d_point_representationtype=tree", Drawing.Properties(xml, tree));
+        Assert.Contains("norridor_c3d_point_representationdimension=2", Drawing.Properties(xml, tree));
+        Assert.Contains("Owner=Park", Drawing.Properties(xml, tree));
+        Assert.Single(Drawing.Properties(xml, tree), "Tree_Age=12");
         var parts = tree.Elements("object3D").ToList();
         Assert.Equal(new[] { "top", "base" }, parts.Select(o => (string)o.Attribute("name")));
-        Assert.Equal(new[] { "norridor_c3d_ComponentType:treetop", "norridor_c3d_topdiameter:2" }, Props(xml, parts[0]).Skip(2));
-        Assert.Equal(new[] { "norridor_c3d_ComponentType:treebase", "norridor_c3d_basebuttomdiameter:0.2", "norridor_c3d_basetopdiameter:0.1", "norridor_c3d_baseheight:4" },
-            Props(xml, parts[1]).Skip(2));
+        Assert.Equal(new[] { "norridor_c3d_ComponentType=treetop", "norridor_c3d_topdiameter=2" }, Drawing.Properties(xml, parts[0]).Skip(2));
+        Assert.Equal(new[] { "norridor_c3d_ComponentType=treebase", "norridor_c3d_basebuttomdiameter=0.2", "norridor_c3d_basetopdiameter=0.1", "norridor_c3d_baseheight=4" },
+            Drawing.Properties(xml, parts[1]).Skip(2));
         // the base stands on the point and the top sits above it
-        Assert.Equal(1, Vertices(xml, parts[1]).Min(p => (double)p.Attribute("z")));
-        Assert.True(Vertices(xml, parts[0]).Min(p => (double)p.Attribute("z")) > 1);
+        Assert.Equal(1, Drawing.Vertices(xml, parts[1]).Min(p => p.Z));
+        Assert.True(Drawing.Vertices(xml, parts[0]).Min(p => p.Z) > 1);
     }
 
     [Fact]
@@ -110,19 +93,20 @@ public class PointsTests
     {
         using var dwg = new Drawing();
         dwg.Point(1, "C1", "BOX", new Point3d(10, 20, double.NaN));
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        model.Families_Point[0].Selectedvalue = ExportablePointType.CUBE;
-        model.Families_Point[0].TextBoxValue = "2.5";
 
-        var xml = Export(model);
+        var xml = dwg.Export(PointHandling.ExportPoints, model =>
+        {
+            model.Families_Point[0].Selectedvalue = ExportablePointType.CUBE;
+            model.Families_Point[0].TextBoxValue = "2.5";
+        }, atOrigin: false);
 
         var cube = xml.Descendants("object3D").Single();
-        Assert.Contains("norridor_c3d_point_representationtype:cube", Props(xml, cube));
-        Assert.Contains("norridor_c3d_point_representationdimension:2.5", Props(xml, cube));
-        Assert.Contains("norridor_c3d_point_Z:0", Props(xml, cube));
-        var p = Vertices(xml, cube).ToList();
+        Assert.Contains("norridor_c3d_point_representationtype=cube", Drawing.Properties(xml, cube));
+        Assert.Contains("norridor_c3d_point_representationdimension=2.5", Drawing.Properties(xml, cube));
+        Assert.Contains("norridor_c3d_point_Z=0", Drawing.Properties(xml, cube));
+        var p = Drawing.Vertices(xml, cube);
         // shifted by the reference point (10, 20)
-        Assert.Equal((-1.25, 1.25, 0, 2.5), (p.Min(v => (double)v.Attribute("x")), p.Max(v => (double)v.Attribute("x")), p.Min(v => (double)v.Attribute("z")), p.Max(v => (double)v.Attribute("z"))));
+        Assert.Equal((-1.25, 1.25, 0, 2.5), (p.Min(v => v.X), p.Max(v => v.X), p.Min(v => v.Z), p.Max(v => v.Z)));
     }
 
     [Fact]
@@ -138,10 +122,10 @@ public class PointsTests
             point.SetUDPValue(udps[i], values[i]);
         }
 
-        var xml = Export(new ExportModel(CivilApplication.ActiveDocument));
+        var xml = dwg.Export(PointHandling.ExportPoints, atOrigin: false);
 
-        Assert.Equal(new[] { "Owner:xs:string:City", "Kind:xs:string:Oak", "Depth:xs:double:1.5", "Count:xs:long:3", "Checked:xs:string:True" },
-            Props(xml, xml.Descendants("object3D").Single(), true).TakeLast(5));
+        Assert.Equal(new[] { "Owner=City xs:string", "Kind=Oak xs:string", "Depth=1.5 xs:double", "Count=3 xs:long", "Checked=True xs:string" },
+            Drawing.Properties(xml, xml.Descendants("object3D").Single(), "datatype").TakeLast(5));
     }
 
     [Fact]

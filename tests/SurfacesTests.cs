@@ -1,36 +1,14 @@
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
-using NORRIDOR.Model.Common;
-using NORRIDOR.Model.Export;
 using System.Globalization;
-using System.Xml.Linq;
 using Xunit;
 
 namespace NORRIDOR.Tests;
 
 public class SurfacesTests
 {
-    static XElement Export()
-    {
-        var model = new ExportModel(CivilApplication.ActiveDocument);
-        var file = new CpiContainerFile();
-        SurfacesHandling.ExportSurfaces(file, model);
-        return Drawing.Write(file, model);
-    }
-
     static Point3d P(double x, double y, double z) => new Point3d(x, y, z);
-
-    /// <summary>The object's numbered points and its triangles as the points their numbers name.</summary>
-    static (int points, List<Point3d[]> triangles) Faces(XElement xml, XElement obj)
-    {
-        double D(XElement e, string a) => double.Parse(e.Attribute(a).Value, CultureInfo.InvariantCulture);
-        var data = xml.Element("objectDataSection").Elements("data3D").Single(d => d.Attribute("refID").Value == obj.Attribute("ID").Value);
-        var points = data.Elements("p").ToDictionary(p => p.Attribute("nr").Value, p => P(D(p, "x"), D(p, "y"), D(p, "z")));
-        var triangles = data.Element("face").Elements("t").Select(t => new[] { "p1", "p2", "p3" }.Select(c => points[t.Attribute(c).Value]).ToArray()).ToList();
-        return (points.Count, triangles);
-    }
 
     [Fact]
     public void ExportsTinAndVolumeSurfacesAsTrianglesOverSharedPointsWithPropertiesAndLayerColour()
@@ -45,7 +23,7 @@ public class SurfacesTests
         dwg.Add(new GridSurface { Name = "Grid" }, "Ground");
         var volume = dwg.Add(new TinVolumeSurface(eg.ObjectId, fg.ObjectId, new[] { P(100, 200, 4), P(110, 200, 2), P(100, 210, 3) }) { Name = "EG-FG", StyleName = "Cut Fill" }, "Volumes");
 
-        var xml = Export();
+        var xml = dwg.Export(SurfacesHandling.ExportSurfaces, atOrigin: false);
 
         var surfaces = xml.Element("objectSection").Element("rootContainer").Element("container");
         Assert.Equal("Surfaces", (string)surfaces.Attribute("name"));
@@ -56,10 +34,9 @@ public class SurfacesTests
         Assert.Equal(new[] { "100,150,50", "1,2,3", "250,0,0" }, objects.Select(o => Drawing.Colour(xml, o)));
 
         // two triangles over four shared points, moved by the reference point, the drawing's lower extents (100, 200)
-        var (points, triangles) = Faces(xml, objects[0]);
-        Assert.Equal(4, points);
-        Assert.Equal(new[] { new[] { P(0, 0, 10), P(10, 0, 12), P(0, 10, 11) }, new[] { P(10, 0, 12), P(10, 10, 13), P(0, 10, 11) } }, triangles);
-        Assert.Equal(new[] { P(0, 0, 4), P(10, 0, 2), P(0, 10, 3) }, Faces(xml, objects[2]).triangles.Single());
+        Assert.Equal(4, Drawing.Vertices(xml, objects[0]).Count);
+        Assert.Equal(new[] { new[] { P(0, 0, 10), P(10, 0, 12), P(0, 10, 11) }, new[] { P(10, 0, 12), P(10, 10, 13), P(0, 10, 11) } }, Drawing.Triangles(xml, objects[0], surface: true));
+        Assert.Equal(new[] { P(0, 0, 4), P(10, 0, 2), P(0, 10, 3) }, Drawing.Triangles(xml, objects[2], surface: true).Single());
 
         string Number(double v) => v.ToString(CultureInfo.InvariantCulture);
         Assert.Equal(new[]
@@ -91,7 +68,7 @@ public class SurfacesTests
         dwg.Add(new TinSurface { Name = "Empty" });
         dwg.Add(new GridVolumeSurface { Name = "Grid volume" });
 
-        var xml = Export();
+        var xml = dwg.Export(SurfacesHandling.ExportSurfaces, atOrigin: false);
 
         Assert.Null(xml.Element("objectSection").Element("rootContainer").Element("container"));
     }
