@@ -24,7 +24,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Database
     {
         /// <summary>The model space, the only space the stand-in has.</summary>
-        public ObjectId CurrentSpaceId => ((BlockTable)Lookup(BlockTableId))[BlockTableRecord.ModelSpace];
+        public ObjectId CurrentSpaceId => ModelSpace.ObjectId;
         internal IEnumerable<T> ObjectsOf<T>() where T : DBObject => objects.Values.OfType<T>().Where(o => !o.IsErased).ToList();
     }
 

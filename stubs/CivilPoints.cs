@@ -48,11 +48,7 @@ namespace Autodesk.Civil.DatabaseServices
         private readonly Database database;
         internal CogoPointCollection(Database database) { this.database = database; }
 
-        public IEnumerator<ObjectId> GetEnumerator()
-        {
-            var space = (BlockTableRecord)database.Lookup(((BlockTable)database.Lookup(database.BlockTableId))[BlockTableRecord.ModelSpace]);
-            return space.Where(id => database.Lookup(id) is CogoPoint).GetEnumerator();
-        }
+        public IEnumerator<ObjectId> GetEnumerator() => database.ModelSpaceIds(o => o is CogoPoint).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -33,11 +33,7 @@ namespace Autodesk.Civil.DatabaseServices
         private readonly Database database;
         internal CorridorCollection(Database database) { this.database = database; }
 
-        public IEnumerator<ObjectId> GetEnumerator()
-        {
-            var space = (BlockTableRecord)database.Lookup(((BlockTable)database.Lookup(database.BlockTableId))[BlockTableRecord.ModelSpace]);
-            return space.Where(id => database.Lookup(id) is Corridor).GetEnumerator();
-        }
+        public IEnumerator<ObjectId> GetEnumerator() => database.ModelSpaceIds(o => o is Corridor).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -80,15 +80,25 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Handle Handseed => new Handle(next);
         public event ObjectEventHandler ObjectAppended;
 
+        internal BlockTableRecord ModelSpace => (BlockTableRecord)Lookup(((BlockTable)Lookup(BlockTableId))[BlockTableRecord.ModelSpace]);
+
+        /// <summary>The ids of the model space's objects that match, in the order they were added.</summary>
+        internal ObjectIdCollection ModelSpaceIds(Func<DBObject, bool> match)
+        {
+            var ids = new ObjectIdCollection();
+            foreach (var id in ModelSpace)
+                if (match(Lookup(id))) ids.Add(id);
+            return ids;
+        }
+
         /// <summary>Lower corner of the extents of what model space holds; entities whose extents the stand-in
         /// does not compute are left out.</summary>
         public Point3d Extmin
         {
             get
             {
-                var space = (BlockTableRecord)Lookup(((BlockTable)Lookup(BlockTableId))[BlockTableRecord.ModelSpace]);
                 Extents3d? all = null;
-                foreach (var id in space)
+                foreach (var id in ModelSpace)
                 {
                     try
                     {

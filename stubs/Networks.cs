@@ -23,7 +23,7 @@ namespace Autodesk.Civil.DatabaseServices
         public ObjectIdCollection GetPipeIds() => PartIds<Pipe>();
         public ObjectIdCollection GetStructureIds() => PartIds<Structure>();
 
-        private ObjectIdCollection PartIds<T>() where T : Part => Database.NetworkPartIds(o => o is T part && part.NetworkId == ObjectId);
+        private ObjectIdCollection PartIds<T>() where T : Part => Database.ModelSpaceIds(o => o is T part && part.NetworkId == ObjectId);
     }
 
     /// <summary>A part of a gravity network; it keeps the solid it is drawn as.</summary>
@@ -99,14 +99,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Database
     {
         internal ObjectIdCollection PipeNetworks { get; } = new();
-
-        /// <summary>The ids of the model space's objects that match, in the order they were added.</summary>
-        internal ObjectIdCollection NetworkPartIds(Func<DBObject, bool> match)
-        {
-            var ids = new ObjectIdCollection();
-            foreach (var id in (BlockTableRecord)Lookup(((BlockTable)Lookup(BlockTableId))[BlockTableRecord.ModelSpace]))
-                if (match(Lookup(id))) ids.Add(id);
-            return ids;
-        }
     }
 }

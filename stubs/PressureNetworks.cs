@@ -28,7 +28,7 @@ namespace Autodesk.Civil.DatabaseServices
         public ObjectIdCollection GetFittingIds() => PartIds<PressureFitting>();
         public ObjectIdCollection GetAppurtenanceIds() => PartIds<PressureAppurtenance>();
 
-        private ObjectIdCollection PartIds<T>() where T : PressurePart => Database.NetworkPartIds(o => o is T part && part.NetworkId == ObjectId);
+        private ObjectIdCollection PartIds<T>() where T : PressurePart => Database.ModelSpaceIds(o => o is T part && part.NetworkId == ObjectId);
     }
 
     /// <summary>A part of a pressure network; it keeps the solid it is drawn as. It has no reference

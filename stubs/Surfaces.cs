@@ -9,13 +9,7 @@ namespace Autodesk.Civil.ApplicationServices
     public partial class CivilDocument
     {
         /// <summary>The surfaces in the drawing's model space, in the order they were added.</summary>
-        public ObjectIdCollection GetSurfaceIds()
-        {
-            var space = (BlockTableRecord)Database.Lookup(((BlockTable)Database.Lookup(Database.BlockTableId))[BlockTableRecord.ModelSpace]);
-            var ids = new ObjectIdCollection();
-            foreach (var id in space.Where(id => Database.Lookup(id) is DatabaseServices.Surface)) ids.Add(id);
-            return ids;
-        }
+        public ObjectIdCollection GetSurfaceIds() => Database.ModelSpaceIds(o => o is DatabaseServices.Surface);
     }
 }
 
