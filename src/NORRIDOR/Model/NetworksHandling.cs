@@ -79,11 +79,7 @@ namespace NORRIDOR.Model
             {
                 Part part = (Part)ta.GetObject(partId, OpenMode.ForRead);
                 Solid3d solid = AddPartSolid(part, part.Solid3dBody, space, ta);
-                CpiObject cpiobject = new CpiObject(CpiId.GetId(), $"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}");
-                cpiobject.objectType = type;
-                cpiobject.CpiObjectName = part.Name;
-                cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(solid);
-                cpiobject.CpiObjectTransformation(model);
+                CpiObject cpiobject = PressureNetworkHandling.GetCpiObject($"{networkContainer.CivilId}_{part.Name}_{part.ObjectId.Handle.Value}", type, solid, model, part.Name);
                 cpiobject.SetLayerInfo(part.LayerId, part.BlockId, ta, part.Color);
                 if (part is Pipe pipe)
                 {
