@@ -7,7 +7,7 @@ namespace NORRIDOR.Tests;
 public class PlainSolidsTests
 {
     [Fact]
-    public void ExportsEachSolidButCorridorSolidsWithItsTrianglesLayerAreaAndVolume()
+    public void ExportsEachSolidPlacedInModelSpaceButCorridorSolidsWithItsTrianglesLayerAreaAndVolume()
     {
         using var dwg = new Drawing();
         dwg.Layer("Walls", 10, 20, 30);
@@ -17,6 +17,7 @@ public class PlainSolidsTests
         dwg.Box(4, new Point3d(10, 0, 2), "Slabs");
         var corridor = dwg.Box(2, new Point3d(20, 0, 1), "Walls");
         dwg.PropertySet(corridor, CorridorsHandling.CorridorIdentityEN, ("CorridorName", "Road A"), ("RegionName", "R1"));
+        dwg.Block("POST", Drawing.NewBox(1, new Point3d(0, 0, 0.5), "Walls"));
 
         var xml = dwg.Export(SolidsHandling.ExportSolids);
 

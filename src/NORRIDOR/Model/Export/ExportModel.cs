@@ -32,7 +32,7 @@ namespace NORRIDOR.Model.Export
             Parcels = ParcelHandling.GetSelectedParcelCollections(Application.DocumentManager.MdiActiveDocument.Editor);
             using (var ta = Database.TransactionManager.StartTransaction())
             {
-                Hatches = Database.GetAllObjectIdsOfType<Hatch>().Select(id => id.GetObject(OpenMode.ForRead))
+                Hatches = Database.GetAllObjectIdsOfType<Hatch>().Select(id => id.GetObject(OpenMode.ForRead)).Where(h => h.BlockId == ModelSpaceId)
                     .Select(h => new ExportableHatch(h.ObjectId) { Layer = h.Layer, PatternName = h.PatternName, Area = h.Area, Elevation = h.Elevation }).ToList();
                 ta.Commit();
             }
@@ -66,6 +66,11 @@ namespace NORRIDOR.Model.Export
 
         public string DrawingName { get; }
 
+        /// <summary>
+        /// The lines, hatches and plain solids exported are those placed here, not those that block definitions hold.
+        /// </summary>
+        private ObjectId ModelSpaceId => SymbolUtilityServices.GetBlockModelSpaceId(Database);
+
         public CPIReferencePoint ReferencePoint { get; }
 
         /// <summary>
@@ -74,7 +79,7 @@ namespace NORRIDOR.Model.Export
         public string CpiFilePath { get; set; }
 
         /// <summary>
-        /// Every curve entity of the drawing.
+        /// Every curve entity placed in model space.
         /// </summary>
         public List<ExportableLine> Lines { get; }
 
@@ -96,6 +101,7 @@ namespace NORRIDOR.Model.Export
                 foreach (ObjectId<Curve> curveId in Database.GetAllObjectIdsOfType<Curve>())
                 {
                     Curve curve = (Curve)ta.GetObject(curveId.OId, OpenMode.ForRead);
+                    if (curve.BlockId != ModelSpaceId) continue;
                     lines.Add(new ExportableLine(curveId)
                     {
                         Name = curve.GetType().Name,
@@ -122,7 +128,7 @@ namespace NORRIDOR.Model.Export
         public List<ParcelCollection> Parcels { get; }
 
         /// <summary>
-        /// Every hatch of the drawing.
+        /// Every hatch placed in model space.
         /// </summary>
         public List<ExportableHatch> Hatches { get; }
 
@@ -137,7 +143,7 @@ namespace NORRIDOR.Model.Export
         public List<CpiFamily> Families_Corridor { get; }
 
         /// <summary>
-        /// Every 3D solid of the drawing that is not a corridor solid.
+        /// Every 3D solid placed in model space that is not a corridor solid.
         /// </summary>
         public List<ExportableSolid> Solids { get; }
 
@@ -149,7 +155,7 @@ namespace NORRIDOR.Model.Export
                 foreach (ObjectId<Solid3d> solidId in Database.GetAllObjectIdsOfType<Solid3d>())
                 {
                     Solid3d solid = (Solid3d)ta.GetObject(solidId.OId, OpenMode.ForRead);
-                    if (CorridorsHandling.IsCorridorSolid(solid, ta)) continue;
+                    if (solid.BlockId != ModelSpaceId || CorridorsHandling.IsCorridorSolid(solid, ta)) continue;
                     solids.Add(new ExportableSolid(solidId) { LayerName = solid.Layer, Area = solid.Area, Volume = solid.MassProperties.Volume });
                 }
             }
