@@ -100,6 +100,7 @@ namespace MELDERIA.Toolkit.WPF.Controls
             // themselves for collections without those methods.
             this.CommandBindings.Add(new CommandBinding(ApplicationCommands.New, AddItem, CanAddItem));
             this.CommandBindings.Add(new CommandBinding(ApplicationCommands.Delete, DeleteItem, CanDeleteItem));
+            CanSelectMultipleItems = SelectionMode != SelectionMode.Single;
         }
 
         /// <summary>
