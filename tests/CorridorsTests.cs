@@ -72,18 +72,22 @@ public class CorridorsTests
     }
 
     [Fact]
-    public void AnUntickedRegionLeavesItsSolidsOut()
+    public void AnUntickedRegionOrCorridorLeavesItsSolidsOut()
     {
         using var dwg = new Drawing();
         dwg.Add(new Corridor { Name = "Road A" });
+        dwg.Add(new Corridor { Name = "Road B" });
         CorridorSolid(dwg, new Point3d(0, 0, 1), "Road A", "R1", "Pave", "Left");
         CorridorSolid(dwg, new Point3d(4, 0, 1), "Road A", "R2", "Pave", "Left");
+        CorridorSolid(dwg, new Point3d(8, 0, 1), "Road B", "R1", "Pave", "Left");
 
         var xml = dwg.Export(CorridorsHandling.ExportCorridors, model =>
         {
-            var family = Assert.Single(model.Families_Corridor);
+            Assert.Equal(new[] { "Road A", "Road B" }, model.Families_Corridor.Select(f => f.Name));
+            var family = model.Families_Corridor[0];
             Assert.Equal(new[] { "R1", "R2" }, family.Members.Select(m => m.Name));
             family.Members.Single(m => m.Name == "R2").Export = false;
+            model.Families_Corridor[1].Export = false;
         });
 
         Assert.Equal(new[] { "Road A/R1/Pave Left" }, Objects(xml).Keys);

@@ -1,4 +1,5 @@
 using NORRIDOR.Model.Export;
+using System.ComponentModel;
 
 namespace NORRIDOR.Model.Common
 {
@@ -6,14 +7,27 @@ namespace NORRIDOR.Model.Common
     /// One group of objects the dialog offers for export (a layer, point code, block, corridor,
     /// alignment or GIS layer), with its child groups.
     /// </summary>
-    public class CpiFamily
+    public class CpiFamily : INotifyPropertyChanged
     {
         public string Name { get; set; }
 
+        private bool? _export = true;
+
         /// <summary>
-        /// Ticked state; null is the undecided state of a partly ticked group.
+        /// Ticked state; ticking or unticking a group ticks or unticks its members.
         /// </summary>
-        public bool? Export { get; set; } = true;
+        public bool? Export
+        {
+            get => _export;
+            set
+            {
+                _export = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Export)));
+                if (value.HasValue) Members.ForEach(m => m.Export = value);
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// The name of the parent group.
