@@ -194,6 +194,9 @@ namespace Autodesk.Civil.DatabaseServices
         /// <summary>A new polyline through the entities' ends, with the arcs as bulges, added to the alignment's space.</summary>
         public ObjectId GetPolyline() => ((BlockTableRecord)Database.Lookup(OwnerId)).AppendEntity(ToPolyline());
 
+        /// <summary>Those of the polyline through its entities.</summary>
+        public override Extents3d GeometricExtents => ToPolyline().GeometricExtents;
+
         /// <summary>Its polyline, on the alignment's layer.</summary>
         public override void Explode(DBObjectCollection entitySet) => entitySet.Add(ToPolyline());
 

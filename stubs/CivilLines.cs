@@ -20,6 +20,7 @@ namespace Autodesk.Civil.DatabaseServices
         public string Description { get; set; }
         public string StyleName { get; set; }
         public Curve BaseCurve => baseCurve;
+        public override Extents3d GeometricExtents => baseCurve.GeometricExtents;
         public double Length3D => baseCurve.Length;
         public double Area => Math.Abs(SignedArea(baseCurve.Vertices.Select(v => v.Position).ToList()));
 

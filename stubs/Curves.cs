@@ -29,6 +29,15 @@ namespace Autodesk.AutoCAD.Geometry
 
         internal Point3d PointAt(Point3d center, double radius, double angle)
             => center + radius * Math.Cos(angle) * XAxis + radius * Math.Sin(angle) * YAxis;
+
+        /// <summary>The arc's ends and the points where one of its coordinates is extreme, if the sweep holds them.</summary>
+        internal IEnumerable<Point3d> ArcExtremes(Point3d center, double radius, double start, double sweep)
+        {
+            double[] x = { XAxis.X, XAxis.Y, XAxis.Z }, y = { YAxis.X, YAxis.Y, YAxis.Z };
+            return Enumerable.Range(0, 3).SelectMany(k => new[] { Math.Atan2(y[k], x[k]), Math.Atan2(y[k], x[k]) + Math.PI })
+                .Where(a => ((a - start) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI) <= sweep)
+                .Append(start).Append(start + sweep).Select(a => PointAt(center, radius, a));
+        }
     }
 
     /// <summary>An arc running counter-clockwise about Normal from StartAngle to EndAngle, both measured from ReferenceVector.</summary>
@@ -86,9 +95,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Line : Curve
     {
         public Line(Point3d pointer1, Point3d pointer2) { StartPoint = pointer1; EndPoint = pointer2; }
-        public Point3d StartPoint { get; }
-        public Point3d EndPoint { get; }
+        public Point3d StartPoint { get; private set; }
+        public Point3d EndPoint { get; private set; }
         public double Length => StartPoint.DistanceTo(EndPoint);
+        public override Extents3d GeometricExtents => Extents3d.Of(new[] { StartPoint, EndPoint });
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            StartPoint = StartPoint.TransformBy(transform);
+            EndPoint = EndPoint.TransformBy(transform);
+        }
     }
 
     /// <summary>Angles are counter-clockwise about the normal, from the X axis of the normal's plane.</summary>
@@ -103,8 +119,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             plane = new Plane(center, normal);
         }
 
-        public Point3d Center { get; }
+        public Point3d Center { get; private set; }
         public double Radius { get; }
+        public override Extents3d GeometricExtents => Extents3d.Of(plane.ArcExtremes(Center, Radius, startAngle, Sweep));
+        /// <summary>The stand-in's transforms are displacements, which leave the plane's axes as they are.</summary>
+        public override void TransformBy(Matrix3d transform) => Center = Center.TransformBy(transform);
         private double Sweep { get { var s = (endAngle - startAngle) % (2 * Math.PI); return s <= 0 ? s + 2 * Math.PI : s; } }
         public double Length => Radius * Sweep;
         public Point3d StartPoint => plane.PointAt(Center, Radius, startAngle);
@@ -127,8 +146,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
             plane = new Plane(center, normal);
         }
 
-        public Point3d Center { get; }
+        public Point3d Center { get; private set; }
         public double Radius { get; }
+        public override Extents3d GeometricExtents => Extents3d.Of(plane.ArcExtremes(Center, Radius, 0, 2 * Math.PI));
+        public override void TransformBy(Matrix3d transform) => Center = Center.TransformBy(transform);
         public double Circumference => 2 * Math.PI * Radius;
         public Point3d StartPoint => plane.PointAt(Center, Radius, 0);
         public Point3d EndPoint => StartPoint;
@@ -159,7 +180,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Closed = Math.Abs(sweep - 2 * Math.PI) < 1e-9;
         }
 
-        public Point3d Center { get; }
+        public Point3d Center { get; private set; }
+        public override Extents3d GeometricExtents => Extents3d.Of(Enumerable.Range(0, Steps + 1).Select(i => PointAtParam(startParam + sweep * i / Steps)));
+        public override void TransformBy(Matrix3d transform) => Center = Center.TransformBy(transform);
         public double MajorRadius => majorAxis.Length;
         public Point3d StartPoint => PointAtParam(startParam);
         public Point3d EndPoint => PointAtParam(startParam + sweep);
@@ -182,13 +205,31 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>A lightweight polyline in the XY plane at its elevation; a bulge is the tangent of a quarter of its segment's sweep.</summary>
     public partial class Polyline : Curve
     {
-        private readonly List<(Point2d Point, double Bulge)> vertices = new();
+        private List<(Point2d Point, double Bulge)> vertices = new();
 
         public Polyline() { }
 
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) => vertices.Insert(index, (pt, bulge));
         public int NumberOfVertices => vertices.Count;
         public double Elevation { get; set; }
+
+        /// <summary>The vertices and the points of the bulge arcs where a coordinate is extreme.</summary>
+        public override Extents3d GeometricExtents => Extents3d.Of(Enumerable.Range(0, vertices.Count).Select(GetPoint3dAt)
+            .Concat(Enumerable.Range(0, SegmentCount).Where(i => GetSegmentType(i) == SegmentType.Arc).SelectMany(i =>
+            {
+                var a = GetArcSegmentAt(i);
+                var plane = new Plane(a.Center, a.Normal);
+                return plane.ArcExtremes(a.Center, a.Radius, plane.AngleOf(a.ReferenceVector), a.EndAngle);
+            })));
+
+        /// <summary>The stand-in's transforms are displacements, which keep the polyline in a plane parallel to XY.</summary>
+        public override void TransformBy(Matrix3d transform)
+        {
+            var move = Point3d.Origin.TransformBy(transform) - Point3d.Origin;
+            vertices = vertices.Select(v => (new Point2d(v.Point.X + move.X, v.Point.Y + move.Y), v.Bulge)).ToList();
+            Elevation += move.Z;
+        }
+
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Point.X, vertices[index].Point.Y, Elevation);
         private int SegmentCount => vertices.Count < 2 ? 0 : Closed ? vertices.Count : vertices.Count - 1;
         private Point3d SegmentEnd(int index) => GetPoint3dAt((index + 1) % vertices.Count);
@@ -247,8 +288,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Closed = closed;
         }
 
-        internal List<PolylineVertex3d> Vertices { get; }
+        internal List<PolylineVertex3d> Vertices { get; private set; }
         public double Length => PathLength(Vertices.Select(v => v.Position).ToList(), Closed);
+        public override Extents3d GeometricExtents => Extents3d.Of(Vertices.Select(v => v.Position));
+
+        /// <summary>Moves new vertices, so that a copy made by Clone leaves the original's alone.</summary>
+        public override void TransformBy(Matrix3d transform) => Vertices = Vertices.Select(v => new PolylineVertex3d(v.Position.TransformBy(transform))).ToList();
 
         internal override void OnAdded() => AddVertices(ObjectId);
 
@@ -263,7 +308,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>Enumerates the ids of its vertices, as boxed ObjectIds, each a PolylineVertex3d (the host's are Vertex2d).</summary>
     public partial class Polyline2d : Curve, IEnumerable
     {
-        private readonly List<PolylineVertex3d> vertices;
+        private List<PolylineVertex3d> vertices;
 
         /// <summary>Stand-in only: a polyline through the points' X and Y at the elevation.</summary>
         public Polyline2d(Point3dCollection vertices, double elevation, bool closed)
@@ -273,8 +318,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Closed = closed;
         }
 
-        public double Elevation { get; }
+        public double Elevation { get; private set; }
         public double Length => PathLength(vertices.Select(v => v.Position).ToList(), Closed);
+        public override Extents3d GeometricExtents => Extents3d.Of(vertices.Select(v => v.Position));
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            vertices = vertices.Select(v => new PolylineVertex3d(v.Position.TransformBy(transform))).ToList();
+            Elevation = new Point3d(0, 0, Elevation).TransformBy(transform).Z;
+        }
         public double Area => Math.Abs(SignedArea(vertices.Select(v => v.Position).ToList()));
 
         internal override void OnAdded()

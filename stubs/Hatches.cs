@@ -70,6 +70,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Elevation { get; set; }
         public int NumberOfLoops => loops.Count;
         public HatchLoop GetLoopAt(int loopIndex) => loops[loopIndex];
+        public override Extents3d GeometricExtents => Extents3d.Of(loops.SelectMany(l => l.Ring).Select(p => new Point3d(p.X, p.Y, Elevation)));
 
         /// <summary>Stand-in only: adds a boundary loop.</summary>
         public void AppendLoop(HatchLoop loop) => loops.Add(loop);

@@ -31,6 +31,7 @@ namespace Autodesk.Civil.DatabaseServices
         public string StyleName { get; set; }
         public string Description { get; set; }
         public Curve BaseCurve { get; }
+        public override Extents3d GeometricExtents => BaseCurve.GeometricExtents;
 
         public double Area => BaseCurve switch
         {

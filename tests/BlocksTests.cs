@@ -27,7 +27,7 @@ public class BlocksTests
         dwg.Layer("Red", 200, 0, 0);
         dwg.Layer("Blue", 0, 0, 200);
         dwg.Layer("Signs", 10, 20, 30);
-        var sign = dwg.Block("SIGN", Drawing.NewBox(2, new Point3d(0, 0, 1), "Red"), Drawing.NewBox(1, new Point3d(0, 0, 2.5), "Blue"));
+        var sign = dwg.Block("SIGN", Drawing.NewBox(2, new Point3d(0, 0, 1), "Red"), Drawing.NewBox(1, new Point3d(0, 0, 2.5), "Blue"), new Line(Point3d.Origin, new Point3d(0, 0, 3)));
         Reference(dwg, sign, new Point3d(100, 50, 0), "Signs", ("VKZ_CIVIL3D", "205"));
         Reference(dwg, dwg.Block("LAMP"), new Point3d(110, 60, 5));
         Reference(dwg, dwg.Block("BENCH"), new Point3d(120, 70, 2), "Signs", ("Owner", "Town"), ("Note", null));

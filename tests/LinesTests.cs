@@ -119,20 +119,21 @@ public class LinesTests
     }
 
     [Fact]
-    public void OnlyLayersWhoseFamilyIsNotUntickedAreExported()
+    public void OnlyLayersWhoseFamilyIsNotUntickedAreExportedAroundTheDrawingsLowerCorner()
     {
         using var dwg = new Drawing();
         dwg.Layer("Kerb", 1, 2, 3);
-        dwg.Add(new Line(new Point3d(0, 0, 0), new Point3d(1, 0, 0)));
-        dwg.Add(new Line(new Point3d(0, 0, 0), new Point3d(0, 1, 0)), "Kerb");
+        dwg.Add(new Line(new Point3d(100, 200, 3), new Point3d(130, 250, 3)));
+        dwg.Add(new Circle(new Point3d(90, 260, 3), Vector3d.ZAxis, 5), "Kerb");
 
-        // a family left undecided (null) is still exported
+        // a family left undecided (null) is still exported; the reference point is the lower corner of all the lines
         var xml = dwg.Export(LinesHandling.ExportLines, model =>
         {
             model.Families_Line.Single(f => f.Name == "0").Export = null;
             model.Families_Line.Single(f => f.Name == "Kerb").Export = false;
-        });
+        }, atOrigin: false);
         Assert.Equal(new[] { "0/Line" }, Objects(xml).Keys);
+        Assert.Equal("85 200 -0", (string)xml.Element("objectSection").Element("rootContainer").Attribute("vTrans"));
 
         // with no layer left, there is no Lines container at all
         xml = dwg.Export(LinesHandling.ExportLines, model => model.Families_Line.ForEach(f => f.Export = false));
