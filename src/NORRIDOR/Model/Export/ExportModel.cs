@@ -17,6 +17,7 @@ namespace NORRIDOR.Model.Export
         {
             CivilDocument = civilDocument;
             Database = HostApplicationServices.WorkingDatabase;
+            ModelSpaceId = SymbolUtilityServices.GetBlockModelSpaceId(Database);
             DrawingName = CivilHelper.GetDrawingName();
             ReferencePoint = new CPIReferencePoint(Properties.Settings.Default.ReferencePath, CivilHelper.GetFilePath());
             Lines = GetLines();
@@ -69,7 +70,7 @@ namespace NORRIDOR.Model.Export
         /// <summary>
         /// The lines, hatches and plain solids exported are those placed here, not those that block definitions hold.
         /// </summary>
-        private ObjectId ModelSpaceId => SymbolUtilityServices.GetBlockModelSpaceId(Database);
+        private ObjectId ModelSpaceId { get; }
 
         public CPIReferencePoint ReferencePoint { get; }
 
