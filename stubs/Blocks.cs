@@ -28,6 +28,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         corners.Add(e.MaxPoint.TransformBy(move));
                     }
                     catch (NotSupportedException) { }
+                    catch (Runtime.Exception) { }
                 }
                 return corners.Count > 0 ? Extents3d.Of(corners) : throw new NotSupportedException("a block without extents");
             }

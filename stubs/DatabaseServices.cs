@@ -91,8 +91,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return ids;
         }
 
-        /// <summary>Lower corner of the extents of what model space holds; entities whose extents the stand-in
-        /// does not compute are left out.</summary>
+        /// <summary>Lower corner of the extents of what model space holds; entities that have no extents, or whose
+        /// extents the stand-in does not compute, are left out.</summary>
         public Point3d Extmin
         {
             get
@@ -106,6 +106,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         if (all is Extents3d a) { a.AddExtents(e); all = a; } else all = e;
                     }
                     catch (NotSupportedException) { }
+                    catch (Runtime.Exception) { }
                 }
                 return all?.MinPoint ?? new Point3d(1e20, 1e20, 1e20);
             }

@@ -52,7 +52,7 @@ public class AlignmentsTests
         using var dwg = new Drawing();
         Alignment(dwg, "Empty");
 
-        var xml = dwg.Export(AlignmentHandling.ExportAlignments, model => model.AlignmentArcInterval = 5);
+        var xml = dwg.Export(AlignmentHandling.ExportAlignments, model => model.AlignmentArcInterval = 5, atOrigin: false);
 
         Assert.DoesNotContain(xml.Descendants("container"), c => (string)c.Attribute("name") == "Alignments");
     }
