@@ -18,19 +18,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get
             {
                 var move = Matrix3d.Displacement(Position - Point3d.Origin);
-                var corners = new List<Point3d>();
-                foreach (var id in (BlockTableRecord)Database.Lookup(BlockTableRecord))
-                {
-                    try
-                    {
-                        var e = ((Entity)Database.Lookup(id)).GeometricExtents;
-                        corners.Add(e.MinPoint.TransformBy(move));
-                        corners.Add(e.MaxPoint.TransformBy(move));
-                    }
-                    catch (NotSupportedException) { }
-                    catch (Runtime.Exception) { }
-                }
-                return corners.Count > 0 ? Extents3d.Of(corners) : throw new NotSupportedException("a block without extents");
+                var e = Database.ExtentsOf((BlockTableRecord)Database.Lookup(BlockTableRecord))
+                    ?? throw new NotSupportedException("a block without extents");
+                return Extents3d.Of(new[] { e.MinPoint.TransformBy(move), e.MaxPoint.TransformBy(move) });
             }
         }
     }

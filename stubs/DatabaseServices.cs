@@ -91,25 +91,25 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return ids;
         }
 
-        /// <summary>Lower corner of the extents of what model space holds; entities that have no extents, or whose
-        /// extents the stand-in does not compute, are left out.</summary>
-        public Point3d Extmin
+        /// <summary>Lower corner of the extents of what model space holds.</summary>
+        public Point3d Extmin => ExtentsOf(ModelSpace)?.MinPoint ?? new Point3d(1e20, 1e20, 1e20);
+
+        /// <summary>The extents of the block's entities; entities that have no extents, or whose extents the
+        /// stand-in does not compute, are left out, and a block with none has none.</summary>
+        internal Extents3d? ExtentsOf(BlockTableRecord block)
         {
-            get
+            Extents3d? all = null;
+            foreach (var id in block)
             {
-                Extents3d? all = null;
-                foreach (var id in ModelSpace)
+                try
                 {
-                    try
-                    {
-                        var e = ((Entity)Lookup(id)).GeometricExtents;
-                        if (all is Extents3d a) { a.AddExtents(e); all = a; } else all = e;
-                    }
-                    catch (NotSupportedException) { }
-                    catch (Runtime.Exception) { }
+                    var e = ((Entity)Lookup(id)).GeometricExtents;
+                    if (all is Extents3d a) { a.AddExtents(e); all = a; } else all = e;
                 }
-                return all?.MinPoint ?? new Point3d(1e20, 1e20, 1e20);
+                catch (NotSupportedException) { }
+                catch (Runtime.Exception) { }
             }
+            return all;
         }
 
         public bool TryGetObjectId(Handle handle, out ObjectId id)
