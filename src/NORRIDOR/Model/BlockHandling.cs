@@ -334,6 +334,10 @@ namespace NORRIDOR.Model
                         container.Objects.Add(cpisolid);
                         counter++;
                     }
+                }
+                catch { }
+                try
+                {
                     // Erase needs write access, so the object is upgraded first and downgraded
                     // afterwards. A failure here is swallowed, and the part stays exported.
                     solid.CivilObject.UpgradeOpen();
