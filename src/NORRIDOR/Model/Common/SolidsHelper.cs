@@ -383,8 +383,8 @@ namespace NORRIDOR.Model.Common
             // than inside the event.
             db.ObjectAppended += handler;
 
-            ent.ExplodeToOwnerSpace();
-            db.ObjectAppended -= handler;
+            try { ent.ExplodeToOwnerSpace(); }
+            finally { db.ObjectAppended -= handler; }
 
             foreach (ObjectId i in toExplode)
             {
