@@ -253,10 +253,10 @@ namespace NORRIDOR.Model.Common
                 moveasily = new Point3d(Origin.X, Origin.Y, Origin.Z + (treebaseheight));
             else
                 moveasily = new Point3d(Origin.X, Origin.Y, (treebaseheight));
-            Solid3d mypole = new Solid3d();
+            using Solid3d mypole = new Solid3d();
             mypole.CreateFrustum(GetTreeBaseHeight(size), treebase, treebase, GetTreeBaseTopDiameter(size));
             mypole.TransformBy(Matrix3d.Displacement(moveasily - Point3d.Origin));
-            Solid3d mytop = new Solid3d();
+            using Solid3d mytop = new Solid3d();
             Point3d moveasily2;
             if(!double.IsNaN(Origin.Z))
                 moveasily2 = new Point3d(Origin.X, Origin.Y, Origin.Z + GetTreeBaseHeight(size));
