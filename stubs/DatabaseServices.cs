@@ -173,6 +173,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (id.IsNull) throw new Runtime.Exception("eNullObjectId");
             var obj = id.Database.Lookup(id);
             if (obj.IsErased) throw new Runtime.Exception("eWasErased");
+            if (mode == OpenMode.ForWrite) obj.IsWriteEnabled = true;
             return obj;
         }
 
@@ -206,8 +207,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             IsErased = true;
             Database?.RaiseErased(this);
         }
-        public void UpgradeOpen() { }
-        public void DowngradeOpen() { }
+        /// <summary>Set once the object is opened for write; the stand-in closes no object at the end of a
+        /// transaction, so it stays set until DowngradeOpen.</summary>
+        internal bool IsWriteEnabled { get; set; }
+        public void UpgradeOpen() => IsWriteEnabled = true;
+        public void DowngradeOpen() => IsWriteEnabled = false;
         public void Dispose() { }
 
         /// <summary>A copy that is not in any database yet.</summary>

@@ -59,7 +59,7 @@ namespace Autodesk.Aec.PropertyData.DatabaseServices
         }
 
         public object GetAt(int id) => values.TryGetValue(id, out var v) ? v : Definition.Definitions[id].DefaultData;
-        public void SetAt(int id, object value) => values[id] = value;
+        public void SetAt(int id, object value) => values[id] = IsWriteEnabled ? value : throw new AutoCAD.Runtime.Exception("eNotOpenForWrite");
     }
 
     public static partial class PropertyDataServices

@@ -131,5 +131,9 @@ public class NetworksTests
 
         var pipeSet = SetOnSolid(dwg, "PressurePipeProperties", "PP1");
         Assert.Equal(new object[] { "PP1", "Water main", "PE 100", 0.2, 2.0 }, new[] { "Name", "NetworkName", "Material", "DiameterNominal", "ConnectionPointCount" }.Select(n => pipeSet[n]));
+        var fittingSet = SetOnSolid(dwg, "PressureFittingProperties", "Tee");
+        Assert.Equal(new object[] { "Water main", "Main road", 10.0, 90.0 }, new[] { "NetworkName", "ReferenceAlignmentName", "InsertionElevation", "Angle" }.Select(n => fittingSet[n]));
+        var valveSet = SetOnSolid(dwg, "PressureAppurtenanceProperties", "Valve");
+        Assert.Equal(new object[] { "Water main", 30.0, 40.0 }, new[] { "NetworkName", "InsertionEasting", "InsertionNorthing" }.Select(n => valveSet[n]));
     }
 }

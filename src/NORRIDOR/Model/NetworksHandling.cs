@@ -252,8 +252,8 @@ namespace NORRIDOR.Model
            
             foreach (ObjectId propobjids in PropertyDataServices.GetPropertySets(PipeSolidBody))
             {
-                // The set is opened ForRead and then written through SetAt.
-                PropertySet propertyset = ta.GetObject(propobjids, OpenMode.ForRead,false,false) as PropertySet;
+                // The set is opened ForWrite, as SetAt needs.
+                PropertySet propertyset = ta.GetObject(propobjids, OpenMode.ForWrite,false,false) as PropertySet;
                 PropertySetDefinition propertysetdefi = ta.GetObject(propertyset.PropertySetDefinition, OpenMode.ForRead) as PropertySetDefinition;
                 if(propertysetdefi.Name != PipePropertyName) { continue; }
 
@@ -370,7 +370,7 @@ namespace NORRIDOR.Model
             
             foreach (ObjectId propobjids in PropertyDataServices.GetPropertySets(StructureSolidBody))
             {
-                PropertySet propertyset = ta.GetObject(propobjids, OpenMode.ForRead, false, false) as PropertySet;
+                PropertySet propertyset = ta.GetObject(propobjids, OpenMode.ForWrite, false, false) as PropertySet;
                 PropertySetDefinition propertysetdefi = ta.GetObject(propertyset.PropertySetDefinition, OpenMode.ForRead) as PropertySetDefinition;
                 if (propertysetdefi.Name != StructurePropertyName) { continue; }
 

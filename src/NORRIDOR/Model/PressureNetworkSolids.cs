@@ -130,7 +130,7 @@ namespace NORRIDOR.Model
 
             foreach (ObjectId item in idcol)
             {
-                PropertySet pSet = ta.GetObject(item, OpenMode.ForRead) as PropertySet;
+                PropertySet pSet = ta.GetObject(item, OpenMode.ForWrite) as PropertySet;
                 PropertySetDefinition pSetDef =
                   ta.GetObject(pSet.PropertySetDefinition,
                                OpenMode.ForRead)
@@ -334,7 +334,7 @@ namespace NORRIDOR.Model
 
             foreach (ObjectId item in idcol)
             {
-                PropertySet pSet = ta.GetObject(item, OpenMode.ForRead) as PropertySet;
+                PropertySet pSet = ta.GetObject(item, OpenMode.ForWrite) as PropertySet;
                 PropertySetDefinition pSetDef =
                   ta.GetObject(pSet.PropertySetDefinition,
                                OpenMode.ForRead)
@@ -492,7 +492,7 @@ namespace NORRIDOR.Model
 
             foreach (ObjectId item in idcol)
             {
-                PropertySet pSet = ta.GetObject(item, OpenMode.ForRead) as PropertySet;
+                PropertySet pSet = ta.GetObject(item, OpenMode.ForWrite) as PropertySet;
                 PropertySetDefinition pSetDef =
                   ta.GetObject(pSet.PropertySetDefinition,
                                OpenMode.ForRead)
