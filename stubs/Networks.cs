@@ -59,6 +59,7 @@ namespace Autodesk.Civil.DatabaseServices
         public SweptShapeType CrossSectionalShape { get; set; }
         public double InnerDiameterOrWidth { get; set; }
         public double OuterDiameterOrWidth { get; set; }
+        public double InnerHeight { get; set; }
     }
 
     public partial class Structure : Part

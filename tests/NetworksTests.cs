@@ -52,7 +52,7 @@ public class NetworksTests
             InnerDiameterOrWidth = 0.3, OuterDiameterOrWidth = 0.36, WallThickness = 0.03 }, net, "Storm pipes");
         InNetwork(dwg, new Pipe(Drawing.NewBox(1, new Point3d(30, 0, 0))) { Name = "P2", StyleName = "Box", Material = "Concrete",
             Length3DCenterToCenter = 12, Length3DToInsideEdge = 11, CrossSectionalShape = SweptShapeType.Rectangular,
-            InnerDiameterOrWidth = 0.8, OuterDiameterOrWidth = 0.6, WallThickness = 0.1 }, net, "Storm pipes");
+            InnerDiameterOrWidth = 0.8, InnerHeight = 0.5, OuterDiameterOrWidth = 1, WallThickness = 0.1 }, net, "Storm pipes");
         InNetwork(dwg, new Structure(Drawing.NewBox(2, new Point3d(0, 0, 0))) { Name = "MH1", Description = "manhole", StyleName = "Round", Material = "PVC",
             Height = 2.5, BoundingShape = BoundingShapeType.Cylinder, DiameterOrWidth = 1.2, WallThickness = 0.1 }, net, "Manholes");
         InNetwork(dwg, new Structure(Drawing.NewBox(2, new Point3d(0, 10, 0))) { Name = "CH1", StyleName = "Box", Material = "Concrete",
@@ -71,7 +71,7 @@ public class NetworksTests
             "norridor_c3d_pipe_innerdiameter=0.3 m", "norridor_c3d_pipe_outerdiameter=0.36 m", "norridor_c3d_pipe_wallthickness=0.03 m" }, Props(xml, parts["P1"]));
         // a pipe without description and of another shape: width and height names
         Assert.Equal(new[] { "norridor_c3d_pipe_name=P2", "norridor_c3d_pipe_stylename=Box" }, Props(xml, parts["P2"]).Skip(2).Take(2));
-        Assert.Equal(new[] { "norridor_c3d_pipe_crosssectionalshape=Rectangular", "norridor_c3d_pipe_innerwidth=0.8 m", "norridor_c3d_pipe_innerheight=0.6 m" },
+        Assert.Equal(new[] { "norridor_c3d_pipe_crosssectionalshape=Rectangular", "norridor_c3d_pipe_innerwidth=0.8 m", "norridor_c3d_pipe_innerheight=0.5 m" },
             Props(xml, parts["P2"]).Skip(8).Take(3));
         // a cylinder has a diameter and no inner length; a box has a width and an inner length
         Assert.Equal(new[] { "cpiComponentType=default", "norridor_c3d_ComponentType=structure", "norridor_c3d_structure_name=MH1", "norridor_c3d_structure_description=manhole",

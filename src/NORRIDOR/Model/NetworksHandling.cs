@@ -192,8 +192,8 @@ namespace NORRIDOR.Model
             cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_length_middle_middle", ValueDouble = pipe.Length3DCenterToCenter, Unit = "m" });
             cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_length_structure_structure", ValueDouble = pipe.Length3DToInsideEdge, Unit = "m" });
             cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_crosssectionalshape", Value =  pipe.CrossSectionalShape.ToString() });
-            // A circular section exports inner and outer diameter; any other section exports the
-            // same two values named inner width and inner height.
+            // A circular section exports inner and outer diameter; any other section exports its
+            // inner width and inner height.
             if (pipe.CrossSectionalShape == SweptShapeType.Circular)
             {
                 cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_innerdiameter", ValueDouble = pipe.InnerDiameterOrWidth, Unit = "m" });
@@ -202,9 +202,7 @@ namespace NORRIDOR.Model
             else
             {
                 cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_innerwidth", ValueDouble = pipe.InnerDiameterOrWidth, Unit = "m" });
-                // This entry takes its value from OuterDiameterOrWidth, not from an inner
-                // dimension.
-                cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_innerheight", ValueDouble = pipe.OuterDiameterOrWidth, Unit = "m" });
+                cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_innerheight", ValueDouble = pipe.InnerHeight, Unit = "m" });
             }
             cpiobject.Properties.Add(new C3DSolidProperties() { Name = "norridor_c3d_pipe_wallthickness", ValueDouble = pipe.WallThickness, Unit = "m" });
 
