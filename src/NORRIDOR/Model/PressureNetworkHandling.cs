@@ -431,9 +431,8 @@ namespace NORRIDOR.Model
         /// </summary>
         public static void SetPressurePartProperties(CpiObject cpiobject, CpiObjectType type, PressurePart part)
         {
-            // The whole catalogue loop shares one try. If reading any property throws, every later
-            // property of this part is skipped without notice, while the ones already added stay
-            // on cpiobject.
+            // Each catalogue property has its own try, so one that throws when read is left out
+            // and the part's later properties are still added.
             try
             {
                 string norridor = type.ToString();
@@ -442,37 +441,41 @@ namespace NORRIDOR.Model
                 // and a catalogue property named X, the key is "norridor_c3d_PressurePipe_X".
                 foreach (uint item in divData2.GetAllPropertyIds())
                 {
-                    PressurePartProperty prop = divData2.GetProperty(item);
-                    // Catalogue properties without a value are left out, not written as empty.
-                    if (prop.HasValue)
+                    try
                     {
-                        // The type test is exact, so only double goes to ValueDouble. Any other
-                        // numeric or boolean value ends up in the ToString branch as text.
-                        if (prop.Value.GetType() == typeof(double))
+                        PressurePartProperty prop = divData2.GetProperty(item);
+                        // Catalogue properties without a value are left out, not written as empty.
+                        if (prop.HasValue)
                         {
-                            cpiobject.Properties.Add(new C3DSolidProperties()
+                            // The type test is exact, so only double goes to ValueDouble. Any other
+                            // numeric or boolean value ends up in the ToString branch as text.
+                            if (prop.Value.GetType() == typeof(double))
                             {
-                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
-                                ValueDouble = (double)prop.Value
-                            });
-                        }
-                        else if (prop.Value.GetType() == typeof(string))
-                        {
-                            cpiobject.Properties.Add(new C3DSolidProperties()
+                                cpiobject.Properties.Add(new C3DSolidProperties()
+                                {
+                                    Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                    ValueDouble = (double)prop.Value
+                                });
+                            }
+                            else if (prop.Value.GetType() == typeof(string))
                             {
-                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
-                                Value = (string)prop.Value
-                            });
-                        }
-                        else
-                        {
-                            cpiobject.Properties.Add(new C3DSolidProperties()
+                                cpiobject.Properties.Add(new C3DSolidProperties()
+                                {
+                                    Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                    Value = (string)prop.Value
+                                });
+                            }
+                            else
                             {
-                                Name = "norridor_c3d_" + norridor + "_" + prop.Name,
-                                Value = prop.Value.ToString()
-                            });
+                                cpiobject.Properties.Add(new C3DSolidProperties()
+                                {
+                                    Name = "norridor_c3d_" + norridor + "_" + prop.Name,
+                                    Value = prop.Value.ToString()
+                                });
+                            }
                         }
                     }
+                    catch { }
                 }
             }
             catch { }
