@@ -110,19 +110,24 @@ public struct Angle : IComparable<Angle>, IFormattable
                 // formatting decimal degrees output
                 if (AngleFormat == AngleFormatType.DegreesMinutesSeconds)
                 {
+                    // the size in seconds, rounded to the precision shown before it is split, so a
+                    // whole degree that converts back a hair below stays a whole degree; the sign
+                    // is written once, before the degrees
+                    var seconds = Math.Round(Math.Abs(degrees) * 3600, Settings.Precision.Value, MidpointRounding.AwayFromZero);
+
                     // degrees
-                    var d0 = Math.Truncate(degrees);
+                    var d0 = Math.Truncate(seconds / 3600);
 
                     // minutes
-                    var m0 = Math.Truncate((degrees - d0) * 60);
+                    var m0 = Math.Truncate((seconds - d0 * 3600) / 60);
 
                     // seconds
-                    var s0 = (degrees - d0 - (m0 / 60)) * 3600;
+                    var s0 = seconds - d0 * 3600 - m0 * 60;
 
                     // Example with precision 2 and leading zeros kept: 12.5 degrees splits into
                     // 12, 30 and 0.00, giving "012° 30' 00.00" followed by the quote characters
                     // shown.
-                    return $"{d0.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
+                    return $"{(degrees < 0 ? "-" : "")}{d0.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
                         m0.ToString(DropLeadingZerosForDegrees ? "#0" : "00")}' {
                         s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value))}'\"'";
                 }
