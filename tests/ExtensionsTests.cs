@@ -47,7 +47,7 @@ public class ExtensionsTests
         Assert.Equal("100.00 gon", new Angle(Math.PI / 2) { DisplayUnit = AngleUnitType.Gradians }.ToString());
         Assert.Equal("90.00 °", new Angle(90, AngleUnitType.DecimalDegrees).ToString());
         Ambient.Angle.Format.Value = AngleFormatType.DegreesMinutesSeconds;
-        Assert.StartsWith("012° 30' 00.00", new Angle(12.5, AngleUnitType.DecimalDegrees).ToString());
+        Assert.Equal("012° 30' 00.00\"", new Angle(12.5, AngleUnitType.DecimalDegrees).ToString());
         Assert.StartsWith("030° 00' 00.00", new Angle(30, AngleUnitType.DecimalDegrees).ToString());
         Ambient.Angle.DropLeadingZerosForDegrees.Value = DropLeadingZeroType.Yes;
         Assert.StartsWith("12° 30' 0.00", new Angle(12.5, AngleUnitType.DecimalDegrees).ToString());

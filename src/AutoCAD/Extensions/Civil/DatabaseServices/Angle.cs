@@ -125,11 +125,11 @@ public struct Angle : IComparable<Angle>, IFormattable
                     var s0 = seconds - d0 * 3600 - m0 * 60;
 
                     // Example with precision 2 and leading zeros kept: 12.5 degrees splits into
-                    // 12, 30 and 0.00, giving "012° 30' 00.00" followed by the quote characters
-                    // shown.
+                    // 12, 30 and 0.00, giving 012° 30' 00.00" (a single quote marks the minutes, a
+                    // double quote the seconds).
                     return $"{(degrees < 0 ? "-" : "")}{d0.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
                         m0.ToString(DropLeadingZerosForDegrees ? "#0" : "00")}' {
-                        s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value))}'\"'";
+                        s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value))}\"";
                 }
 
                 return $"{degrees.ToString(format, numberFormatInfo)} °";
