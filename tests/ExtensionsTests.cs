@@ -29,7 +29,7 @@ public class ExtensionsTests
         Ambient.Station.DecimalCharacter.Value = DecimalCharacterType.Comma;
         Ambient.Station.DigitGroupingCharacter.Value = DigitGroupingCharacterType.Period;
         Assert.Equal(1234.5, Station.Parse("1.234,5").Value);
-        Assert.Equal("1,234.50", new Station(1234.5).ToString());
+        Assert.Equal("1.234,50", new Station(1234.5).ToString());
         Assert.False(Station.TryParse("12a", out _));
 
         Ambient.Distance.Unit.Value = LinearUnitType.Foot;

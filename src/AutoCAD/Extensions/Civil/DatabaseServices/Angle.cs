@@ -100,8 +100,8 @@ public struct Angle : IComparable<Angle>, IFormattable
 
         switch (DisplayUnit)
         {
-            // Degrees-minutes-seconds output ignores the format argument and the provider's number
-            // format. Precision and leading zeros come only from the drawing settings.
+            // Degrees-minutes-seconds output ignores the format argument. Precision, leading zeros
+            // and the decimal character come from the drawing settings.
             case AngleUnitType.DecimalDegrees:
             {
                 // convert to decimal degrees
@@ -129,7 +129,7 @@ public struct Angle : IComparable<Angle>, IFormattable
                     // double quote the seconds).
                     return $"{(degrees < 0 ? "-" : "")}{d0.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
                         m0.ToString(DropLeadingZerosForDegrees ? "#0" : "00")}' {
-                        s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value))}\"";
+                        s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value), numberFormatInfo)}\"";
                 }
 
                 return $"{degrees.ToString(format, numberFormatInfo)} °";

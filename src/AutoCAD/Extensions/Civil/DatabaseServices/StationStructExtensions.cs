@@ -107,9 +107,9 @@ namespace AutoCAD.Extensions.Civil.DatabaseServices
 		}
 		public override string ToString()
 		{
-			// Formats with the drawing's station format string but a null provider, so separators
-			// come from the current culture.
-			return ToString(Settings.GetNumberFormatInfo().GetFormatString(), null);
+			// Formats with the drawing's station format string and separators, the ones Parse reads.
+			NumberFormatInfo formatInfo = Settings.GetNumberFormatInfo();
+			return ToString(formatInfo.GetFormatString(), formatInfo);
 		}
 		/// <summary>
 		/// No drawing settings are applied here; the value is formatted with exactly what the
