@@ -235,7 +235,8 @@ namespace AutoCAD.Extensions.Runtime
             {
                 using (DBDictionary linkDictionary = GetLinkDictionary(ta, OpenMode.ForWrite))
                 {
-                    foreach (var item in linkDictionary)
+                    // A copy of the entries, as stale ones are removed from the dictionary below
+                    foreach (var item in linkDictionary.Cast<DBDictionaryEntry>().ToArray())
                     {
                         ObjectId objectId = GetObjectId(Document.Database, item.Key);
                         if (!_links.ContainsKey(objectId))
