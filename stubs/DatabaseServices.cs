@@ -202,10 +202,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId OwnerId { get; internal set; }
         public Database Database => ObjectId.Database;
         public bool IsErased { get; private set; }
-        public void Erase()
+        public void Erase() => Erase(true);
+        /// <summary>Erases, or with false unerases as an undone erase does; ObjectErased carries the flag.</summary>
+        public void Erase(bool erasing)
         {
-            IsErased = true;
-            Database?.RaiseErased(this);
+            IsErased = erasing;
+            Database?.RaiseErased(this, erasing);
         }
         /// <summary>Set once the object is opened for write; the stand-in closes no object at the end of a
         /// transaction, so it stays set until DowngradeOpen.</summary>
