@@ -205,6 +205,8 @@ public class ExtensionsTests
         Assert.Equal(new[] { kept.ObjectId }, Assert.Single(reloaded.Updates));
         kept.Erase();
         Assert.Empty(reloaded.GetLinkedObjects(source.ObjectId));
+        kept.Erase(false);
+        Assert.Equal(new[] { kept.ObjectId }, reloaded.GetLinkedObjects(source.ObjectId));
     }
 
     [Fact]

@@ -308,8 +308,19 @@ namespace AutoCAD.Extensions.Runtime
         }
         protected override void OnObjectErased(object sender, ObjectErasedEventArgs e)
         {
+            // An unerased object, as after an undone erase, gets back the links its erase dropped
+            if (!e.Erased)
+            {
+                foreach (var link in _erasedLinks.Where(l => l.Erased == e.DBObject.Id))
+                {
+                    Link(link.From, link.To);
+                }
+                _erasedLinks.RemoveAll(l => l.Erased == e.DBObject.Id);
+                return;
+            }
             // An erased object cannot be linked anymore
             EntitiesToUpdate.Remove(e.DBObject.Id);
+            _erasedLinks.AddRange(_links.SelectMany(l => l.Value.Where(to => l.Key == e.DBObject.Id || to == e.DBObject.Id).Select(to => (e.DBObject.Id, l.Key, to))));
             // An erased object is dropped both as a source and as a dependent, so it is neither
             // updated nor written at the next save.
             _links.Remove(e.DBObject.Id);
