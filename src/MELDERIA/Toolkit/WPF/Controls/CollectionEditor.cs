@@ -36,12 +36,10 @@ namespace MELDERIA.Toolkit.WPF.Controls
 
             var SOURCE = GetActualItemsSource(newValue);
 
-            if (GetElementType(ItemsSource) != typeof(string))
-            {
-                // GetMethod throws an ambiguous-match error if the type has several public Add
-                // overloads.
-                AddToItemsSource = SOURCE?.GetType().GetMethod("Add");
-            }
+            // Looked up for every collection, strings included (AddItem adds an empty string), so
+            // Add never stays null or keeps the previous collection's method. GetMethod throws an
+            // ambiguous-match error if the type has several public Add overloads.
+            AddToItemsSource = SOURCE?.GetType().GetMethod("Add");
 
             RemoveFromItemsSource = SOURCE?.GetType().GetMethod("Remove");
         }
