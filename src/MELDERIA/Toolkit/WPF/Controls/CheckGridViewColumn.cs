@@ -124,6 +124,9 @@ namespace MELDERIA.Toolkit.WPF.Controls
                     // The path is resolved against each row's item, so every cell shows and edits
                     // that row's flag.
                     VisualFactory0_.SetBinding(ToggleButton.IsCheckedProperty, new Binding(COL.DisplayMemberPath));
+                    // A row ticked or unticked by the user changes AllItemsChecked, so the header
+                    // box is told to read it again.
+                    VisualFactory0_.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, a) => COL.OnPropertyChanged(new PropertyChangedEventArgs(nameof(AllItemsChecked)))));
                     ContentTemplate_.VisualTree = VisualFactory0_;
                     COL.CellTemplate = ContentTemplate_;
                 }
