@@ -45,9 +45,9 @@ public class NumberBox : Control
     static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         var numberBox = (NumberBox)d;
-        numberBox.OnValueChanged();
+        numberBox.OnValueChanged((double)e.OldValue);
     }
-    void OnValueChanged()
+    void OnValueChanged(double oldValue)
     {
         // Set while this method formats Text, so that text change does not parse back into Value.
         if (_isUpdatingValue)
@@ -55,7 +55,7 @@ public class NumberBox : Control
 
         _isUpdatingValue = true;
         UpdateTextFromValue();
-        RaiseEvent(new RoutedPropertyChangedEventArgs<double>(0, Value, ValueChangedEvent));
+        RaiseEvent(new RoutedPropertyChangedEventArgs<double>(oldValue, Value, ValueChangedEvent));
         _isUpdatingValue = false;
     }
 
@@ -83,8 +83,9 @@ public class NumberBox : Control
     public override void OnApplyTemplate()
     {
         base.OnApplyTemplate();
-        // Shows the current Value once the template exists and also raises ValueChanged.
-        OnValueChanged();
+        // Shows the current Value once the template exists and also raises ValueChanged, with
+        // the unchanged Value as the old value.
+        OnValueChanged(Value);
     }
     /// <summary>
     /// try parse a number from a given text,
