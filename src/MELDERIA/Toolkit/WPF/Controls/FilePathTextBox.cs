@@ -24,14 +24,14 @@ namespace MELDERIA.Toolkit.WPF.Controls
 
         /// <summary>
         /// A filter alternates descriptions and patterns, so the odd indexes are the patterns. For
-        /// example, "Text (*.txt)|*.txt|All (*.*)|*.*" yields "*.txt" and "*.*". A single entry may
-        /// still hold several patterns separated by semicolons.
+        /// example, "Text (*.txt)|*.txt|All (*.*)|*.*" yields "*.txt" and "*.*". An entry of several
+        /// patterns separated by semicolons, such as "*.jpg;*.png", yields each of them.
         /// </summary>
         public IEnumerable<string> AllowedExtensions
         {
             get
             {
-                return FileDialogFilter.Split('|').Where((ext, i) => i % 2 == 1);
+                return FileDialogFilter.Split('|').Where((ext, i) => i % 2 == 1).SelectMany(ext => ext.Split(';'));
             }
         }
 
