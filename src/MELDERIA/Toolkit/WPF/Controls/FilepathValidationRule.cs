@@ -65,9 +65,9 @@ public class FileExtensionRule<FileDialogType> : FilepathValidationRule where Fi
 
     private bool CheckExtension(string filepath)
     {
-        // Only "." and "*" are translated, so "*.dwg" becomes ".*\.dwg", case-insensitive. An
-        // empty list rejects every path.
-        return _allowedExtensions.Any(ext => Regex.Match(filepath, ext.Replace(".", @"\.").Replace("*", ".*"), RegexOptions.IgnoreCase).Success);
+        // Only "." and "*" are translated, so "*.dwg" becomes ".*\.dwg$", case-insensitive and
+        // anchored to the end of the path. An empty list rejects every path.
+        return _allowedExtensions.Any(ext => Regex.Match(filepath, ext.Replace(".", @"\.").Replace("*", ".*") + "$", RegexOptions.IgnoreCase).Success);
     }
 
     public override ValidationResult Validate(object value, CultureInfo cultureInfo)
