@@ -39,7 +39,8 @@ public class CpiFileTests
         var file = new CpiContainerFile();
         file.Add(top);
 
-        var xml = Drawing.Write(file, new ExportModel(Autodesk.Civil.ApplicationServices.CivilApplication.ActiveDocument));
+        var model = new ExportModel(Autodesk.Civil.ApplicationServices.CivilApplication.ActiveDocument);
+        var xml = Drawing.Write(file, model);
 
         Assert.Equal("Site_Plan", (string)xml.Attribute("projectID"));
         Assert.Equal("[NORRIDOR-Civil3D-PlugIn][1.0.0.0, CPI V1.6]", (string)xml.Attribute("createdBy"));
@@ -83,6 +84,9 @@ public class CpiFileTests
         Assert.Equal("0 1 2 0", (string)pl.Attribute("points"));
         Assert.Equal("4", (string)pl.Attribute("length"));
         Assert.Equal(3, data["4"].Elements("p").Count());
+
+        // a file that cannot be written is an error for the caller
+        Assert.ThrowsAny<IOException>(() => file.ToNorriDorFile(new FileInfo(Path.Combine(dwg.Folder, "missing", "out.xml")), "1.0.0.0", model));
     }
 
     static readonly Autodesk.AutoCAD.DatabaseServices.ObjectId ObjectIdNull = Autodesk.AutoCAD.DatabaseServices.ObjectId.Null;

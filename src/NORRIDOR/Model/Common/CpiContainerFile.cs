@@ -80,6 +80,7 @@ namespace NORRIDOR.Model.Common
       }
       catch (Exception)
       {
+        throw;
       }
 
     }
