@@ -321,6 +321,7 @@ namespace NORRIDOR.Model.Common
       }
       catch
       {
+        throw;
       }
 
       finally
@@ -328,7 +329,6 @@ namespace NORRIDOR.Model.Common
         _cv.Dispose();
       }
 
-      // Whatever finished before an exception is still written.
       cpiobjectdatasection.data3D = data3dlist.ToArray();
       cpiobjects.objectDataSection = cpiobjectdatasection;
     }
