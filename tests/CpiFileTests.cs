@@ -89,6 +89,33 @@ public class CpiFileTests
         Assert.ThrowsAny<IOException>(() => file.ToNorriDorFile(new FileInfo(Path.Combine(dwg.Folder, "missing", "out.xml")), "1.0.0.0", model));
     }
 
+    [Fact]
+    public void ContainersBelowAContainerWithObjectsKeepTheirObjectsAndProperties()
+    {
+        using var dwg = new Drawing();
+        var top = new CpiContainer(CpiId.GetId(), "") { Name = "Top" };
+        var middle = new CpiContainer(CpiId.GetId(), "") { Name = "Middle" };
+        var deep = new CpiContainer(CpiId.GetId(), "") { Name = "Deep" };
+        foreach (var container in new[] { middle, deep })
+        {
+            container.Properties.Add(new C3DSolidProperties { Name = "level", Value = container.Name });
+            var line = new CpiObject(CpiId.GetId(), container.Name + " line") { objectType = CpiObjectType.Lines };
+            line.VertixofEachFace.Add(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0) }));
+            container.Objects.Add(line);
+        }
+        middle.SubContainers.Add(deep);
+        top.SubContainers.Add(middle);
+        var file = new CpiContainerFile();
+        file.Add(top);
+
+        var xml = Drawing.Write(file, new ExportModel(Autodesk.Civil.ApplicationServices.CivilApplication.ActiveDocument));
+
+        Assert.Contains("Deep_line", xml.Element("IDMapping").Elements("ID").Select(e => (string)e.Attribute("v")));
+        var deepXml = xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Deep");
+        Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0) }, Drawing.PointsOf(xml, deepXml.Element("object3D")));
+        Assert.Equal(new[] { "level=Deep" }, Drawing.Properties(xml, deepXml));
+    }
+
     static readonly Autodesk.AutoCAD.DatabaseServices.ObjectId ObjectIdNull = Autodesk.AutoCAD.DatabaseServices.ObjectId.Null;
 
     [Fact]

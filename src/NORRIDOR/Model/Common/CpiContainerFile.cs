@@ -182,8 +182,8 @@ namespace NORRIDOR.Model.Common
 
 
     /// <summary>
-    /// A container with objects has its subcontainers skipped here, so their objects and ids never
-    /// enter the mapping or the object list.
+    /// A container's id comes before its objects' ids, and its subcontainers are read after its
+    /// objects, so their objects and ids enter the mapping and the object list too.
     /// </summary>
     private void ReadContainer(List<CpiContainer> containers, List<IDMappingID> IDlist, List<CpiObject> Cpiobjects)
     {
@@ -198,7 +198,7 @@ namespace NORRIDOR.Model.Common
         {
           this.AddObjectsID(item, IDlist, Cpiobjects);
         }
-        else if (item.HasSubContainers)
+        if (item.HasSubContainers)
         {
           this.ReadContainer(item.SubContainers, IDlist, Cpiobjects);
         }
@@ -411,7 +411,7 @@ namespace NORRIDOR.Model.Common
         {
           AddProperties(properties, item);
         }
-        else if (item.HasSubContainers)
+        if (item.HasSubContainers)
         {
           this.ReadSubContainer(item.SubContainers, properties);
 
