@@ -28,9 +28,11 @@ public class CpiFileTests
         solid.Properties.Add(new C3DSolidProperties { Name = "kind", Value = "slab" });
         solid.Properties.Add(new C3DSolidProperties { Name = "area", ValueDouble = 1.5, Unit = "m2" });
         solid.Properties.Add(new C3DSolidProperties { Name = "count", ValueLong = 7 });
+        solid.Properties.Add(new C3DSolidProperties { Name = "holes", ValueLong = 0 });
         top.Objects.Add(solid);
         var sub = new CpiContainer(CpiId.GetId(), "Sub 1") { Name = "Sub" };
         sub.Properties.Add(new C3DSolidProperties { Name = "note", Value = "inner" });
+        sub.Properties.Add(new C3DSolidProperties { Name = "floors", ValueLong = 0 });
         var line = new CpiObject(CpiId.GetId(), "Line 1") { objectType = CpiObjectType.Lines, IsClosed = true };
         line.VertixofEachFace.Add(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 2, 0) }));
         line.SetLayerInfo(road, ObjectIdNull, dwg.Transaction, Color.FromRgb(1, 2, 3));
@@ -71,8 +73,8 @@ public class CpiFileTests
             .Select(p => $"{p.Attribute("refID")?.Value}:{p.Attribute("name")?.Value}:{p.Attribute("datatype")?.Value}:{p.Value}:{p.Attribute("unit")?.Value}");
         Assert.Equal(new[]
         {
-            "2:cpiExtID:xs:string:Solid_1:", "2:kind:xs:string:slab:", "2:area:xs:double:1.5:m2", "2:count:xs:long:7:",
-            "4:cpiExtID:xs:string:Line_1:", "3:cpiExtID:xs:string:Sub_1:", "3:note:xs:string:inner:",
+            "2:cpiExtID:xs:string:Solid_1:", "2:kind:xs:string:slab:", "2:area:xs:double:1.5:m2", "2:count:xs:long:7:", "2:holes:xs:long:0:",
+            "4:cpiExtID:xs:string:Line_1:", "3:cpiExtID:xs:string:Sub_1:", "3:note:xs:string:inner:", "3:floors:xs:long:0:",
         }, props);
 
         var data = xml.Element("objectDataSection").Elements("data3D").ToDictionary(d => (string)d.Attribute("refID"));

@@ -20,7 +20,7 @@ namespace NORRIDOR.Model.Common
 	}
 
 	/// <summary>
-	/// Holds one value in one of three slots; NaN in ValueDouble and 0 in ValueLong mean "unset",
+	/// Holds one value in one of three slots; NaN in ValueDouble and null in ValueLong mean "unset",
 	/// and the writer picks the XML type from which slot is set.
 	/// </summary>
 	public class C3DSolidProperties
@@ -32,7 +32,7 @@ namespace NORRIDOR.Model.Common
 
 		public string Unit { get; set; }
 
-		public long ValueLong{ get; set; }
+		public long? ValueLong{ get; set; }
 
         public C3DSolidProperties()
         {
@@ -41,7 +41,7 @@ namespace NORRIDOR.Model.Common
             // NaN rather than 0 marks the double as unset, because 0.0 is a real value.
             ValueDouble = double.NaN;
             Unit = null;
-            ValueLong = 0;
+            ValueLong = null;
         }
     }
 }

@@ -369,7 +369,7 @@ namespace NORRIDOR.Model.Common
           prop.name = item.Name;
 
         // The first matching branch sets the type: text only when no double is set; a double only
-        // when ValueLong is 0; a ValueLong of 0 with neither text nor a double is dropped.
+        // when ValueLong is unset; else a set ValueLong, 0 included, as a long.
         if (!string.IsNullOrEmpty(item.Value) && double.IsNaN(item.ValueDouble))
         {
           List<string> value = new List<string>();
@@ -379,7 +379,7 @@ namespace NORRIDOR.Model.Common
           prop.refID = container.Id.ToString();
           properties.Add(prop);
         }
-        else if (!double.IsNaN(item.ValueDouble) && item.ValueLong == 0)
+        else if (!double.IsNaN(item.ValueDouble) && item.ValueLong == null)
         {
           List<string> value = new List<string>();
           // Invariant culture writes '.' as the decimal separator whatever the system locale is,
@@ -391,10 +391,10 @@ namespace NORRIDOR.Model.Common
           prop.refID = container.Id.ToString();
           properties.Add(prop);
         }
-        else if (item.ValueLong != 0)
+        else if (item.ValueLong != null)
         {
           List<string> value = new List<string>();
-          value.Add(item.ValueLong.ToString(System.Globalization.CultureInfo.InvariantCulture));
+          value.Add(item.ValueLong.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
           prop.Text = value.ToArray();
           prop.datatype = xsType.xslong;
           prop.refID = container.Id.ToString();

@@ -590,7 +590,7 @@ namespace NORRIDOR.Model.Common
                         cpiproperty.refID = obj.CpiObjectID.ToString();
                         cpiproperties.Add(cpiproperty);
                     }
-                    else if (!double.IsNaN(c3dprop.ValueDouble) && c3dprop.ValueLong == 0)
+                    else if (!double.IsNaN(c3dprop.ValueDouble) && c3dprop.ValueLong == null)
                     {
                         List<string> Text = new List<string>();
                         // Invariant culture keeps the decimal point fixed. For example, 1.5 is
@@ -602,10 +602,10 @@ namespace NORRIDOR.Model.Common
                         cpiproperty.refID = obj.CpiObjectID.ToString();
                         cpiproperties.Add(cpiproperty);
                     }
-                    else if (c3dprop.ValueLong != 0)
+                    else if (c3dprop.ValueLong != null)
                     {
                         List<string> Text = new List<string>();
-                        Text.Add(c3dprop.ValueLong.ToString(CultureInfo.InvariantCulture));
+                        Text.Add(c3dprop.ValueLong.Value.ToString(CultureInfo.InvariantCulture));
                         cpiproperty.Text = Text.ToArray();
                         cpiproperty.datatype = xsType.xslong;
                         cpiproperty.refID = obj.CpiObjectID.ToString();
