@@ -360,18 +360,30 @@ namespace OSGeo.MapGuide
         }
     }
 
+    public class MgLinearRing
+    {
+        private readonly MgCoordinate[] coordinates;
+        internal MgLinearRing(MgCoordinate[] coordinates) { this.coordinates = coordinates; }
+        public MgCoordinateIterator GetCoordinates() => new MgCoordinateIterator(coordinates);
+    }
+
     public class MgPolygon : MgGeometry
     {
         private readonly MgCoordinate[] exteriorRing;
+        private readonly MgCoordinate[][] interiorRings;
 
         /// <summary>Stand-in only: the exterior ring, its first coordinate repeated at its end.</summary>
-        public MgPolygon(params MgCoordinate[] exteriorRing) { this.exteriorRing = exteriorRing; }
+        public MgPolygon(params MgCoordinate[] exteriorRing) : this(exteriorRing, new MgCoordinate[0][]) { }
+
+        /// <summary>Stand-in only: the exterior ring and the interior rings (holes), each with its first coordinate repeated at its end.</summary>
+        public MgPolygon(MgCoordinate[] exteriorRing, params MgCoordinate[][] interiorRings) { this.exteriorRing = exteriorRing; this.interiorRings = interiorRings; }
 
         public override int GeometryType => MgGeometryType.Polygon;
         public override bool IsClosed() => exteriorRing[0].SamePlace(exteriorRing[^1]);
 
-        /// <summary>The exterior ring's coordinates in order.</summary>
-        public MgCoordinateIterator GetCoordinates() => new MgCoordinateIterator(exteriorRing);
+        /// <summary>Every coordinate of the polygon: the exterior ring's, then each interior ring's, in order.</summary>
+        public MgCoordinateIterator GetCoordinates() => new MgCoordinateIterator(exteriorRing.Concat(interiorRings.SelectMany(r => r)).ToArray());
+        public MgLinearRing GetExteriorRing() => new MgLinearRing(exteriorRing);
     }
 
     public abstract class MgCurveSegment

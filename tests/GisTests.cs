@@ -47,7 +47,9 @@ public class GisTests
         dwg.Point(1, "R", "REF", new Point3d(100, 50, 0));
         var parcels = Layer("Parcels", Area, new MgDataPropertyDefinition("NAME", MgPropertyType.String), new MgDataPropertyDefinition("AREA", MgPropertyType.Double),
             new MgDataPropertyDefinition("LOTS", MgPropertyType.Int32));
-        parcels.AddFeature(new MgPolygon(C(100, 50), C(110, 50), C(110, 60), C(100, 60), C(100, 50)), ("NAME", "A"), ("AREA", 100.0), ("LOTS", 2));
+        // a 10 x 10 square with a hole
+        parcels.AddFeature(new MgPolygon(new[] { C(100, 50), C(110, 50), C(110, 60), C(100, 60), C(100, 50) }, new[] { C(102, 52), C(104, 52), C(104, 54), C(102, 52) }),
+            ("NAME", "A"), ("AREA", 100.0), ("LOTS", 2));
         parcels.AddFeature(new MgMultiPolygon(new MgPolygon(C(120, 50, 3), C(122, 50, 3), C(122, 52, 3), C(120, 50, 3)), new MgPolygon(C(130, 50), C(131, 50), C(131, 51), C(130, 50))),
             ("NAME", "B"), ("AREA", 8.0), ("LOTS", 1));
         Layer("Roads", Line, new MgDataPropertyDefinition("NAME", MgPropertyType.String)).AddFeature(new MgLineString(C(100, 70), C(110, 70)), ("NAME", "Main"));
@@ -82,6 +84,8 @@ public class GisTests
         Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 10, 0), new Point3d(0, 10, 0), new Point3d(0, 0, 0) },
             Drawing.PointsOf(xml, polygons[0]).Take(5));
         Assert.Equal(new Point3d(0, 0, 0), Drawing.PointsOf(xml, polygons[0]).Last());
+        // the hole's ring is not joined onto the outline
+        Assert.All(Drawing.PointsOf(xml, polygons[0]), p => Assert.True(p.X is 0 or 10 || p.Y is 0 or 10, $"{p}"));
         Assert.Equal(new Point3d(20, 0, 3), Drawing.PointsOf(xml, polygons[1])[0]);
         Assert.Equal(new Point3d(30, 0, 0), Drawing.PointsOf(xml, polygons[2])[0]);
 

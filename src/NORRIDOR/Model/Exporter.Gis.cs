@@ -73,8 +73,8 @@ namespace NORRIDOR.Model
         {}
 
         /// <summary>
-        /// Returns one ring made of every coordinate in the polygon's order, including the closing
-        /// vertex, wrapped as a single polygon in a single result.
+        /// Returns the exterior ring's coordinates in order, including the closing vertex, wrapped as
+        /// a single polygon in a single result.
         /// </summary>
         public override List<List<Point3dCollection>> GetVertices(CpiObject cpiobject, ExportModel model, CpiFamily family)
         {
@@ -82,7 +82,7 @@ namespace NORRIDOR.Model
             List<Point3dCollection> polygon = new List<Point3dCollection>();
             Point3dCollection SingleCollection = new Point3dCollection();
 
-            var coordinatesIterator = ((MgPolygon)GeometryToExport).GetCoordinates();
+            var coordinatesIterator = ((MgPolygon)GeometryToExport).GetExteriorRing().GetCoordinates();
             while(coordinatesIterator.MoveNext())
             {
                 var coordinate = coordinatesIterator.GetCurrent();
@@ -194,7 +194,7 @@ namespace NORRIDOR.Model
             // Use Buffer to make dem appear
             GeometryToExport = GeometryToExport.Buffer(0.01, null);
 
-            var coordinatesIterator = ((MgPolygon)GeometryToExport).GetCoordinates();
+            var coordinatesIterator = ((MgPolygon)GeometryToExport).GetExteriorRing().GetCoordinates();
             while (coordinatesIterator.MoveNext())
             {
                 var coordinate = coordinatesIterator.GetCurrent();
