@@ -216,10 +216,12 @@ namespace OSGeo.MapGuide
     {
         private readonly MgLayerBase layer;
         private int index = -1;
+        private bool closed;
 
         internal MgFeatureReader(MgLayerBase layer) { this.layer = layer; }
 
-        public bool ReadNext() => ++index < layer.Features.Count;
+        public bool ReadNext() => !closed ? ++index < layer.Features.Count : throw new InvalidOperationException("The reader is closed.");
+        public void Close() => closed = true;
         public MgClassDefinition GetClassDefinition() => layer.ClassDefinition;
 
         public int GetPropertyType(string name)

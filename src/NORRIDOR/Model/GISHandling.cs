@@ -87,6 +87,7 @@ namespace NORRIDOR.Model
 
 
 					}
+					reader.Close();
 				}
 
 				tr.Commit();
@@ -112,6 +113,7 @@ namespace NORRIDOR.Model
 			var agfRw = new MgAgfReaderWriter();
 			foreach (AcMapLayer layer in map.GetLayers())
 			{
+				MgFeatureReader reader = null;
 				try
 				{
 					// Hidden layers are never listed, so they can never be chosen for export.
@@ -123,7 +125,6 @@ namespace NORRIDOR.Model
 					qo.SetFilter(filter);
 
 					var service = AcMapServiceFactory.GetService((int)MgServiceType.FeatureService) as MgFeatureService;
-					MgFeatureReader reader = null;
 					MgResourceIdentifier resId = new MgResourceIdentifier(layer.GetFeatureSourceId());
 					reader = service.SelectFeatures(resId, className, qo);
 					while (reader.ReadNext())
@@ -155,6 +156,7 @@ namespace NORRIDOR.Model
 					}
 				}
 				catch { }
+				finally { reader?.Close(); }
 			}
 			return data;
 		}
@@ -368,6 +370,7 @@ namespace NORRIDOR.Model
 							};
 						}
 						catch { }
+						finally { reader.Close(); }
 						// The main container always receives the full list of layer containers
 						// gathered so far. It is only added to the file once it has at least one
 						// sub-container.
