@@ -169,6 +169,8 @@ namespace NORRIDOR.Model
 			CpiContainer Maincontainer = new CpiContainer(CpiId.GetId(), "");
 			Maincontainer.Name = CpiObjectType.GIS.ToString();
 			var ContainerstoExport = new List<CpiContainer>();
+			// A layer that fails to read is passed on to the caller once the other layers are done.
+			Exception failure = null;
 
 			foreach (ExportableGISData data in model.GisData)
 			{
@@ -369,7 +371,7 @@ namespace NORRIDOR.Model
 
 							};
 						}
-						catch { }
+						catch (Exception e) { failure = e; }
 						finally { reader.Close(); }
 						// The main container always receives the full list of layer containers
 						// gathered so far. It is only added to the file once it has at least one
@@ -380,9 +382,10 @@ namespace NORRIDOR.Model
 							cpicontainerfile.Add(Maincontainer);
 						}
 					}
-					catch { }
+					catch (Exception e) { failure = e; }
 				}
 			}
+			if (failure != null) throw failure;
 		}
 		/// <summary>
 		/// Only plain data properties are collected; geometry, raw and object-valued columns are
