@@ -305,15 +305,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public IEnumerator GetEnumerator() => Vertices.Select(v => (object)v.ObjectId).GetEnumerator();
     }
 
-    /// <summary>Enumerates the ids of its vertices, as boxed ObjectIds, each a PolylineVertex3d (the host's are Vertex2d).</summary>
+    public partial class Vertex2d : Entity
+    {
+        public Vertex2d(Point3d position) { Position = position; }
+        public Point3d Position { get; set; }
+    }
+
+    /// <summary>Enumerates the ids of its vertices, as boxed ObjectIds, each a Vertex2d.</summary>
     public partial class Polyline2d : Curve, IEnumerable
     {
-        private List<PolylineVertex3d> vertices;
+        private List<Vertex2d> vertices;
 
         /// <summary>Stand-in only: a polyline through the points' X and Y at the elevation.</summary>
         public Polyline2d(Point3dCollection vertices, double elevation, bool closed)
         {
-            this.vertices = vertices.Select(p => new PolylineVertex3d(new Point3d(p.X, p.Y, elevation))).ToList();
+            this.vertices = vertices.Select(p => new Vertex2d(new Point3d(p.X, p.Y, elevation))).ToList();
             Elevation = elevation;
             Closed = closed;
         }
@@ -324,7 +330,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public override void TransformBy(Matrix3d transform)
         {
-            vertices = vertices.Select(v => new PolylineVertex3d(v.Position.TransformBy(transform))).ToList();
+            vertices = vertices.Select(v => new Vertex2d(v.Position.TransformBy(transform))).ToList();
             Elevation = new Point3d(0, 0, Elevation).TransformBy(transform).Z;
         }
         public double Area => Math.Abs(SignedArea(vertices.Select(v => v.Position).ToList()));

@@ -137,7 +137,7 @@ namespace NORRIDOR.Model
         {
             var poly = (Polyline2d)base.BoundaryToExport;
             Point3dCollection points = new Point3dCollection();
-            foreach (PolylineVertex3d vert in poly.Cast<ObjectId>().Select(id => id.GetObject(OpenMode.ForRead)))
+            foreach (Vertex2d vert in poly.Cast<ObjectId>().Select(id => id.GetObject(OpenMode.ForRead)))
             {
                 points.Add(vert.Position);
             }
