@@ -35,12 +35,14 @@ public class LinesTests
         dwg.Add(new Circle(new Point3d(20, 0, 0), Vector3d.ZAxis, 1), "Ditch").Color = Color.FromRgb(9, 8, 7);
         var edge = new Polyline3d(new Point3dCollection(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7) }), true);
         dwg.Add(new FeatureLine(edge) { Name = "Edge 1", StyleName = "Standard", Description = "top" }, "Ditch");
+        dwg.Add(new Polyline2d(new Point3dCollection(new[] { new Point3d(0, 20, 0), new Point3d(4, 20, 0), new Point3d(4, 24, 0) }), 3, false), "Ditch");
 
         var xml = dwg.Export(LinesHandling.ExportLines);
 
         var objects = Objects(xml);
-        Assert.Equal(new[] { "Kerb/Line", "Kerb/Polyline", "Ditch/Polyline3d", "Ditch/Circle", "Ditch/FeatureLine" }, objects.Keys);
-        Assert.Equal(new[] { "200,100,0", "200,100,0", "0,0,255", "9,8,7", "0,0,255" }, objects.Values.Select(o => Drawing.Colour(xml, o)));
+        Assert.Equal(new[] { "Kerb/Line", "Kerb/Polyline", "Ditch/Polyline3d", "Ditch/Circle", "Ditch/FeatureLine", "Ditch/Polyline2d" }, objects.Keys);
+        Assert.Equal(new[] { "200,100,0", "200,100,0", "0,0,255", "9,8,7", "0,0,255", "0,0,255" }, objects.Values.Select(o => Drawing.Colour(xml, o)));
+        Assert.Equal(new[] { new Point3d(0, 20, 3), new Point3d(4, 20, 3), new Point3d(4, 24, 3) }, Drawing.PointsOf(xml, objects["Ditch/Polyline2d"]));
         Assert.Equal(new[] { new Point3d(0, 0, 1), new Point3d(3, 4, 1) }, Drawing.PointsOf(xml, objects["Kerb/Line"]));
         Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 1), new Point3d(10, 10, 2) }, Drawing.PointsOf(xml, objects["Ditch/Polyline3d"]));
         Assert.Equal(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7), new Point3d(0, 0, 5) }, Drawing.PointsOf(xml, objects["Ditch/FeatureLine"]));

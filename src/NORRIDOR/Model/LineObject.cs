@@ -374,7 +374,7 @@ namespace NORRIDOR.Model
             var Line = (Polyline2d)LineToExport;
             foreach (ObjectId vertexId in Line)
             {
-                PolylineVertex3d vertex = (PolylineVertex3d)trans.GetObject(vertexId, OpenMode.ForRead);
+                Vertex2d vertex = (Vertex2d)trans.GetObject(vertexId, OpenMode.ForRead);
                 // The vertex's own Z is replaced with the polyline's elevation, so every point
                 // lies in one plane.
                 Point3d vtx = new Point3d(vertex.Position.X, vertex.Position.Y, Line.Elevation);
