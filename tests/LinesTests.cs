@@ -101,23 +101,30 @@ public class LinesTests
     }
 
     [Fact]
-    public void CurvesShorterThanTheIntervalKeepTheirEndsOrAreLeftOut()
+    public void CurvesShortAgainstTheIntervalKeepTheirEnds()
     {
         using var dwg = new Drawing();
         dwg.Layer("Small", 1, 2, 3);
         dwg.Add(new Arc(new Point3d(0, 0, 0), Vector3d.ZAxis, 2, 0, Math.PI / 2));
         dwg.Add(new Circle(new Point3d(10, 0, 0), Vector3d.ZAxis, 1), "Small");
+        dwg.Add(new Circle(new Point3d(50, 0, 0), Vector3d.ZAxis, 8));
 
         var xml = dwg.Export(LinesHandling.ExportLines, model => model.AlignmentArcInterval = 10);
 
-        // sampling the arc throws, so only its ends are kept; the circle gives no point at all and is left
-        // out, and its layer's subcontainer, left empty, is not written
+        // sampling the arc throws, so only its ends are kept; the circle 6.28 around keeps its start point,
+        // closed onto itself
         var arc = Drawing.PointsOf(xml, Objects(xml)["0/Arc"]);
         Assert.Equal(2, arc.Count);
         Near(new Point3d(2, 0, 0), arc[0]);
         Near(new Point3d(0, 2, 0), arc[1]);
-        Assert.Equal(new[] { "0:1" }, xml.Descendants("container").Single(c => (string)c.Attribute("name") == "Lines")
-            .Elements("container").Select(c => $"{c.Attribute("name").Value}:{c.Elements("object3D").Count()}"));
+        var small = Drawing.PointsOf(xml, Objects(xml)["Small/Circle"]);
+        Assert.Equal(2, small.Count);
+        Near(new Point3d(11, 0, 0), small[0]);
+        Assert.Equal(small[0], small[1]);
+        // the circle 50.27 around: a point every 10 along it, then its start again
+        var circle = Drawing.PointsOf(xml, Objects(xml)["0/Circle"]);
+        Assert.Equal(7, circle.Count);
+        for (int k = 0; k <= 5; k++) Near(new Point3d(50 + 8 * Math.Cos(k * 1.25), 8 * Math.Sin(k * 1.25), 0), circle[k]);
     }
 
     [Fact]

@@ -30,27 +30,19 @@ namespace NORRIDOR.Model
 				//Startpunkt
 				Point3d startPos = _circle.StartPoint;
 
-				//Endpunkt
-				Point3d EndPos = _circle.EndPoint;
-
-				//Naechster valider Teilpunkt
-				Point3d nextPos = _circle.GetPointAtDist(restCircleCircumference);
-
                 vertices.Add(startPos);
 
-				double rest = nextPos.DistanceTo(EndPos);
-				// On a circle the start and end points coincide, so the first chord distance can
-				// fall below the interval; firstPass makes the loop run at least once.
-				bool firstPass = true;
-                while (rest >= initialSegmentValue || firstPass)
+				// The length left along the circumference after the last point. A point is added
+				// while more than one interval is left, so a circle shorter than the interval keeps
+				// only its start point.
+				double rest = _circle.Circumference;
+                while (rest > initialSegmentValue)
                 {
-                    nextPos = _circle.GetPointAtDist(restCircleCircumference);
+                    //Naechster valider Teilpunkt
+                    Point3d nextPos = _circle.GetPointAtDist(restCircleCircumference);
                     vertices.Add(nextPos); //interval
-					// Rounding to one decimal lets a point lying at the start and end position
-					// stop the loop instead of leaving a tiny positive remainder.
-					rest = Math.Round(nextPos.DistanceTo(EndPos),1);
+					rest = _circle.Circumference - restCircleCircumference;
 					restCircleCircumference = restCircleCircumference + initialSegmentValue;
-					firstPass = false;
                 }
             }
 			catch { }
