@@ -187,6 +187,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d StartPoint => PointAtParam(startParam);
         public Point3d EndPoint => PointAtParam(startParam + sweep);
         private Point3d PointAtParam(double t) => Center + Math.Cos(t) * majorAxis + Math.Sin(t) * minorAxis;
+        public double EndParam => startParam + sweep;
+
+        /// <summary>The length from the start to the parameter, measured on a chain of as many chords.</summary>
+        public double GetDistanceAtParameter(double value)
+        {
+            if (value < startParam - 1e-10 || value > EndParam + 1e-10) throw new Runtime.Exception("eInvalidInput");
+            return PathLength(Enumerable.Range(0, Steps + 1).Select(i => PointAtParam(startParam + (value - startParam) * i / Steps)).ToList(), false);
+        }
 
         public Point3d GetPointAtDist(double dist)
         {

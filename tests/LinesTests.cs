@@ -84,6 +84,8 @@ public class LinesTests
         using var dwg = new Drawing();
         dwg.Add(new Arc(new Point3d(0, 0, 3), Vector3d.ZAxis, 2, 0, Math.PI / 2));
         dwg.Add(new Ellipse(new Point3d(30, 0, 0), Vector3d.ZAxis, new Vector3d(6, 0, 0), 0.5, 0, 2 * Math.PI));
+        dwg.Layer("Open", 1, 2, 3);
+        dwg.Add(new Ellipse(new Point3d(60, 0, 0), Vector3d.ZAxis, new Vector3d(6, 0, 0), 0.5, 0, Math.PI / 2), "Open");
 
         var xml = dwg.Export(LinesHandling.ExportLines);
 
@@ -98,6 +100,11 @@ public class LinesTests
         Assert.All(ellipse, p => Assert.Equal(1, Math.Pow((p.X - 30) / 6, 2) + Math.Pow(p.Y / 3, 2), 9));
         Assert.Equal(new Point3d(36, 0, 0), ellipse[0]);
         Assert.Equal(ellipse[0], ellipse[30]);
+        // the open quarter from (66,0), 7.27 long: a point every 1 along it, then its end point
+        var quarter = Drawing.PointsOf(xml, Objects(xml)["Open/Ellipse"]);
+        Assert.Equal(9, quarter.Count);
+        Assert.Equal(new Point3d(66, 0, 0), quarter[0]);
+        Near(new Point3d(60, 3, 0), quarter[8]);
     }
 
     [Fact]
@@ -108,11 +115,12 @@ public class LinesTests
         dwg.Add(new Arc(new Point3d(0, 0, 0), Vector3d.ZAxis, 2, 0, Math.PI / 2));
         dwg.Add(new Circle(new Point3d(10, 0, 0), Vector3d.ZAxis, 1), "Small");
         dwg.Add(new Circle(new Point3d(50, 0, 0), Vector3d.ZAxis, 8));
+        dwg.Add(new Ellipse(new Point3d(20, 0, 0), Vector3d.ZAxis, new Vector3d(2, 0, 0), 0.5, 0, 2 * Math.PI), "Small");
 
         var xml = dwg.Export(LinesHandling.ExportLines, model => model.AlignmentArcInterval = 10);
 
-        // sampling the arc throws, so only its ends are kept; the circle 6.28 around keeps its start point,
-        // closed onto itself
+        // sampling the arc throws, so only its ends are kept; the circle 6.28 and the ellipse 9.69 around keep
+        // their start points, closed onto themselves
         var arc = Drawing.PointsOf(xml, Objects(xml)["0/Arc"]);
         Assert.Equal(2, arc.Count);
         Near(new Point3d(2, 0, 0), arc[0]);
@@ -121,6 +129,7 @@ public class LinesTests
         Assert.Equal(2, small.Count);
         Near(new Point3d(11, 0, 0), small[0]);
         Assert.Equal(small[0], small[1]);
+        Assert.Equal(new[] { new Point3d(22, 0, 0), new Point3d(22, 0, 0) }, Drawing.PointsOf(xml, Objects(xml)["Small/Ellipse"]));
         // the circle 50.27 around: a point every 10 along it, then its start again
         var circle = Drawing.PointsOf(xml, Objects(xml)["0/Circle"]);
         Assert.Equal(7, circle.Count);

@@ -26,6 +26,7 @@ namespace NORRIDOR.Model
             {
                 double _initialSegmentValue = model.AlignmentArcInterval;
                 double _restCircleCircumference = model.AlignmentArcInterval;
+                double _length = _ellipse.GetDistanceAtParameter(_ellipse.EndParam);
 
                 //Startpunkt
                 Point3d _startPos = _ellipse.StartPoint;
@@ -33,25 +34,22 @@ namespace NORRIDOR.Model
                 //Endpunkt
                 Point3d _endPos = _ellipse.EndPoint;
 
-                //Naechster valider Teilpunkt
-                Point3d _nextPos = _ellipse.GetPointAtDist(_restCircleCircumference);
-
                 vertices.Add(_startPos);
 
-				double rest = _nextPos.DistanceTo(_endPos);
-				// A closed ellipse starts and ends at the same point, so the loop must be forced
-				// to run at least once.
-				bool firstPass = true;
-				while (rest >= _initialSegmentValue || firstPass)
+				// The length left along the ellipse after the last point. A point is added while
+				// more than one interval is left, so an ellipse shorter than the interval keeps
+				// only its start point.
+				double rest = _length;
+				while (rest > _initialSegmentValue)
                 {
-                    _nextPos = _ellipse.GetPointAtDist(_restCircleCircumference);
+                    //Naechster valider Teilpunkt
+                    Point3d _nextPos = _ellipse.GetPointAtDist(_restCircleCircumference);
                     vertices.Add(_nextPos);
-					// Distance is rounded to one decimal so that reaching the end point counts as
-					// zero remainder.
-					rest = Math.Round(_nextPos.DistanceTo(_endPos), 1);
+					rest = _length - _restCircleCircumference;
 					_restCircleCircumference = _restCircleCircumference + _initialSegmentValue;
-					firstPass = false;
                 }
+                // An open elliptical arc ends at its end point; a closed one returns to its start through IsClosed.
+                if (!_ellipse.Closed) vertices.Add(_endPos);
             }
 			catch { }
 			return vertices;
