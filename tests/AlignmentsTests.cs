@@ -1,5 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model;
 using Xunit;
@@ -44,6 +45,18 @@ public class AlignmentsTests
         var points = Drawing.PointsOf(xml, line);
         Assert.Equal(expected.Length, points.Count);
         Assert.All(expected.Zip(points), p => Assert.True(p.First.DistanceTo(p.Second) < 1e-6, $"{p.First} != {p.Second}"));
+    }
+
+    [Fact]
+    public void AnExplodedArcShorterThanTheIntervalGivesItsEnds()
+    {
+        using var dwg = new Drawing();
+        var model = new Model.Export.ExportModel(CivilApplication.ActiveDocument) { AlignmentArcInterval = 10 };
+        var arc = new Arc(new Point3d(0, 0, 0), Vector3d.ZAxis, 2, 0, Math.PI / 2);
+
+        var points = AlignmentEntityInformation.GetAlignmentEntityInfo(arc).GetVertices(dwg.Transaction, model);
+
+        Assert.Equal(new[] { arc.StartPoint, arc.EndPoint }, points.Cast<Point3d>());
     }
 
     [Fact]

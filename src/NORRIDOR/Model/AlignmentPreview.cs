@@ -86,20 +86,18 @@ namespace NORRIDOR.Model
 			var p0 = arcFromExplosion.StartPoint;
 			var p1 = arcFromExplosion.EndPoint;
 
-			var p2 = arcFromExplosion.GetPointAtDist(dist);
-
 			vertices.Add(p0);
 
-			double distance = p2.DistanceTo(p1);
+			// The arc length left past the point at dist, so an arc shorter than the interval
+			// gives its two ends. The interval must be positive.
+			double distance = arcFromExplosion.Length - dist;
 
-			// The loop test uses the straight-line distance to the end point, not the remaining
-			// arc length. The interval must be positive.
 			while (distance > segmentLength)
 			{
-				p2 = arcFromExplosion.GetPointAtDist(dist);
+				var p2 = arcFromExplosion.GetPointAtDist(dist);
 				vertices.Add(p2);
 
-				distance = p2.DistanceTo(p1);
+				distance = arcFromExplosion.Length - dist;
 
 				dist += segmentLength;
 			}
@@ -138,29 +136,22 @@ namespace NORRIDOR.Model
 				double dist = model.AlignmentArcInterval; // distance to move along curve
 
 				var p0 = circleFromExplosion.StartPoint;
-				var p1 = circleFromExplosion.EndPoint;
-
-				var p2 = circleFromExplosion.GetPointAtDist(dist);
 
 				vertices.Add(p0);
 
-				double distance = p2.DistanceTo(p1);
+				// The length left along the circumference after the last point. A point is added
+				// while more than one interval is left, so a circle shorter than the interval keeps
+				// only its start point.
+				double distance = circleFromExplosion.Circumference;
 
-				bool firstRun = true;
-
-				// firstRun forces at least one sample even when the first test fails.
-				while (distance >= segmentLength || firstRun)
+				while (distance > segmentLength)
 				{
-					p2 = circleFromExplosion.GetPointAtDist(dist);
+					var p2 = circleFromExplosion.GetPointAtDist(dist);
 					vertices.Add(p2);
 
-					// Rounding to one decimal lets a distance just under the interval still count
-					// as equal to it and continue the loop.
-					distance = System.Math.Round(p2.DistanceTo(p1), 1);
+					distance = circleFromExplosion.Circumference - dist;
 
 					dist += segmentLength;
-
-					firstRun = false;
 				}
 			}
 			catch
