@@ -29,16 +29,16 @@ namespace NORRIDOR.Model
                 Point3d endPos = _arc.EndPoint; //Endpunkt
                 Point3d nextPos = _arc.GetPointAtDist(segmentLenght);
                 vertices.Add(startPos);
-                // The loop condition uses the straight distance to the end point, not the
-                // remaining arc length.
-                double restLenght = nextPos.DistanceTo(endPos);
+                // The loop condition uses the arc length left past the point at segmentLenght, not
+                // the straight distance to the end point, which is shorter on a wide arc.
+                double restLenght = _arc.Length - segmentLenght;
                 // The loop stops once the last point is within one interval of the end, so the end
                 // point is never doubled by a near point.
                 while (restLenght > decimalStepAmount)
                 {
                     nextPos = _arc.GetPointAtDist(segmentLenght);
                     vertices.Add(nextPos); //interval
-                    restLenght = nextPos.DistanceTo(endPos);
+                    restLenght = _arc.Length - segmentLenght;
                     segmentLenght = segmentLenght + decimalStepAmount;
                 }
                 vertices.Add(endPos);

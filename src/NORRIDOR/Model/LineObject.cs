@@ -234,7 +234,7 @@ namespace NORRIDOR.Model
 
                         Pts.Add(StartPoint);
 
-                        double tmpDist = ptDummy.DistanceTo(EndPoint);
+                        double tmpDist = NewArc.Length - dist;
                         // Sampling stops once the last point is within one interval of the end, so
                         // there is never a point closer than that before the end point.
                         while (tmpDist > ArcInterval)
@@ -242,7 +242,7 @@ namespace NORRIDOR.Model
                             ptDummy = NewArc.GetPointAtDist(dist);
                             Pts.Add(ptDummy);
 
-                            tmpDist = ptDummy.DistanceTo(EndPoint);
+                            tmpDist = NewArc.Length - dist;
                             dist += ArcInterval;
                         }
 
