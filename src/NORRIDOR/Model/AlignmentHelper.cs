@@ -43,6 +43,9 @@ namespace NORRIDOR.Model {
 							var pt = alignment.GetPointAtDist(dist);
 							Vertices.Add(pt);
 						}
+						// The next entity starts at this end point, so only the last one adds it.
+						if (alignmentCurve == alignmentEntities[alignmentEntities.Count - 1])
+							Vertices.Add(alignmentArc.EndPoint.To3d());
 					}
 				}
 			}
