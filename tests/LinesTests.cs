@@ -47,16 +47,15 @@ public class LinesTests
         Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 1), new Point3d(10, 10, 2) }, Drawing.PointsOf(xml, objects["Ditch/Polyline3d"]));
         Assert.Equal(new[] { new Point3d(0, 0, 5), new Point3d(5, 0, 6), new Point3d(5, 5, 7), new Point3d(0, 0, 5) }, Drawing.PointsOf(xml, objects["Ditch/FeatureLine"]));
 
-        // the arc from (4,0) to (4,4): its ends with a point every 1 along it in between, the end vertex again, then back to the start
+        // the arc from (4,0) to (4,4): its start with a point every 1 along it, its end vertex, then back to the start
         var outlinePath = Drawing.PointsOf(xml, objects["Kerb/Polyline"]);
-        Assert.Equal(12, outlinePath.Count);
+        Assert.Equal(11, outlinePath.Count);
         Near(new Point3d(0, 0, 2), outlinePath[0]);
         for (int k = 0; k <= 6; k++)
             Near(new Point3d(4 + 2 * Math.Sin(k / 2.0), 2 - 2 * Math.Cos(k / 2.0), 2), outlinePath[1 + k]);
         Near(new Point3d(4, 4, 2), outlinePath[8]);
-        Near(new Point3d(4, 4, 2), outlinePath[9]);
-        Near(new Point3d(0, 4, 2), outlinePath[10]);
-        Near(new Point3d(0, 0, 2), outlinePath[11]);
+        Near(new Point3d(0, 4, 2), outlinePath[9]);
+        Near(new Point3d(0, 0, 2), outlinePath[10]);
 
         // the circle from (21,0): a point every 1 until the next would be nearer than 1 to the start, then the start again
         var circle = Drawing.PointsOf(xml, objects["Ditch/Circle"]);
@@ -69,7 +68,7 @@ public class LinesTests
             "cpiExtID=Site_Plan::_Line_7", "cpiComponentType=line", "norridor_c3d_ComponentType=line", "norridor_c3d_line_layer=Kerb",
             "cpiPointCount=2", "norridor_c3d_line_linetype=ByLayer", "norridor_c3d_line_length_3D=5",
         }, Drawing.Properties(xml, objects["Kerb/Line"]));
-        Assert.Contains("cpiPointCount=11", Drawing.Properties(xml, objects["Kerb/Polyline"]));
+        Assert.Contains("cpiPointCount=10", Drawing.Properties(xml, objects["Kerb/Polyline"]));
         Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_length_2D={12 + 2 * Math.PI}"), Drawing.Properties(xml, objects["Kerb/Polyline"]));
         Assert.Contains(FormattableString.Invariant($"norridor_c3d_pline2d_area_2D={16 + 2 * Math.PI}"), Drawing.Properties(xml, objects["Kerb/Polyline"]));
         Assert.Contains("norridor_c3d_pline3d_closed=Nein", Drawing.Properties(xml, objects["Ditch/Polyline3d"]));

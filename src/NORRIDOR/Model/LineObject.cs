@@ -225,11 +225,10 @@ namespace NORRIDOR.Model
                     {
                         double dist = model.AlignmentArcInterval;
                         Point3d StartPoint = NewArc.StartPoint;
-                        Point3d EndPoint = NewArc.EndPoint;
 
                         // The first sample lies one interval past the start. With an interval of 1
                         // and a 3.5 long arc, points are added at distances 1, 2 and 3 before the
-                        // end point.
+                        // next vertex.
                         Point3d ptDummy = NewArc.GetPointAtDist(dist);
 
                         Pts.Add(StartPoint);
@@ -246,14 +245,14 @@ namespace NORRIDOR.Model
                             dist += ArcInterval;
                         }
 
-                        Pts.Add(EndPoint);
+                        // The arc's end point is the next vertex, which the next pass adds, or,
+                        // for a closing arc, the start the closed line returns to.
                     }
                     catch
                     {
                         // If sampling throws, for example when the interval exceeds the arc
-                        // length, only the arc's two ends are kept.
+                        // length, only the arc's start is kept.
                         Pts.Add(NewArc.StartPoint);
-                        Pts.Add(NewArc.EndPoint);
                     }
                 }
                 else
