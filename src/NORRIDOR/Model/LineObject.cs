@@ -216,7 +216,7 @@ namespace NORRIDOR.Model
                     //Get Arc Reference Vector
                     double RefAngle = Arc.ReferenceVector.AngleOnPlane(new Plane(Arc.Center, Arc.Normal));
 
-                    Autodesk.AutoCAD.DatabaseServices.Arc NewArc = new Autodesk.AutoCAD.DatabaseServices.Arc(Arc.Center, Arc.Normal, Arc.Radius, Arc.StartAngle + RefAngle, Arc.EndAngle + RefAngle);
+                    using Autodesk.AutoCAD.DatabaseServices.Arc NewArc = new Autodesk.AutoCAD.DatabaseServices.Arc(Arc.Center, Arc.Normal, Arc.Radius, Arc.StartAngle + RefAngle, Arc.EndAngle + RefAngle);
 
                     // The spacing along the arc comes from the model's alignment arc interval.
                     double ArcInterval = model.AlignmentArcInterval;
