@@ -134,6 +134,10 @@ namespace NORRIDOR.Model {
 						break;
 					}
 
+					// The exploded pieces are not in the database, so nothing else frees them.
+					foreach (DBObject item in newObjectCollection) item.Dispose();
+					foreach (DBObject item in newObjectCollectionSecond) item.Dispose();
+
 					tmpListContainer.Add(alignmentContainer);
 				}
 
