@@ -67,7 +67,7 @@ namespace NORRIDOR.Model
                     }
                     try
                     {
-                        Parcel parcel = (Parcel)trans2.GetObject(ids[i], OpenMode.ForWrite);
+                        Parcel parcel = (Parcel)trans2.GetObject(ids[i], OpenMode.ForRead);
 
                         if (parcel != null)
                         {
