@@ -2,9 +2,9 @@ namespace OSGeo.MapGuide.Schema.LayerDefinition {
     using System.Xml;
     using System.Xml.Serialization;
 
-    // The types the generated classes name but did not hold, with only the elements a layer's colours are
-    // read from (the fills and strokes of its area, line and point styles). Elements not declared here
-    // are skipped when a definition is read.
+    // The style types of a layer definition, with only the elements a layer's colours are read from
+    // (the fills and strokes of its area, line and point styles). Elements not declared here are
+    // skipped when a definition is read.
 
     /// <remarks/>
     [System.SerializableAttribute()]
