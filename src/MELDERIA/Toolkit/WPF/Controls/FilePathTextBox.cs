@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using MELDERIA.Toolkit.WPF.Properties;
-using MELDERIA.Toolkit.WPF.Validation;
 using System;
 using System.Collections.Generic;
 using System.IO;

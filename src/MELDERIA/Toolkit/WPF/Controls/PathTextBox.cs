@@ -1,4 +1,3 @@
-using MELDERIA.Toolkit.WPF.Validation;
 using System;
 using System.Collections.Generic;
 using System.Windows;
