@@ -31,7 +31,7 @@ namespace MELDERIA.Toolkit.WPF.Controls
             // The container's DataContext is the item, so the shown content follows
             // DisplayMemberPath on each item.
             item.SetBinding(ContentControl.ContentProperty, DisplayMemberPath);
-            return (DependencyObject)item;
+            return item;
         }
 
         [Category("Layout")]
