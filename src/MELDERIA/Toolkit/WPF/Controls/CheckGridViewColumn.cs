@@ -120,14 +120,14 @@ namespace MELDERIA.Toolkit.WPF.Controls
                     COL.HeaderTemplate = HeaderTemplate_;
 
                     DataTemplate ContentTemplate_ = new DataTemplate();
-                    FrameworkElementFactory VisualFactory0_ = new FrameworkElementFactory(typeof(CheckBox));
+                    FrameworkElementFactory ContentVisualFactory_ = new FrameworkElementFactory(typeof(CheckBox));
                     // The path is resolved against each row's item, so every cell shows and edits
                     // that row's flag.
-                    VisualFactory0_.SetBinding(ToggleButton.IsCheckedProperty, new Binding(COL.DisplayMemberPath));
+                    ContentVisualFactory_.SetBinding(ToggleButton.IsCheckedProperty, new Binding(COL.DisplayMemberPath));
                     // A row ticked or unticked by the user changes AllItemsChecked, so the header
                     // box is told to read it again.
-                    VisualFactory0_.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, a) => COL.OnPropertyChanged(new PropertyChangedEventArgs(nameof(AllItemsChecked)))));
-                    ContentTemplate_.VisualTree = VisualFactory0_;
+                    ContentVisualFactory_.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, a) => COL.OnPropertyChanged(new PropertyChangedEventArgs(nameof(AllItemsChecked)))));
+                    ContentTemplate_.VisualTree = ContentVisualFactory_;
                     COL.CellTemplate = ContentTemplate_;
                 }
             }

@@ -170,8 +170,8 @@ namespace MELDERIA.Toolkit.WPF.Controls
         /// </summary>
         private static IEnumerable GetActualItemsSource(IEnumerable enumerable)
         {
-            if (enumerable is CollectionView SOURCE1)
-                return SOURCE1.SourceCollection;
+            if (enumerable is CollectionView COLLECTIONVIEW)
+                return COLLECTIONVIEW.SourceCollection;
 
             return enumerable;
         }
