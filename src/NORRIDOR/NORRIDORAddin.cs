@@ -64,13 +64,13 @@ namespace NORRIDOR
                 return;
             }
 
-            var d = new CpiExportDialog(exportModel);
+            var dialog = new CpiExportDialog(exportModel);
             // The arrow cursor is restored before the modal dialog opens, so the user is not shown
             // a wait cursor while picking options.
             Mouse.OverrideCursor = Cursors.Arrow;
             // A null dialog result, from closing the window, counts as a cancel through
             // GetValueOrDefault(false). In that case nothing is exported and no file is written.
-            if (!Application.ShowModalWindow(d).GetValueOrDefault(false)) return;
+            if (!Application.ShowModalWindow(dialog).GetValueOrDefault(false)) return;
 
             // From here on every export and the file write run under the wait cursor until the
             // finally block below.
