@@ -532,11 +532,11 @@ namespace NORRIDOR.Model.Common
 
             try
             {
-                var ImpKey = CivilHelper.GetDBDBimKey(EntityID);
-                if (!string.IsNullOrEmpty(ImpKey))
+                var bimKey = CivilHelper.GetDBDBimKey(EntityID);
+                if (!string.IsNullOrEmpty(bimKey))
                 {
                     cpiobject.Properties.Add(
-                                             new C3DSolidProperties() { Name = "norridor_c3d_DBDBIMKey", Value = ImpKey });
+                                             new C3DSolidProperties() { Name = "norridor_c3d_DBDBIMKey", Value = bimKey });
                 }
             }
             catch
@@ -787,8 +787,8 @@ namespace NORRIDOR.Model.Common
         /// </summary>
         public void CpiObjectTransformation(ExportModel model)
         {
-            var extmax = model.ReferencePoint.GetTranslationValue();
-            if (extmax == Point3d.Origin)
+            var translation = model.ReferencePoint.GetTranslationValue();
+            if (translation == Point3d.Origin)
             {
                 return;
             }
@@ -799,7 +799,7 @@ namespace NORRIDOR.Model.Common
                 var newpoint = new Point3dCollection();
                 foreach (Point3d point in pointg)
                 {
-                    var newp = new Point3d(point.X + extmax.X, point.Y + extmax.Y, point.Z + extmax.Z);
+                    var newp = new Point3d(point.X + translation.X, point.Y + translation.Y, point.Z + translation.Z);
                     newpoint.Add(newp);
                 }
 
