@@ -224,15 +224,15 @@ namespace NORRIDOR.Model.Common
         public static List<Point3dCollection> GetCubeFaces(double size, Point3d Origin)
         {
             List<Point3dCollection> Vertices = new List<Point3dCollection>();
-            using (Solid3d sphere = new Solid3d())
+            using (Solid3d cube = new Solid3d())
             {
-                sphere.CreateBox(size, size, size);
+                cube.CreateBox(size, size, size);
                 // Define the transformation matrix to move the object to the desired location
                 if (!double.IsNaN(Origin.Z))
-                    sphere.TransformBy(Matrix3d.Displacement(new Point3d(Origin.X, Origin.Y, Origin.Z + (size /2)) - Point3d.Origin));
+                    cube.TransformBy(Matrix3d.Displacement(new Point3d(Origin.X, Origin.Y, Origin.Z + (size /2)) - Point3d.Origin));
                 else
-                    sphere.TransformBy(Matrix3d.Displacement(new Point3d(Origin.X, Origin.Y, (size / 2)) - Point3d.Origin));
-                Vertices = SolidHelper.GetFacesWithVertices(sphere);
+                    cube.TransformBy(Matrix3d.Displacement(new Point3d(Origin.X, Origin.Y, (size / 2)) - Point3d.Origin));
+                Vertices = SolidHelper.GetFacesWithVertices(cube);
             }
             return Vertices;
         }
