@@ -242,7 +242,6 @@ namespace NORRIDOR.Model.Common
 
             // Tree shape for size 1: the frustum passed 2 as height, 0.1 and 0.05 for its radii,
             // and a sphere passed 1 as its radius.
-            var treebaseheight = size;
             var treebase = GetTreeBaseButtomDiameter(size);
 
             Point3d moveasily;
@@ -250,9 +249,9 @@ namespace NORRIDOR.Model.Common
             // The pole is raised by size while the crown is raised by the base height, which is
             // twice the size.
             if (!double.IsNaN(Origin.Z))
-                moveasily = new Point3d(Origin.X, Origin.Y, Origin.Z + (treebaseheight));
+                moveasily = new Point3d(Origin.X, Origin.Y, Origin.Z + (size));
             else
-                moveasily = new Point3d(Origin.X, Origin.Y, (treebaseheight));
+                moveasily = new Point3d(Origin.X, Origin.Y, (size));
             using Solid3d mypole = new Solid3d();
             mypole.CreateFrustum(GetTreeBaseHeight(size), treebase, treebase, GetTreeBaseTopDiameter(size));
             mypole.TransformBy(Matrix3d.Displacement(moveasily - Point3d.Origin));
