@@ -57,16 +57,13 @@ namespace NORRIDOR.Model.Common
 		/// </summary>
 		public static string GetDBDBimKey(ObjectId objectId)
 		{
-            var returnvalue = string.Empty;
-
 			try
 			{
-				returnvalue = objectId.Get("DBDBIM", OpenMode.ForRead).Get<string>("BimKey");
-				return returnvalue;
+				return objectId.Get("DBDBIM", OpenMode.ForRead).Get<string>("BimKey");
             }
 			catch
 			{
-                return returnvalue;
+                return string.Empty;
             }
         }
 
