@@ -249,9 +249,9 @@ namespace NORRIDOR.Model.Common
             // The pole is raised by size while the crown is raised by the base height, which is
             // twice the size.
             if (!double.IsNaN(Origin.Z))
-                moveasily = new Point3d(Origin.X, Origin.Y, Origin.Z + (size));
+                moveasily = new Point3d(Origin.X, Origin.Y, Origin.Z + size);
             else
-                moveasily = new Point3d(Origin.X, Origin.Y, (size));
+                moveasily = new Point3d(Origin.X, Origin.Y, size);
             using Solid3d mypole = new Solid3d();
             mypole.CreateFrustum(GetTreeBaseHeight(size), treebase, treebase, GetTreeBaseTopDiameter(size));
             mypole.TransformBy(Matrix3d.Displacement(moveasily - Point3d.Origin));
