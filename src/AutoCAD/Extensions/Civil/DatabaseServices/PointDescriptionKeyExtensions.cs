@@ -34,7 +34,7 @@ namespace AutoCAD.Extensions.Civil.DatabaseServices
 					using(PointDescriptionKeySet ps = psId.GetObject(ta))
 					{
 						foreach(Autodesk.AutoCAD.DatabaseServices.ObjectId id in ps.GetPointDescriptionKeyIds())
-							keys.Add((ObjectId<PointDescriptionKey>)id);
+							keys.Add(id);
 					}
 				}
 

@@ -26,7 +26,7 @@ namespace AutoCAD.Extensions.Civil.UI
             // The out value is assigned from distance even when parsing fails; callers must check
             // the result.
             var result = Distance.TryParse(text, out var distance);
-            value = (double)distance;
+            value = distance;
             return result;
         }
     }

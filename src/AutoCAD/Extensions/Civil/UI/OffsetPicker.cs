@@ -36,11 +36,11 @@ namespace AutoCAD.Extensions.Civil.UI
                     {
                         if (offsetPicker.Station < (DatabaseServices.Station)alignment.StartingStation)
                         {
-                            offsetPicker.Station = (DatabaseServices.Station)alignment.StartingStation;
+                            offsetPicker.Station = alignment.StartingStation;
                         }
                         else if (offsetPicker.Station > (DatabaseServices.Station)alignment.EndingStation)
                         {
-                            offsetPicker.Station = (DatabaseServices.Station)alignment.EndingStation;
+                            offsetPicker.Station = alignment.EndingStation;
                         }
                     }
                 });
