@@ -52,12 +52,12 @@ namespace AutoCAD.Extensions.Runtime
             // A new document gets one handler from every factory registered so far.
             Application.DocumentManager.DocumentCreated += (s, e) =>
             {
-                HashSet<DocumentEventHandler> onDocumentCreated = new HashSet<DocumentEventHandler>();
+                HashSet<DocumentEventHandler> handlers = new HashSet<DocumentEventHandler>();
                 foreach (Func<Document, DocumentEventHandler> registeredHandler in this.RegisteredHandlers.Values)
                 {
-                    onDocumentCreated.Add(registeredHandler(e.Document));
+                    handlers.Add(registeredHandler(e.Document));
                 }
-                this.DocumentHandlers.Add(e.Document, onDocumentCreated);
+                this.DocumentHandlers.Add(e.Document, handlers);
             };
             Application.DocumentManager.DocumentToBeDestroyed += (s, e) =>
             {
@@ -169,25 +169,25 @@ namespace AutoCAD.Extensions.Runtime
         /// </summary>
         private DBDictionary GetLinkDictionary(Transaction ta, OpenMode openMode)
         {
-            using (var linkRootDictionaryId = (DBDictionary)ta.GetObject(Document.Database.NamedObjectsDictionaryId, OpenMode.ForRead))
+            using (var namedObjectsDictionary = (DBDictionary)ta.GetObject(Document.Database.NamedObjectsDictionaryId, OpenMode.ForRead))
             {
-                if (!linkRootDictionaryId.Contains(_application))
+                if (!namedObjectsDictionary.Contains(_application))
                 {
                     switch (openMode)
                     {
                         case OpenMode.ForRead:
                             return new DBDictionary();
                         case OpenMode.ForWrite:
-                            DBDictionary temp = new DBDictionary();
-                            linkRootDictionaryId.UpgradeOpen();
-                            linkRootDictionaryId.SetAt(_application, temp);
-                            ta.AddNewlyCreatedDBObject(temp, true);
-                            return temp;
+                            DBDictionary linkDictionary = new DBDictionary();
+                            namedObjectsDictionary.UpgradeOpen();
+                            namedObjectsDictionary.SetAt(_application, linkDictionary);
+                            ta.AddNewlyCreatedDBObject(linkDictionary, true);
+                            return linkDictionary;
                         default:
                             throw new ArgumentOutOfRangeException(nameof(openMode));
                     }
                 }
-                return (DBDictionary)ta.GetObject(linkRootDictionaryId.GetAt(_application), openMode);
+                return (DBDictionary)ta.GetObject(namedObjectsDictionary.GetAt(_application), openMode);
             }
         }
 
@@ -241,15 +241,15 @@ namespace AutoCAD.Extensions.Runtime
                         ObjectId objectId = GetObjectId(Document.Database, item.Key);
                         if (!_links.ContainsKey(objectId))
                         {
-                            DBObject linkedObject = ta.GetObject(item.Value, OpenMode.ForWrite);
+                            DBObject staleRecord = ta.GetObject(item.Value, OpenMode.ForWrite);
                             try
                             {
-                                linkedObject.Erase();
+                                staleRecord.Erase();
                                 linkDictionary.Remove(item.Key);
                             }
                             finally
                             {
-                                linkedObject?.Dispose();
+                                staleRecord?.Dispose();
                             }
                         }
                     }
