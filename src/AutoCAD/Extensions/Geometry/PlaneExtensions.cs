@@ -21,15 +21,15 @@ namespace AutoCAD.Extensions.Geometry
             if (curve3d != null)
             {
                 // This curve is never added to a database, so it is disposed here.
-                Curve normalizedPolyline = Curve.CreateFromGeCurve(curve3d); // dispose
+                Curve projection = Curve.CreateFromGeCurve(curve3d); // dispose
                 try
                 {
-                    curve.IntersectWith(normalizedPolyline, Intersect.OnBothOperands, intersections,
+                    curve.IntersectWith(projection, Intersect.OnBothOperands, intersections,
                         default(System.IntPtr), default(System.IntPtr));
                 }
                 finally
                 {
-                    normalizedPolyline?.Dispose();
+                    projection?.Dispose();
                 }
             }
             return intersections;
