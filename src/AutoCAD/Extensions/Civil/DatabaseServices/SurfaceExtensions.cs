@@ -57,25 +57,25 @@ namespace AutoCAD.Extensions.Civil.DatabaseServices
 		/// <returns></returns>
 		public static PromptEntityIdResult<Surface> PickSurface(string message, FlaggedSurfaceType surfaceType)
 		{
-			List<Type> ourType = [];
+			List<Type> allowedTypes = [];
 
 			// With the All flag no type filter is passed, so the picker accepts any entity of the
 			// listed surfaces.
 			if(!surfaceType.HasFlag(FlaggedSurfaceType.All))
 			{
 				if(surfaceType.HasFlag(FlaggedSurfaceType.GridSurface))
-					ourType.Add(typeof(GridSurface));
+					allowedTypes.Add(typeof(GridSurface));
 				if(surfaceType.HasFlag(FlaggedSurfaceType.GridVolumeSurface))
-					ourType.Add(typeof(GridVolumeSurface));
+					allowedTypes.Add(typeof(GridVolumeSurface));
 				if(surfaceType.HasFlag(FlaggedSurfaceType.TinSurface))
-					ourType.Add(typeof(TinSurface));
+					allowedTypes.Add(typeof(TinSurface));
 				if(surfaceType.HasFlag(FlaggedSurfaceType.TinVolumeSurface))
-					ourType.Add(typeof(TinVolumeSurface));
+					allowedTypes.Add(typeof(TinVolumeSurface));
 			}
 
 			// The candidate list is read lazily from the active drawing and shown by the surface's
 			// Name property.
-			return Application.DocumentManager.CurrentDocument.Editor.GetEntityId(message, () => GetSurfacesFromActiveDwg(surfaceType), "Name", ourType.ToArray());
+			return Application.DocumentManager.CurrentDocument.Editor.GetEntityId(message, () => GetSurfacesFromActiveDwg(surfaceType), "Name", allowedTypes.ToArray());
 		}
 		
 		/// <summary>
