@@ -116,20 +116,20 @@ public struct Angle : IComparable<Angle>, IFormattable
                     var seconds = Math.Round(Math.Abs(degrees) * 3600, Settings.Precision.Value, MidpointRounding.AwayFromZero);
 
                     // degrees
-                    var d0 = Math.Truncate(seconds / 3600);
+                    var degreesPart = Math.Truncate(seconds / 3600);
 
                     // minutes
-                    var m0 = Math.Truncate((seconds - d0 * 3600) / 60);
+                    var minutesPart = Math.Truncate((seconds - degreesPart * 3600) / 60);
 
                     // seconds
-                    var s0 = seconds - d0 * 3600 - m0 * 60;
+                    var secondsPart = seconds - degreesPart * 3600 - minutesPart * 60;
 
                     // Example with precision 2 and leading zeros kept: 12.5 degrees splits into
                     // 12, 30 and 0.00, giving 012° 30' 00.00" (a single quote marks the minutes, a
                     // double quote the seconds).
-                    return $"{(degrees < 0 ? "-" : "")}{d0.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
-                        m0.ToString(DropLeadingZerosForDegrees ? "#0" : "00")}' {
-                        s0.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value), numberFormatInfo)}\"";
+                    return $"{(degrees < 0 ? "-" : "")}{degreesPart.ToString(DropLeadingZerosForDegrees ? "##0" : "000")}° {
+                        minutesPart.ToString(DropLeadingZerosForDegrees ? "#0" : "00")}' {
+                        secondsPart.ToString((DropLeadingZerosForDegrees ? "#0" : "00") + "." + new string('0', Settings.Precision.Value), numberFormatInfo)}\"";
                 }
 
                 return $"{degrees.ToString(format, numberFormatInfo)} °";
