@@ -21,7 +21,7 @@ namespace AutoCAD.Extensions.Civil.DatabaseServices
 		public static IEnumerable<ObjectId<Profile>> GetAllProfiles(this CivilDocument civilDoc)
 		{
 			// Flattens the profiles of every alignment in the document, alignment by alignment.
-			return from ObjectId<Alignment> aId in civilDoc.GetAllAlignments() from pId in aId.GetProfiles() select pId;
+			return from aId in civilDoc.GetAllAlignments() from pId in aId.GetProfiles() select pId;
 		}
 
 		/// <summary>
