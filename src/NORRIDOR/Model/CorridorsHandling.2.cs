@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
-using static NORRIDOR.Model.CorridorsHandling;
 
 namespace NORRIDOR.Model
 {

@@ -10,7 +10,6 @@ using Autodesk.AutoCAD.Geometry;
 using AcAp = Autodesk.AutoCAD.ApplicationServices.Application;
 using AcMap = Autodesk.AutoCAD.Internal.Utility;
 using NORRIDOR.Model.Common;
-using static NORRIDOR.Model.Common.CpiFamily;
 using System.Windows.Media.Media3D;
 namespace NORRIDOR.Model
 {

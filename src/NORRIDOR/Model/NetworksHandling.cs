@@ -9,7 +9,6 @@ using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
 using NORRIDOR.Model.Organization;
 using NORRIDOR.Model.Tasks;
-using static NORRIDOR.Model.NetworksHandling;
 using Acap = Autodesk.AutoCAD.ApplicationServices.Application;
 using ol = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using acadLib = Autodesk.AutoCAD.Runtime;

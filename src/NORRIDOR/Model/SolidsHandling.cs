@@ -7,7 +7,6 @@ using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
 using System.Windows.Media.Animation;
-using static System.Collections.Specialized.BitVector32;
 using Polyline3d = Autodesk.AutoCAD.DatabaseServices.Polyline3d;
 using Polyline = Autodesk.AutoCAD.DatabaseServices.Polyline;
 
