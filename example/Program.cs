@@ -189,7 +189,7 @@ HatchHandling.ExportHatches(file, model);
 AlignmentHandling.ExportAlignments(file, model);
 GISHandling.ExportGISData(file, model);
 SolidsHandling.ExportSolids(file, model);
-Blockhandling.ExportBlocks(file, model);
+BlockHandling.ExportBlocks(file, model);
 file.ToNorriDorFile(new FileInfo(model.CpiFilePath), typeof(NORRIDORAddin).Assembly.GetName().Version.ToString(), model);
 addin.Terminate();
 

@@ -32,7 +32,7 @@ public class BlocksTests
         Reference(dwg, dwg.Block("LAMP"), new Point3d(110, 60, 5));
         Reference(dwg, dwg.Block("BENCH"), new Point3d(120, 70, 2), "Signs", ("Owner", "Town"), ("Note", null));
         Reference(dwg, dwg.Block("WELL"), new Point3d(130, 80, 0));
-        var xml = dwg.Export(Blockhandling.ExportBlocks, model =>
+        var xml = dwg.Export(BlockHandling.ExportBlocks, model =>
         {
             Assert.Equal(new[] { "SIGN:Explode", "LAMP:CPIPOINT", "BENCH:CPIPOINT", "WELL:CPIPOINT" }, model.Families_Block.Select(f => $"{f.Name}:{f.SelectedvalueBlock}"));
             var lamps = model.Families_Block.Single(f => f.Name == "LAMP");
@@ -74,7 +74,7 @@ public class BlocksTests
         new DictionaryPropertySetDefinitions(dwg.Database).AddNewRecord("Tree", set);
         PropertyDataServices.AddPropertySet(oak, set.ObjectId);
 
-        var xml = dwg.Export(Blockhandling.ExportBlocks, model =>
+        var xml = dwg.Export(BlockHandling.ExportBlocks, model =>
         {
             model.Families_Block[0].SelectedvalueBlock = ExportableBlockType.Tree;
             model.Families_Block[0].TextBoxValueBlock = 2;
@@ -102,7 +102,7 @@ public class BlocksTests
         model.Families_Block.ForEach(f => f.Export = false);
 
         var file = new CpiContainerFile();
-        Blockhandling.ExportBlocks(file, model);
+        BlockHandling.ExportBlocks(file, model);
 
         Assert.Empty(file.Containers);
     }

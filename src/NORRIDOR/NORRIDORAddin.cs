@@ -214,7 +214,7 @@ namespace NORRIDOR
             // Blocks
             try
             {
-                Blockhandling.ExportBlocks(norriDor, exportModel);
+                BlockHandling.ExportBlocks(norriDor, exportModel);
             }
             catch
             {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace NORRIDOR.Model
 {
-    public partial class Blockhandling
+    public partial class BlockHandling
     {
         public List<ExportableBlock> ListofBlock { get; } = new List<ExportableBlock>();
 
@@ -16,7 +16,7 @@ namespace NORRIDOR.Model
         {
             using (Transaction ta = model.Database.TransactionManager.StartTransaction())
             {
-                new Blockhandling().ListOutExportedBlocksForContainer(model, cpicontainerfile, ta);
+                new BlockHandling().ListOutExportedBlocksForContainer(model, cpicontainerfile, ta);
                 ta.Commit();
             }
         }

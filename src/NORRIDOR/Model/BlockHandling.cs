@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace NORRIDOR.Model
 {
-    public partial class Blockhandling
+    public partial class BlockHandling
     {
         /// <summary>
         /// Builds ListofBlock from every block reference in the working database. A reference that

@@ -48,7 +48,7 @@ namespace NORRIDOR.Model.Export
             Solids = GetSolids();
             using (var ta = Database.TransactionManager.StartTransaction())
             {
-                var blockhandling = new Blockhandling();
+                var blockhandling = new BlockHandling();
                 blockhandling.ListoutBlocks(ta);
                 Blocks = blockhandling.ListofBlock;
                 ta.Commit();
