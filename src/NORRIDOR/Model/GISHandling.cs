@@ -40,7 +40,7 @@ namespace NORRIDOR.Model
 					var classDef = layerItem.GetClassDefinition();
 					string layerName = layer.GetName();
 
-					var service = AcMapServiceFactory.GetService((int)MgServiceType.FeatureService) as MgFeatureService;
+					var service = AcMapServiceFactory.GetService(MgServiceType.FeatureService) as MgFeatureService;
 
 					MgFeatureQueryOptions options = new MgFeatureQueryOptions();
 					options.SetFilter("FID <> 0");
@@ -124,17 +124,17 @@ namespace NORRIDOR.Model
 					var qo = new MgFeatureQueryOptions();
 					qo.SetFilter(filter);
 
-					var service = AcMapServiceFactory.GetService((int)MgServiceType.FeatureService) as MgFeatureService;
+					var service = AcMapServiceFactory.GetService(MgServiceType.FeatureService) as MgFeatureService;
 					MgResourceIdentifier resId = new MgResourceIdentifier(layer.GetFeatureSourceId());
 					reader = service.SelectFeatures(resId, className, qo);
 					while (reader.ReadNext())
 					{
 						MgGeometry geometry = agfRw.Read(reader.GetGeometry(layer.GetFeatureGeometryName()));
-						if (geometry.GeometryType == (int)MgGeometryType.Point ||
-							geometry.GeometryType == (int)MgGeometryType.LineString ||
-							geometry.GeometryType == (int)MgGeometryType.Polygon ||
-							geometry.GeometryType == (int)MgGeometryType.CurveString ||
-							geometry.GeometryType == (int)MgGeometryType.CurvePolygon)
+						if (geometry.GeometryType == MgGeometryType.Point ||
+							geometry.GeometryType == MgGeometryType.LineString ||
+							geometry.GeometryType == MgGeometryType.Polygon ||
+							geometry.GeometryType == MgGeometryType.CurveString ||
+							geometry.GeometryType == MgGeometryType.CurvePolygon)
 						{
 							ExportableGISData d = new ExportableGISData(layer.GetName());
 							d.type = GISInformation.GetGeometryInformation(geometry).GetTypeOfObject();
@@ -145,8 +145,8 @@ namespace NORRIDOR.Model
 							// layer with no such feature gets no entry.
 							break;
 						}
-						else if (geometry.GeometryType == (int)MgGeometryType.MultiCurvePolygon ||
-							geometry.GeometryType == (int)MgGeometryType.MultiPolygon)
+						else if (geometry.GeometryType == MgGeometryType.MultiCurvePolygon ||
+							geometry.GeometryType == MgGeometryType.MultiPolygon)
 						{
 							ExportableGISData d = new ExportableGISData(layer.GetName());
 							d.type = GisType.Polygon;
@@ -189,7 +189,7 @@ namespace NORRIDOR.Model
 					}
 					try
 					{
-						var service = AcMapServiceFactory.GetService((int)MgServiceType.FeatureService) as MgFeatureService;
+						var service = AcMapServiceFactory.GetService(MgServiceType.FeatureService) as MgFeatureService;
 						var map = AcMapMap.GetCurrentMap();
 						var layer = map.GetLayers().GetItem(data.LayerName);
 
@@ -227,9 +227,9 @@ namespace NORRIDOR.Model
 								{
 
 
-									if (geometry.GeometryType == (int)MgGeometryType.CurveString ||
-										geometry.GeometryType == (int)MgGeometryType.CurveString ||
-										geometry.GeometryType == (int)MgGeometryType.LineString)//LINE
+									if (geometry.GeometryType == MgGeometryType.CurveString ||
+										geometry.GeometryType == MgGeometryType.CurveString ||
+										geometry.GeometryType == MgGeometryType.LineString)//LINE
 									{
 										// The object id is the absolute hash of "layer.ExtID",
 										// e.g. "Roads.3". string.GetHashCode is randomised per
@@ -253,8 +253,8 @@ namespace NORRIDOR.Model
 										ContainerstoExport.Where(c => c.Name == data.LayerName).First().Objects.Add(Object);
 										ExtID++;
 									}
-									else if (geometry.GeometryType == (int)MgGeometryType.Polygon ||
-										geometry.GeometryType == (int)MgGeometryType.CurvePolygon)
+									else if (geometry.GeometryType == MgGeometryType.Polygon ||
+										geometry.GeometryType == MgGeometryType.CurvePolygon)
 									{
 										CpiObject Object = new CpiObject(CpiId.GetId(), (Math.Abs(($"{data.LayerName}.{ExtID}").GetHashCode())).ToString());
 										List<Point3dCollection> Vertices = GISInformation.GetGeometryInformation(geometry).GetVertices(Object, model, family).First();
@@ -272,7 +272,7 @@ namespace NORRIDOR.Model
 										ContainerstoExport.Where(c => c.Name == data.LayerName).First().Objects.Add(Object);
 										ExtID++;
 									}
-									else if (geometry.GeometryType == (int)MgGeometryType.MultiCurvePolygon)
+									else if (geometry.GeometryType == MgGeometryType.MultiCurvePolygon)
 									{
 										var multiCurvePolygon = (MgMultiCurvePolygon)geometry;
 										int count = multiCurvePolygon.GetCount();
@@ -303,7 +303,7 @@ namespace NORRIDOR.Model
 											ExtID++;
 										}
 									}
-									else if (geometry.GeometryType == (int)MgGeometryType.MultiPolygon)
+									else if (geometry.GeometryType == MgGeometryType.MultiPolygon)
 									{
 										var multiPolygon = (MgMultiPolygon)geometry;
 										int count = multiPolygon.GetCount();
@@ -327,7 +327,7 @@ namespace NORRIDOR.Model
 											ExtID++;
 										}
 									}
-									else if (geometry.GeometryType == (int)MgGeometryType.Point)
+									else if (geometry.GeometryType == MgGeometryType.Point)
 									{
 										CpiObject Object = new CpiObject(CpiId.GetId(), (Math.Abs(($"{data.LayerName}.{ExtID}").GetHashCode())).ToString());
 										// A point gives one vertex set when drawn as a single
@@ -396,7 +396,7 @@ namespace NORRIDOR.Model
 			List<string> PropertyNames = new List<string>();
 			foreach (var pTest in layer.GetClassDefinition().GetProperties())
 			{
-				if (pTest.GetPropertyType() == (int)MgFeaturePropertyType.DataProperty)
+				if (pTest.GetPropertyType() == MgFeaturePropertyType.DataProperty)
 				{
 					MgDataPropertyDefinition property = (MgDataPropertyDefinition)pTest;
 					if (IsSupportedDataType(property.GetDataType()))
