@@ -38,19 +38,19 @@ namespace NORRIDOR.Model
             // check for null before use.
             switch (GeometryToExport.GeometryType)
             {
-                case 1:
+                case MgGeometryType.Point:
                     return new CpiGisPoint(GeometryToExport);
-                case 2:
+                case MgGeometryType.LineString:
                     return new CpiGisLineString(GeometryToExport);
-                case 3:
+                case MgGeometryType.Polygon:
                     return new CpiGisPolygon(GeometryToExport);
                 // A curve string is handed to the line wrapper, so it is buffered and exported
                 // like any line string.
-                case 10:
+                case MgGeometryType.CurveString:
                     // hack to make the curvelines appear 
                     // by doing this we trick the gis importer to think it is a line string
                     return new CpiGisLineString(GeometryToExport);
-                case 11:
+                case MgGeometryType.CurvePolygon:
                     return new CpiCurvePolygon(GeometryToExport);
                 default:
                     return null;
