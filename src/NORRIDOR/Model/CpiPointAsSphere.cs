@@ -43,7 +43,7 @@ namespace NORRIDOR.Model
         {
             cpiobject.Properties.Add(new C3DSolidProperties { Name = "cpiComponentType", Value = "default" });
             cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_ComponentType", Value = "point" });
-            cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_point_number", ValueLong = (long)PointToExport.PointNumber });
+            cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_point_number", ValueLong = PointToExport.PointNumber });
             cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_point_code", Value = PointToExport.RawDescription });
             cpiobject.Properties.Add(new C3DSolidProperties { Name = "norridor_c3d_point_codedescription", Value = PointToExport.FullDescription });
             // If the style cannot be read, only the style property is left out. The remaining
