@@ -179,22 +179,22 @@ namespace NORRIDOR.Model
             // sit outside any try. The common properties added above then remain on cpiobject.
             if (type == CpiObjectType.Appurtenance)
             {
-                PressureAppurtenance parts = (PressureAppurtenance)part;
-                Autodesk.AutoCAD.Geometry.Point3d disc = parts.Location;
+                PressureAppurtenance appurtenance = (PressureAppurtenance)part;
+                Autodesk.AutoCAD.Geometry.Point3d location = appurtenance.Location;
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_easting",
-                    ValueDouble = disc.X
+                    ValueDouble = location.X
                 });
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_northing",
-                    ValueDouble = disc.Y
+                    ValueDouble = location.Y
                 });
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_elevation",
-                    ValueDouble = disc.Z
+                    ValueDouble = location.Z
                 });
                 // Station and offset are optional here. Any exception while reading them only
                 // drops that one property.
@@ -203,7 +203,7 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_insertionstation",
-                        ValueDouble = parts.InsertionPointStation
+                        ValueDouble = appurtenance.InsertionPointStation
                     });
                 }
                 catch { }
@@ -212,7 +212,7 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_insertionoffset",
-                        ValueDouble = parts.InsertionPointOffset
+                        ValueDouble = appurtenance.InsertionPointOffset
                     });
                 }
                 catch { }
@@ -220,29 +220,29 @@ namespace NORRIDOR.Model
             }
             else if (type == CpiObjectType.PressureFitting)
             {
-                PressureFitting parts = (PressureFitting)part;
-                Autodesk.AutoCAD.Geometry.Point3d disc = parts.Location;
+                PressureFitting fitting = (PressureFitting)part;
+                Autodesk.AutoCAD.Geometry.Point3d location = fitting.Location;
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_easting",
-                    ValueDouble = disc.X
+                    ValueDouble = location.X
                 });
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_northing",
-                    ValueDouble = disc.Y
+                    ValueDouble = location.Y
                 });
                 cpiobject.Properties.Add(new C3DSolidProperties()
                 {
                     Name = $"norridor_c3d_{norridor}_elevation",
-                    ValueDouble = disc.Z
+                    ValueDouble = location.Z
                 });
                 try
                 {
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_insertionstation",
-                        ValueDouble = parts.InsertionPointStation
+                        ValueDouble = fitting.InsertionPointStation
                     });
 
                 }
@@ -252,7 +252,7 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_insertionoffset",
-                        ValueDouble = parts.InsertionPointOffset
+                        ValueDouble = fitting.InsertionPointOffset
                     });
                 }
                 catch { }
@@ -263,14 +263,14 @@ namespace NORRIDOR.Model
                 PressurePipe pipe = (PressurePipe)part;
                 // Start and end points are read outside the try blocks, so a failure here
                 // propagates to the caller. Only the individual reads and adds below are guarded.
-                Autodesk.AutoCAD.Geometry.Point3d tartPoint = pipe.StartPoint;
-                Autodesk.AutoCAD.Geometry.Point3d arPoint = pipe.EndPoint;
+                Autodesk.AutoCAD.Geometry.Point3d startPoint = pipe.StartPoint;
+                Autodesk.AutoCAD.Geometry.Point3d endPoint = pipe.EndPoint;
                 try
                 {
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_start_easting",
-                        ValueDouble = tartPoint.X
+                        ValueDouble = startPoint.X
                     });
                 }
                 catch { }
@@ -279,11 +279,11 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_start_northing",
-                        ValueDouble = tartPoint.Y
+                        ValueDouble = startPoint.Y
                     });
                 }
                 catch { }
-                // Elevation comes from StartElevation, not from tartPoint.Z, unlike the easting
+                // Elevation comes from StartElevation, not from startPoint.Z, unlike the easting
                 // and northing values beside it.
                 try
                 {
@@ -299,7 +299,7 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_end_easting",
-                        ValueDouble = arPoint.X
+                        ValueDouble = endPoint.X
                     });
                 }
                 catch { }
@@ -308,7 +308,7 @@ namespace NORRIDOR.Model
                     cpiobject.Properties.Add(new C3DSolidProperties()
                     {
                         Name = $"norridor_c3d_{norridor}_end_northing",
-                        ValueDouble = arPoint.Y
+                        ValueDouble = endPoint.Y
                     });
                 }
                 catch { }
@@ -436,14 +436,14 @@ namespace NORRIDOR.Model
             try
             {
                 string norridor = type.ToString();
-                PressureNetworkPartData divData2 = part.PartData;
+                PressureNetworkPartData partData = part.PartData;
                 // Each stored key is "norridor_c3d_" + type + "_" + prop.Name. For a PressurePipe
                 // and a catalogue property named X, the key is "norridor_c3d_PressurePipe_X".
-                foreach (uint item in divData2.GetAllPropertyIds())
+                foreach (uint item in partData.GetAllPropertyIds())
                 {
                     try
                     {
-                        PressurePartProperty prop = divData2.GetProperty(item);
+                        PressurePartProperty prop = partData.GetProperty(item);
                         // Catalogue properties without a value are left out, not written as empty.
                         if (prop.HasValue)
                         {
