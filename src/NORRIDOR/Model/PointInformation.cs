@@ -61,24 +61,24 @@ namespace NORRIDOR.Model
         public override List<List<Point3dCollection>> GetFacesWithVertices(Transaction ta)
         {
             // A plain point is a single face list holding one collection with one vertex.
-            List<List<Point3dCollection>> x = new List<List<Point3dCollection>>();
-            List<Point3dCollection> y = new List<Point3dCollection>();
-            Point3dCollection z = new Point3dCollection();
+            List<List<Point3dCollection>> lists = new List<List<Point3dCollection>>();
+            List<Point3dCollection> faces = new List<Point3dCollection>();
+            Point3dCollection face = new Point3dCollection();
             // A point without an elevation reports NaN. It is placed at Z = 0 so the vertex stays
             // numeric.
             if (!double.IsNaN(PointToExport.Elevation))
             {
-                z.Add(new Point3d(PointToExport.Easting, PointToExport.Northing, PointToExport.Elevation));
+                face.Add(new Point3d(PointToExport.Easting, PointToExport.Northing, PointToExport.Elevation));
             }
             else
             {
-                z.Add(new Point3d(PointToExport.Easting, PointToExport.Northing, 0));
+                face.Add(new Point3d(PointToExport.Easting, PointToExport.Northing, 0));
             }
 
-            y.Add(z);
-            x.Add(y);
+            faces.Add(face);
+            lists.Add(faces);
 
-            return x;
+            return lists;
         }
 
         /// <summary>
