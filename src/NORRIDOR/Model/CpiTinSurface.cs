@@ -31,26 +31,26 @@ internal class CpiTinSurface : SurfaceInformation
             // An empty surface returns here without touching PointCount, which then still holds
             // the previous surface's count.
             if (trianglecollection.Count == 0) return listofsurfacepoints;
-            foreach (Autodesk.Civil.DatabaseServices.TinSurfaceTriangle trianglecollections in trianglecollection)
+            foreach (Autodesk.Civil.DatabaseServices.TinSurfaceTriangle triangle in trianglecollection)
             {
                 // A triangle with any invalid vertex is left out of both the face list and the
                 // point count.
-                if (trianglecollections.Vertex1.IsValid && trianglecollections.Vertex2.IsValid && trianglecollections.Vertex3.IsValid)
+                if (triangle.Vertex1.IsValid && triangle.Vertex2.IsValid && triangle.Vertex3.IsValid)
                 {
 
                     Point3dCollection surfaceface = new Point3dCollection();
-                    surfaceface.Add(trianglecollections.Vertex1.Location);
-                    surfaceface.Add(trianglecollections.Vertex2.Location);
-                    surfaceface.Add(trianglecollections.Vertex3.Location);
-                    surfaceface.Add(trianglecollections.Vertex1.Location); // add the 1st point  pts coordinates so the triangle is a closed entity.
+                    surfaceface.Add(triangle.Vertex1.Location);
+                    surfaceface.Add(triangle.Vertex2.Location);
+                    surfaceface.Add(triangle.Vertex3.Location);
+                    surfaceface.Add(triangle.Vertex1.Location); // add the 1st point  pts coordinates so the triangle is a closed entity.
                     listofsurfacepoints.Add(surfaceface);
                     // Vertices shared by neighbouring triangles are counted once.
-                    if (surfacepointscollection.Contains(trianglecollections.Vertex1.Location) == false)
-                        surfacepointscollection.Add(trianglecollections.Vertex1.Location);
-                    if (surfacepointscollection.Contains(trianglecollections.Vertex2.Location) == false)
-                        surfacepointscollection.Add(trianglecollections.Vertex2.Location);
-                    if (surfacepointscollection.Contains(trianglecollections.Vertex3.Location) == false)
-                        surfacepointscollection.Add(trianglecollections.Vertex3.Location);
+                    if (surfacepointscollection.Contains(triangle.Vertex1.Location) == false)
+                        surfacepointscollection.Add(triangle.Vertex1.Location);
+                    if (surfacepointscollection.Contains(triangle.Vertex2.Location) == false)
+                        surfacepointscollection.Add(triangle.Vertex2.Location);
+                    if (surfacepointscollection.Contains(triangle.Vertex3.Location) == false)
+                        surfacepointscollection.Add(triangle.Vertex3.Location);
                 }
             }
             SurfaceInformation.PointCount = surfacepointscollection.Count;
