@@ -25,7 +25,7 @@ namespace NORRIDOR.Model
 			try
             {
                 double initialSegmentValue = model.AlignmentArcInterval;
-				double restCircleCircumference = model.AlignmentArcInterval;
+				double dist = model.AlignmentArcInterval;
 
 				//Startpunkt
 				Point3d startPos = _circle.StartPoint;
@@ -39,10 +39,10 @@ namespace NORRIDOR.Model
                 while (rest > initialSegmentValue)
                 {
                     //Naechster valider Teilpunkt
-                    Point3d nextPos = _circle.GetPointAtDist(restCircleCircumference);
+                    Point3d nextPos = _circle.GetPointAtDist(dist);
                     vertices.Add(nextPos); //interval
-					rest = _circle.Circumference - restCircleCircumference;
-					restCircleCircumference = restCircleCircumference + initialSegmentValue;
+					rest = _circle.Circumference - dist;
+					dist = dist + initialSegmentValue;
                 }
             }
 			catch { }

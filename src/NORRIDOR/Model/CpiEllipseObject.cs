@@ -25,7 +25,7 @@ namespace NORRIDOR.Model
 			try
             {
                 double _initialSegmentValue = model.AlignmentArcInterval;
-                double _restCircleCircumference = model.AlignmentArcInterval;
+                double _dist = model.AlignmentArcInterval;
                 double _length = _ellipse.GetDistanceAtParameter(_ellipse.EndParam);
 
                 //Startpunkt
@@ -43,10 +43,10 @@ namespace NORRIDOR.Model
 				while (rest > _initialSegmentValue)
                 {
                     //Naechster valider Teilpunkt
-                    Point3d _nextPos = _ellipse.GetPointAtDist(_restCircleCircumference);
+                    Point3d _nextPos = _ellipse.GetPointAtDist(_dist);
                     vertices.Add(_nextPos);
-					rest = _length - _restCircleCircumference;
-					_restCircleCircumference = _restCircleCircumference + _initialSegmentValue;
+					rest = _length - _dist;
+					_dist = _dist + _initialSegmentValue;
                 }
                 // An open elliptical arc ends at its end point; a closed one returns to its start through IsClosed.
                 if (!_ellipse.Closed) vertices.Add(_endPos);
