@@ -57,7 +57,7 @@ namespace NORRIDOR.Model
         private static void ParcelList(Editor editor, List<ParcelCollection> parcels, ObjectId[] ids)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
-            using (Transaction trans2 = doc.Database.TransactionManager.StartTransaction())
+            using (Transaction trans = doc.Database.TransactionManager.StartTransaction())
             {
                 for (int i = 0; i < ids.Length; i++)
                 {
@@ -67,7 +67,7 @@ namespace NORRIDOR.Model
                     }
                     try
                     {
-                        Parcel parcel = (Parcel)trans2.GetObject(ids[i], OpenMode.ForRead);
+                        Parcel parcel = (Parcel)trans.GetObject(ids[i], OpenMode.ForRead);
 
                         if (parcel != null)
                         {
@@ -77,7 +77,7 @@ namespace NORRIDOR.Model
                             // parcel in the working database.
                             Parcels.Clear();
                             Parcels.Add(new ExportableParcel(ids[i]));
-                            SetParcelInformation(trans2);
+                            SetParcelInformation(trans);
                             ParcelCollection collection = Parcels;
                             parcels.Add(collection);
                         }
