@@ -61,14 +61,14 @@ namespace NORRIDOR.Model
         public virtual void SetLayerInfo(CpiObject cpiobject, Transaction trans)
         {
             var LayerTable = (LayerTable)trans.GetObject(SurfaceToExport.Database.LayerTableId, OpenMode.ForRead);
-            LayerTableRecord layertable = (LayerTableRecord)trans.GetObject(LayerTable[SurfaceToExport.Layer], OpenMode.ForRead);
-            var r = layertable.Color.ColorValue.R;
-            var g = layertable.Color.ColorValue.G;
-            var b = layertable.Color.ColorValue.B;
+            LayerTableRecord layerRecord = (LayerTableRecord)trans.GetObject(LayerTable[SurfaceToExport.Layer], OpenMode.ForRead);
+            var r = layerRecord.Color.ColorValue.R;
+            var g = layerRecord.Color.ColorValue.G;
+            var b = layerRecord.Color.ColorValue.B;
             // Uses the layer colour rather than the surface's own and drops alpha. A red layer
             // gives "Color [A=255, R=255, G=0, B=0]".
             cpiobject.Color = System.Drawing.Color.FromArgb(r, g, b).ToString();
-            cpiobject.C3DLayerInfo = new C3DLayerInfo(layertable.Name, r.ToString(), g.ToString(), b.ToString());
+            cpiobject.C3DLayerInfo = new C3DLayerInfo(layerRecord.Name, r.ToString(), g.ToString(), b.ToString());
         }
         public abstract List<ObjectId> CreateSurfaceSolids(Transaction ta, double Depth);
     }
