@@ -152,9 +152,7 @@ namespace NORRIDOR.Model
                         // Runs after the corridor's extended data was added, so the solid's own
                         // entries follow the corridor's in the property list.
                         CivilHelper.SetExtendedDataProperties(sol, cpiobject.Properties, ta);
-                        var list = new List<Point3dCollection>();
-                        list = SolidHelper.GetFacesWithVertices(sol);
-                        cpiobject.VertixofEachFace = list;
+                        cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(sol);
 
                         // Face vertices must be assigned before the transformation step is called.
                         cpiobject.CpiObjectTransformation(model);

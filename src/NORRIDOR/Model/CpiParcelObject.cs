@@ -43,7 +43,7 @@ namespace NORRIDOR.Model
         /// </summary>
         public List<C3DSolidProperties> GetProperties(int NumberOfVertices)
         {
-            List<C3DSolidProperties> properties = new List<C3DSolidProperties>()
+            return new List<C3DSolidProperties>()
             {
                 new C3DSolidProperties() {Name = "cpiComponentType", Value = "line"},
                 new C3DSolidProperties() {Name = "norridor_c3d_ComponentType", Value = "parcel"},
@@ -56,7 +56,6 @@ namespace NORRIDOR.Model
                 new C3DSolidProperties() {Name = "norridor_c3d_parcel_style", Value = ParcelToExport.Style},
                 new C3DSolidProperties() {Name = "norridor_c3d_parcel_layer", Value = ParcelToExport.LayerName},
             };
-            return properties;
         }
 
         public abstract double GetLength();

@@ -103,8 +103,7 @@ internal class CpiTinVolume : SurfaceInformation
     public override List<ObjectId> CreateSurfaceSolids(Transaction ta, double Depth)
     {
         // not supported 
-        List<ObjectId> Ids = new List<ObjectId>();
-        return Ids;
+        return new List<ObjectId>();
 
     }
    

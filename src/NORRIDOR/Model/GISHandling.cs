@@ -198,10 +198,9 @@ namespace NORRIDOR.Model
 						GISCOLOR LayerColor = new GISCOLOR(layer);
 
 
-						List<string> PropertyNames = new List<string>();
 						// The property names are resolved once per layer and used to pull the same
 						// attribute columns from every feature.
-						PropertyNames = GetNamesOfProperties(layer);
+						List<string> PropertyNames = GetNamesOfProperties(layer);
 						MgAgfReaderWriter agfRw = new MgAgfReaderWriter();
 						string className = layer.GetFeatureClassName();
 						string filter = new AcMapSelection(map).GenerateFilter(layer, className);

@@ -27,7 +27,7 @@ namespace NORRIDOR.Model
         public override List<C3DSolidProperties> GetProperties(int PointCount)
         {
             Line LineToExport = (Line)this.LineToExport;
-            List<C3DSolidProperties> Properties = new List<C3DSolidProperties>
+            return new List<C3DSolidProperties>
             {
                 new C3DSolidProperties()
                 {
@@ -66,7 +66,6 @@ namespace NORRIDOR.Model
 
 
             };
-            return Properties;
         }
     }
 

@@ -107,8 +107,7 @@ namespace NORRIDOR.Model
 
             List<CpiContainer> ListOf1PointCodes = new List<CpiContainer>();
 
-            var p = model.Points;
-            foreach (var codenameGroup in p
+            foreach (var codenameGroup in model.Points
                 .GroupBy(s => s.CodeName, (key, exportablepoint) => new { CodeName = key, ExportablePoints = exportablepoint.ToList() }).ToList())
             {
                 string CodeName = codenameGroup.CodeName;
