@@ -31,9 +31,8 @@ namespace NORRIDOR.Model {
 						Vertices.Add(line.StartPoint.To3d());
 						Vertices.Add(line.EndPoint.To3d());
 					} else {
-						var alignmentArc = alignmentCurve;
-						var startDist = alignment.GetDistAtPoint(alignmentArc.StartPoint.To3d());
-						var endDist = alignment.GetDistAtPoint(alignmentArc.EndPoint.To3d());
+						var startDist = alignment.GetDistAtPoint(alignmentCurve.StartPoint.To3d());
+						var endDist = alignment.GetDistAtPoint(alignmentCurve.EndPoint.To3d());
 
 						// Steps from the start distance by segmentLength and stops before endDist,
 						// so the end point is not added here. For example, start 0, end 25 and
@@ -45,7 +44,7 @@ namespace NORRIDOR.Model {
 						}
 						// The next entity starts at this end point, so only the last one adds it.
 						if (alignmentCurve == alignmentEntities[alignmentEntities.Count - 1])
-							Vertices.Add(alignmentArc.EndPoint.To3d());
+							Vertices.Add(alignmentCurve.EndPoint.To3d());
 					}
 				}
 			}
