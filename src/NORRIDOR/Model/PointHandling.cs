@@ -105,7 +105,7 @@ namespace NORRIDOR.Model
             CpiContainer PointContainer = new CpiContainer(CpiId.GetId(), externalid);
             PointContainer.Name = CpiObjectType.Points.ToString();
 
-            List<CpiContainer> ListOf1PointCodes = new List<CpiContainer>();
+            List<CpiContainer> ListOfPointCodes = new List<CpiContainer>();
 
             foreach (var codenameGroup in model.Points
                 .GroupBy(s => s.CodeName, (key, exportablepoint) => new { CodeName = key, ExportablePoints = exportablepoint.ToList() }).ToList())
@@ -122,7 +122,7 @@ namespace NORRIDOR.Model
                     CpiContainer codeNameContainer = new CpiContainer(CpiId.GetId(), externalid + "_" + CodeName);
                     codeNameContainer.Name = CodeName;
 
-                    ListOf1PointCodes.Add(codeNameContainer);
+                    ListOfPointCodes.Add(codeNameContainer);
 
                     foreach (ExportablePoint Point in codenameGroup.ExportablePoints)
                     {
@@ -167,9 +167,9 @@ namespace NORRIDOR.Model
                     }
                 }
             }
-            if (ListOf1PointCodes.Count() > 0)
+            if (ListOfPointCodes.Count() > 0)
             {
-                PointContainer.SubContainers = ListOf1PointCodes;
+                PointContainer.SubContainers = ListOfPointCodes;
             }
 
             // A points container with no code containers is not added to the file.
