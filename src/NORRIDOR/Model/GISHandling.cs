@@ -393,11 +393,11 @@ namespace NORRIDOR.Model
 		public static List<string> GetNamesOfProperties(MgLayerBase layer)
 		{
 			List<string> PropertyNames = new List<string>();
-			foreach (var pTest in layer.GetClassDefinition().GetProperties())
+			foreach (var definition in layer.GetClassDefinition().GetProperties())
 			{
-				if (pTest.GetPropertyType() == MgFeaturePropertyType.DataProperty)
+				if (definition.GetPropertyType() == MgFeaturePropertyType.DataProperty)
 				{
-					MgDataPropertyDefinition property = (MgDataPropertyDefinition)pTest;
+					MgDataPropertyDefinition property = (MgDataPropertyDefinition)definition;
 					if (IsSupportedDataType(property.GetDataType()))
 					{
 						PropertyNames.Add(property.GetName());
