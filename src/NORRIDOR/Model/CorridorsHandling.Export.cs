@@ -38,14 +38,14 @@ namespace NORRIDOR.Model
                         // Any attribute that is not found on the solid keeps its default value in
                         // the ExportableCorridor.
                         ExportableCorridor CorridorSolid = new ExportableCorridor(solobjid);
-                        foreach (ObjectId propId in PropertyDataServices.GetPropertySets(sol))
+                        foreach (ObjectId propSetId in PropertyDataServices.GetPropertySets(sol))
                         {
-                            var prop = ta.GetObject(propId, OpenMode.ForRead, false, false) as PropertySet;
+                            var prop = ta.GetObject(propSetId, OpenMode.ForRead, false, false) as PropertySet;
                             var def = ta.GetObject(prop.PropertySetDefinition, OpenMode.ForRead) as PropertySetDefinition;
                             foreach (PropertyDefinition item in def.Definitions)
                             {
-                                int propId2 = prop.PropertyNameToId(item.Name);
-                                object val = prop.GetAt(propId2);
+                                int propId = prop.PropertyNameToId(item.Name);
+                                object val = prop.GetAt(propId);
                                 try
                                 {
                                     // English and German property names map to the same field.
