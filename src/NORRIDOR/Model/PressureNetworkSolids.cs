@@ -576,9 +576,9 @@ namespace NORRIDOR.Model
         /// </summary>
         public static void ApplyPropertySetDefination(DBObject obj, string PropertyName, Transaction ta)
         {
-            ObjectId plId = GetPropertySetDefinationID(PropertyName, ta);
+            ObjectId psDefId = GetPropertySetDefinationID(PropertyName, ta);
 
-            PropertyDataServices.AddPropertySet(obj, plId);
+            PropertyDataServices.AddPropertySet(obj, psDefId);
 
         }
 
@@ -628,10 +628,10 @@ namespace NORRIDOR.Model
                 {
                     // A record that is not a PropertySetDefinition comes back null here and throws
                     // on Name. The empty catch skips such records and keeps scanning.
-                    Autodesk.Aec.PropertyData.DatabaseServices.PropertySetDefinition pl = ta.GetObject(id, OpenMode.ForRead)
+                    Autodesk.Aec.PropertyData.DatabaseServices.PropertySetDefinition psDef = ta.GetObject(id, OpenMode.ForRead)
                         as Autodesk.Aec.PropertyData.DatabaseServices.PropertySetDefinition;
 
-                    if (pl.Name == name)
+                    if (psDef.Name == name)
                     {
                         Idfound = id;
                         break;
