@@ -105,10 +105,9 @@ namespace NORRIDOR.Model
             CpiContainer PointContainer = new CpiContainer(CpiId.GetId(), externalid);
             PointContainer.Name = CpiObjectType.Points.ToString();
 
-            List<CpiContainer> ListOf1PointCodes = new List<CpiContainer>();
+            List<CpiContainer> ListOfPointCodes = new List<CpiContainer>();
 
-            var p = model.Points;
-            foreach (var codenameGroup in p
+            foreach (var codenameGroup in model.Points
                 .GroupBy(s => s.CodeName, (key, exportablepoint) => new { CodeName = key, ExportablePoints = exportablepoint.ToList() }).ToList())
             {
                 string CodeName = codenameGroup.CodeName;
@@ -123,7 +122,7 @@ namespace NORRIDOR.Model
                     CpiContainer codeNameContainer = new CpiContainer(CpiId.GetId(), externalid + "_" + CodeName);
                     codeNameContainer.Name = CodeName;
 
-                    ListOf1PointCodes.Add(codeNameContainer);
+                    ListOfPointCodes.Add(codeNameContainer);
 
                     foreach (ExportablePoint Point in codenameGroup.ExportablePoints)
                     {
@@ -168,9 +167,9 @@ namespace NORRIDOR.Model
                     }
                 }
             }
-            if (ListOf1PointCodes.Count() > 0)
+            if (ListOfPointCodes.Count() > 0)
             {
-                PointContainer.SubContainers = ListOf1PointCodes;
+                PointContainer.SubContainers = ListOfPointCodes;
             }
 
             // A points container with no code containers is not added to the file.

@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.Civil.DatabaseServices;
 using NORRIDOR.Model.Common;
 using NORRIDOR.Model.Export;
-using static NORRIDOR.Model.CorridorsHandling;
 
 namespace NORRIDOR.Model
 {
@@ -39,14 +38,14 @@ namespace NORRIDOR.Model
                         // Any attribute that is not found on the solid keeps its default value in
                         // the ExportableCorridor.
                         ExportableCorridor CorridorSolid = new ExportableCorridor(solobjid);
-                        foreach (ObjectId propId in PropertyDataServices.GetPropertySets(sol))
+                        foreach (ObjectId propSetId in PropertyDataServices.GetPropertySets(sol))
                         {
-                            var prop = ta.GetObject(propId, OpenMode.ForRead, false, false) as PropertySet;
+                            var prop = ta.GetObject(propSetId, OpenMode.ForRead, false, false) as PropertySet;
                             var def = ta.GetObject(prop.PropertySetDefinition, OpenMode.ForRead) as PropertySetDefinition;
                             foreach (PropertyDefinition item in def.Definitions)
                             {
-                                int propId2 = prop.PropertyNameToId(item.Name);
-                                object val = prop.GetAt(propId2);
+                                int propId = prop.PropertyNameToId(item.Name);
+                                object val = prop.GetAt(propId);
                                 try
                                 {
                                     // English and German property names map to the same field.
@@ -153,9 +152,7 @@ namespace NORRIDOR.Model
                         // Runs after the corridor's extended data was added, so the solid's own
                         // entries follow the corridor's in the property list.
                         CivilHelper.SetExtendedDataProperties(sol, cpiobject.Properties, ta);
-                        var list = new List<Point3dCollection>();
-                        list = SolidHelper.GetFacesWithVertices(sol);
-                        cpiobject.VertixofEachFace = list;
+                        cpiobject.VertixofEachFace = SolidHelper.GetFacesWithVertices(sol);
 
                         // Face vertices must be assigned before the transformation step is called.
                         cpiobject.CpiObjectTransformation(model);
